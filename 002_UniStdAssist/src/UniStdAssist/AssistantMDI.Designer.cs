@@ -1,0 +1,6 @@
+namespace UniStdAssist
+{
+    partial class AssistantMDI
+    {
+    }
+}

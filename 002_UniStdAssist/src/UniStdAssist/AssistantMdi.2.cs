@@ -1,0 +1,8 @@
+using System.Windows.Forms;
+
+namespace UniStdAssist
+{
+    public partial class AssistantMDI : Form
+    {
+    }
+}

@@ -1,0 +1,11 @@
+namespace UniStdAssist
+{
+    public delegate void ReturnValueDelg(string sRV);
+    public delegate void RoutineTriggerDelg(string fun);
+    public delegate void VariableTriggerDelg(assVariableRun rec);
+    /// <summary>
+    /// isTimerBegin tells whether the timer is starting or ending.
+    /// </summary>
+    public delegate void TimerTriggerDelg(int seconds, bool isTimerBegin);
+
+}
