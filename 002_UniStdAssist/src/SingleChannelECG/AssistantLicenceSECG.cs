@@ -371,6 +371,28 @@ namespace SingleChannelECG
 
     public class AssistantLicenseBase
     {
+        [Flags]
+        public enum LicenseFeature : uint
+        {
+            Nothing = 0,
+            eLicense_IEC60601_25 = 1 << 0,
+            eLicense_IEC60601_2_27 = 1 << 1,
+            eLicense_IEC60601_2_47 = 1 << 2,
+            eLicense_YY_1079_2008 = 1 << 3,
+            eLicense_YY_1139_2013 = 1 << 4,
+            eLicense_YY_0782_2010 = 1 << 5,
+            eLicense_YY_0885_2013 = 1 << 6,
+            eLicense_JJG_760_2003 = 1 << 7,
+            eLicense_JJG_1042_2008 = 1 << 8,
+            eLicense_IEC60601_2_26 = 1 << 9,
+            eLicense_GB_10793_2020 = 1 << 10,
+            eLicense_GB_9706_25_2020 = 1 << 11,
+            eLicense_YY_0885_2020 = 1 << 12,
+            Do225 = eLicense_IEC60601_25,
+            Do227 = eLicense_IEC60601_2_27,
+            Do247 = eLicense_IEC60601_2_47,
+        }
+
         protected static UInt32 solveFeatureByValue(int nValue)
         {
             if (nValue == 25)

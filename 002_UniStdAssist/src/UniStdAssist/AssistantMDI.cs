@@ -156,15 +156,15 @@ namespace UniStdAssist
         /// </summary>
         private void CmdCenter_registerCommands()
         {
-            CmdCenter.PARAM_TYPE[] PARAMs_EVT_AssistantMDI_MdiChildActivate = {CmdCenter.PARAM_TYPE.STRING };
+            CmdCenter.PARAM_TYPE[] PARAMs_EVT_AssistantMDI_MdiChildActivate = {CmdCenter.PARAM_TYPE.PARAM_STRING };
             CmdCenter.PARAM_TYPE[] PARAMs_CMD_toolStripMenuItem_Connect_Click = {};
-            CmdCenter.PARAM_TYPE[] PARAMs_CMD_toolStripMenuItem_OutputTRF_Click = { CmdCenter.PARAM_TYPE.STRING, CmdCenter.PARAM_TYPE.STRING };
+            CmdCenter.PARAM_TYPE[] PARAMs_CMD_toolStripMenuItem_OutputTRF_Click = { CmdCenter.PARAM_TYPE.PARAM_STRING, CmdCenter.PARAM_TYPE.PARAM_STRING };
             CmdCenter.PARAM_TYPE[] PARAMs_CMD_refreshToolStripMenuItem_Click = { };
             CmdCenter.PARAM_TYPE[] PARAMs_CMD_toolStripMenuItem_CleanTable_Click = { };
             CmdCenter.PARAM_TYPE[] PARAMs_CMD_toolStripMenuItem_CleanGlobalParam_Click = { };
             CmdCenter.PARAM_TYPE[] PARAMs_CMD_toolStripMenuItem_CleanUsrData_Click = { };
-            CmdCenter.PARAM_TYPE[] PARAMs_CMD_toolStripMenuItem_ExportUsrData_Click = { CmdCenter.PARAM_TYPE.STRING, CmdCenter.PARAM_TYPE.STRING };
-            CmdCenter.PARAM_TYPE[] PARAMs_CMD_toolStripMenuItem_ImportUsrData_Click = { CmdCenter.PARAM_TYPE.STRING };
+            CmdCenter.PARAM_TYPE[] PARAMs_CMD_toolStripMenuItem_ExportUsrData_Click = { CmdCenter.PARAM_TYPE.PARAM_STRING, CmdCenter.PARAM_TYPE.PARAM_STRING };
+            CmdCenter.PARAM_TYPE[] PARAMs_CMD_toolStripMenuItem_ImportUsrData_Click = { CmdCenter.PARAM_TYPE.PARAM_STRING };
             CmdCenter.PARAM_TYPE[] PARAMs_CMD_toolStripMenuItem_OutputTableWord_Click = { };
             CmdCenter.PARAM_TYPE[] PARAMs_CMD_toolStripMenuItem_Cascade_Click = { };
             CmdCenter.PARAM_TYPE[] PARAMs_CMD_toolStripMenuItem_TileHorizontal_Click = { };
@@ -174,11 +174,11 @@ namespace UniStdAssist
             CmdCenter.PARAM_TYPE[] PARAMs_EVT_MDI_radioButton_LibAll_CheckedChanged = { };
             CmdCenter.PARAM_TYPE[] PARAMs_EVT_MDI_radioButton_LibByDevice_CheckedChanged = { };
             CmdCenter.PARAM_TYPE[] PARAMs_EVT_MDI_radioButton_LibByStd_CheckedChanged = { };
-            CmdCenter.PARAM_TYPE[] PARAMs_CMD_MDI_treeView_Library_NodeMouseClick = { CmdCenter.PARAM_TYPE.INT_ARRAY };
-            CmdCenter.PARAM_TYPE[] PARAMs_CMD_AssistantMDI_NewMdiChild = { CmdCenter.PARAM_TYPE.STRING };
+            CmdCenter.PARAM_TYPE[] PARAMs_CMD_MDI_treeView_Library_NodeMouseClick = { CmdCenter.PARAM_TYPE.PARAM_ARRAY_INT };
+            CmdCenter.PARAM_TYPE[] PARAMs_CMD_AssistantMDI_NewMdiChild = { CmdCenter.PARAM_TYPE.PARAM_STRING };
             CmdCenter.PARAM_TYPE[] PARAMs_CMD_MDI_button_Hide_Click = { };
-            CmdCenter.PARAM_TYPE[] PARAMs_CMD_MDI_treeView_TRF_NodeMouseClick = { CmdCenter.PARAM_TYPE.INT_ARRAY };
-            CmdCenter.PARAM_TYPE[] PARAMs_EVT_MDI_TabControl_Lib_SelectedIndexChanged = { CmdCenter.PARAM_TYPE.INT };
+            CmdCenter.PARAM_TYPE[] PARAMs_CMD_MDI_treeView_TRF_NodeMouseClick = { CmdCenter.PARAM_TYPE.PARAM_ARRAY_INT };
+            CmdCenter.PARAM_TYPE[] PARAMs_EVT_MDI_TabControl_Lib_SelectedIndexChanged = { CmdCenter.PARAM_TYPE.PARAM_INT };
             CmdCenter.PARAM_TYPE[] PARAMs_EVT_AssistantMDI_FormClosed = { };
 
             // The delegate array is built once and reused if registration runs again.

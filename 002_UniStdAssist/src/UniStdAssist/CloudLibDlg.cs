@@ -129,22 +129,22 @@ namespace UniStdAssist
             CmdCenter.RegCmd("EVT_radioButton_LocalAll_CheckedChanged", WRAPs[0]);
             CmdCenter.RegCmd("EVT_radioButton_LocalByDevice_CheckedChanged", WRAPs[1]);
             CmdCenter.RegCmd("EVT_radioButton_LocalByStd_CheckedChanged", WRAPs[2]);
-            CmdCenter.RegCmd("EVT_TabControl_Local_SelectedIndexChanged", WRAPs[3], CmdCenter.PARAM_TYPE.INT);
+            CmdCenter.RegCmd("EVT_TabControl_Local_SelectedIndexChanged", WRAPs[3], CmdCenter.PARAM_TYPE.PARAM_INT);
 
             CmdCenter.RegCmd("EVT_radioButton_LibAll_CheckedChanged", WRAPs[4]);
             CmdCenter.RegCmd("EVT_radioButton_LibByDevice_CheckedChanged", WRAPs[5]);
             CmdCenter.RegCmd("EVT_radioButton_LibByStd_CheckedChanged", WRAPs[6]);
-            CmdCenter.RegCmd("EVT_TabControl_Lib_SelectedIndexChanged", WRAPs[7], CmdCenter.PARAM_TYPE.INT);
+            CmdCenter.RegCmd("EVT_TabControl_Lib_SelectedIndexChanged", WRAPs[7], CmdCenter.PARAM_TYPE.PARAM_INT);
 
             // The selected tree node is logged as a path of child indices, not as text, so replay
             // depends on the tree being rebuilt in the same order.
-            CmdCenter.RegCmd("EVT_treeView_Library_AfterSelect", WRAPs[8], CmdCenter.PARAM_TYPE.PATH_ARRAY);
-            CmdCenter.RegCmd("EVT_treeView_LocalLibrary_AfterSelect", WRAPs[9], CmdCenter.PARAM_TYPE.PATH_ARRAY);
+            CmdCenter.RegCmd("EVT_treeView_Library_AfterSelect", WRAPs[8], CmdCenter.PARAM_TYPE.PARAM_ARRAY_INT);
+            CmdCenter.RegCmd("EVT_treeView_LocalLibrary_AfterSelect", WRAPs[9], CmdCenter.PARAM_TYPE.PARAM_ARRAY_INT);
 
             CmdCenter.RegCmd("CMD_button_Download_Click", WRAPs[10]);
             CmdCenter.RegCmd("CMD_button_Update_Click", WRAPs[11]);
             CmdCenter.RegCmd("CMD_button_Remove_Click", WRAPs[12]);
-            CmdCenter.RegCmd("EVT_CloudLibDlg_FormClosed", WRAPs[13], CmdCenter.PARAM_TYPE.DIALOG_RESULT);
+            CmdCenter.RegCmd("EVT_CloudLibDlg_FormClosed", WRAPs[13], CmdCenter.PARAM_TYPE.PARAM_DIALOG_RESULT);
         }
 
         private void CmdCenter_unregisterCommands()

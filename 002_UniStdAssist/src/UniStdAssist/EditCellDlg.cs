@@ -41,13 +41,13 @@ namespace UniStdAssist
                 WRAPs[5] = new CmdCenter.CMD_GENERIC(WRAP_CMD_button_OK_Click);
                 WRAPs[6] = new CmdCenter.CMD_GENERIC(WRAP_EVT_EditCellDlg_FormClosed);
             }
-            CmdCenter.RegCmd("EVT_textBox_Value_TextChanged", WRAPs[0], new CmdCenter.PARAM_TYPE[] { CmdCenter.PARAM_TYPE.T_string });
-            CmdCenter.RegCmd("EVT_comboBox_Value_SelectedIndexChanged", WRAPs[1], new CmdCenter.PARAM_TYPE[] { CmdCenter.PARAM_TYPE.T_int32 });
+            CmdCenter.RegCmd("EVT_textBox_Value_TextChanged", WRAPs[0], new CmdCenter.PARAM_TYPE[] { CmdCenter.PARAM_TYPE.PARAM_STRING });
+            CmdCenter.RegCmd("EVT_comboBox_Value_SelectedIndexChanged", WRAPs[1], new CmdCenter.PARAM_TYPE[] { CmdCenter.PARAM_TYPE.PARAM_INT });
             CmdCenter.RegCmd("CMD_button_Diagram_Click", WRAPs[2], new CmdCenter.PARAM_TYPE[] { });
             CmdCenter.RegCmd("CMD_button_Down_Click", WRAPs[3], new CmdCenter.PARAM_TYPE[] { });
             CmdCenter.RegCmd("CMD_button_Up_Click", WRAPs[4], new CmdCenter.PARAM_TYPE[] { });
             CmdCenter.RegCmd("CMD_button_OK_Click", WRAPs[5], new CmdCenter.PARAM_TYPE[] { });
-            CmdCenter.RegCmd("EVT_EditCellDlg_FormClosed", WRAPs[6], new CmdCenter.PARAM_TYPE[] { CmdCenter.PARAM_TYPE.T_DialogResult });
+            CmdCenter.RegCmd("EVT_EditCellDlg_FormClosed", WRAPs[6], new CmdCenter.PARAM_TYPE[] { CmdCenter.PARAM_TYPE.PARAM_DIALOG_RESULT });
         }
 
         void CmdCenter_unregisterCommands()

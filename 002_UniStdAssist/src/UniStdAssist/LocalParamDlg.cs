@@ -44,7 +44,7 @@ namespace UniStdAssist
                 WRAPs[1] = new CmdCenter.CMD_GENERIC(WRAP_EVT_LocalParamDlg_FormClosed);
             }
 
-            CmdCenter.RegCmd("EVT_LocalParamDlg_SetValues", WRAPs[0], new CmdCenter.PARAM_TYPE[] { CmdCenter.PARAM_TYPE.PARAM_INT_ARRAY });
+            CmdCenter.RegCmd("EVT_LocalParamDlg_SetValues", WRAPs[0], new CmdCenter.PARAM_TYPE[] { CmdCenter.PARAM_TYPE.PARAM_ARRAY_INT });
             CmdCenter.RegCmd("EVT_LocalParamDlg_FormClosed", WRAPs[1], new CmdCenter.PARAM_TYPE[] { CmdCenter.PARAM_TYPE.PARAM_INT });
         }
 

@@ -131,8 +131,8 @@ namespace UniStdAssist
             BriteLor.CmdCenter.RegCmd("CMD_treeView_GlobalParam_NodeMouseClick",
                 this.WRAPs[0],
                 new BriteLor.CmdCenter.PARAM_TYPE[] {
-                    BriteLor.CmdCenter.PARAM_TYPE.VARIABLE_LENGTH_INT_ARRAY,
-                    BriteLor.CmdCenter.PARAM_TYPE.POINT
+                    BriteLor.CmdCenter.PARAM_TYPE.PARAM_ARRAY_INT,
+                    BriteLor.CmdCenter.PARAM_TYPE.PARAM_POINT
                 } );
             // list 1.2.8: CMD_toolStripMenuItem_Node_Edit_Click
             BriteLor.CmdCenter.RegCmd("CMD_toolStripMenuItem_Node_Edit_Click", this.WRAPs[1]);
@@ -148,34 +148,34 @@ namespace UniStdAssist
             BriteLor.CmdCenter.RegCmd("EVT_treeView_Standard_AfterSelect",
                 this.WRAPs[6],
                 new BriteLor.CmdCenter.PARAM_TYPE[] {
-                    BriteLor.CmdCenter.PARAM_TYPE.VARIABLE_LENGTH_INT_ARRAY
+                    BriteLor.CmdCenter.PARAM_TYPE.PARAM_ARRAY_INT
                 } );
             // list 1.2.20: EVT_tabControl_Test_SelectedIndexChanged
             BriteLor.CmdCenter.RegCmd("EVT_tabControl_Test_SelectedIndexChanged",
                 this.WRAPs[7],
                 new BriteLor.CmdCenter.PARAM_TYPE[] {
-                    BriteLor.CmdCenter.PARAM_TYPE.INT
+                    BriteLor.CmdCenter.PARAM_TYPE.PARAM_INT
                 } );
             // list 1.2.23: EVT_tabControl_Report_SelectedIndexChanged
             BriteLor.CmdCenter.RegCmd("EVT_tabControl_Report_SelectedIndexChanged",
                 this.WRAPs[8],
                 new BriteLor.CmdCenter.PARAM_TYPE[] {
-                    BriteLor.CmdCenter.PARAM_TYPE.INT
+                    BriteLor.CmdCenter.PARAM_TYPE.PARAM_INT
                 } );
             // list 1.2.25: CMD_tableView_CellMouseClick
             BriteLor.CmdCenter.RegCmd("CMD_tableView_CellMouseClick",
                 this.WRAPs[9],
                 new BriteLor.CmdCenter.PARAM_TYPE[] {
-                    BriteLor.CmdCenter.PARAM_TYPE.INT,
-                    BriteLor.CmdCenter.PARAM_TYPE.INT,
-                    BriteLor.CmdCenter.PARAM_TYPE.POINT
+                    BriteLor.CmdCenter.PARAM_TYPE.PARAM_INT,
+                    BriteLor.CmdCenter.PARAM_TYPE.PARAM_INT,
+                    BriteLor.CmdCenter.PARAM_TYPE.PARAM_POINT
                 } );
             // list 1.2.27-29: EVT_cellLabel_Click
             BriteLor.CmdCenter.RegCmd("EVT_cellLabel_Click",
                 this.WRAPs[10],
                 new BriteLor.CmdCenter.PARAM_TYPE[] {
-                    BriteLor.CmdCenter.PARAM_TYPE.INT,
-                    BriteLor.CmdCenter.PARAM_TYPE.INT
+                    BriteLor.CmdCenter.PARAM_TYPE.PARAM_INT,
+                    BriteLor.CmdCenter.PARAM_TYPE.PARAM_INT
                 } );
             // list 1.2.30: CMD_toolStripMenuItem_Play_Click
             BriteLor.CmdCenter.RegCmd("CMD_toolStripMenuItem_Play_Click", this.WRAPs[11]);

@@ -28,7 +28,7 @@ namespace UniStdAssist
 
             // The command takes one DialogResult argument, which the wrapper casts from argus[0].
             CmdCenter.RegCmd("EVT_PictureBoxDlg_FormClosed", WRAPs[0],
-                new CmdCenter.PARAM_TYPE[] { CmdCenter.PARAM_TYPE.T_RESULT });
+                new CmdCenter.PARAM_TYPE[] { CmdCenter.PARAM_TYPE.PARAM_DIALOG_RESULT });
         }
         private void CmdCenter_unregisterCommands()
         {

@@ -47,7 +47,7 @@ namespace UniStdAssist
             }
 
             CmdCenter.RegCmd("EVT_ReleaseNote_Dlg_FormClosed", WRAPs[0],
-                new CmdCenter.PARAM_TYPE[] { CmdCenter.PARAM_TYPE.T_RESULT });
+                new CmdCenter.PARAM_TYPE[] { CmdCenter.PARAM_TYPE.PARAM_DIALOG_RESULT });
         }
         private void CmdCenter_unregisterCommands()
         {

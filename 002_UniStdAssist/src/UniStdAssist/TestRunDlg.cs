@@ -22,7 +22,7 @@ namespace UniStdAssist
             // A new delegate is built on each registration, unlike the cached wrapper used in the
             // other dialogs.
             CmdCenter.RegCmd("EVT_TestRunDlg_FormClosed", new CmdCenter.CMD_GENERIC(WRAP_EVT_TestRunDlg_FormClosed),
-                new CmdCenter.PARAM_TYPE[] { CmdCenter.PARAM_TYPE.T_RESULT });
+                new CmdCenter.PARAM_TYPE[] { CmdCenter.PARAM_TYPE.PARAM_DIALOG_RESULT });
         }
         private void CmdCenter_unregisterCommands()
         {

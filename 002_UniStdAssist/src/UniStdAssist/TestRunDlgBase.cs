@@ -41,7 +41,7 @@ namespace UniStdAssist
             // These names must match the strings passed to RunCmd and LogEvt below, or a recorded
             // action will not map back to its handler on replay.
             BriteLor.CmdCenter.RegCmd("CMD_button_PromptContinue_Click", WRAPs[0], new CmdCenter.PARAM_TYPE[]{});
-            BriteLor.CmdCenter.RegCmd("EVT_numericUpDown_PromptValue_ValueChanged", WRAPs[1], new CmdCenter.PARAM_TYPE[] { CmdCenter.PARAM_TYPE.DOUBLE });
+            BriteLor.CmdCenter.RegCmd("EVT_numericUpDown_PromptValue_ValueChanged", WRAPs[1], new CmdCenter.PARAM_TYPE[] { CmdCenter.PARAM_TYPE.PARAM_DOUBLE });
             BriteLor.CmdCenter.RegCmd("CMD_button_Edit_Click", WRAPs[2], new CmdCenter.PARAM_TYPE[] { });
         }
         private void CmdCenter_unregisterCommands()

@@ -70,7 +70,7 @@ namespace UniStdAssist
             CmdCenter.RegCmd(
                 "EVT_TestRunDlgSECG_FormClosed",
                 WRAPs[0],
-                new CmdCenter.PARAM_TYPE[] { CmdCenter.PARAM_TYPE.OBJ } );
+                new CmdCenter.PARAM_TYPE[] { CmdCenter.PARAM_TYPE.PARAM_DIALOG_RESULT } );
         }
 
         /// <summary>

@@ -12,6 +12,8 @@ namespace UniStdAssist
     public class assTest : assNodeBase
     {
         public assRecord Record() { return (assRecord)Parent; }
+        [Flags]
+        public enum TEST_PROMPT_FLAG { PROMPT_CONTINUE_BUTTON = 1, PROMPT_EDIT_PARAM = 2 }
         public const string DEFAULT_DESCRIPTION = "Descprition";
         public const string DEFAULT_SEQUENCE = "Sequence";
         public const string DEFAULT_PASS = "Pass Criterion";
