@@ -22,7 +22,8 @@ namespace UniStdAssist
         }
 
         /// <summary>
-        /// argus[0] arrives as the PARAM_INT argument and is cast straight to DialogResult.
+        /// argus[0] arrives as the PARAM_DIALOG_RESULT argument, parsed from the logged name
+        /// such as "OK".
         /// </summary>
         void WRAP_EVT_EnumOtherDlg_FormClosed(object[] argus)
         {
@@ -44,7 +45,7 @@ namespace UniStdAssist
             }
 
             CmdCenter.RegCmd("EVT_EnumOtherDlg_SetText", WRAPs[0], new CmdCenter.PARAM_TYPE[] { CmdCenter.PARAM_TYPE.PARAM_STRING });
-            CmdCenter.RegCmd("EVT_EnumOtherDlg_FormClosed", WRAPs[1], new CmdCenter.PARAM_TYPE[] { CmdCenter.PARAM_TYPE.PARAM_INT });
+            CmdCenter.RegCmd("EVT_EnumOtherDlg_FormClosed", WRAPs[1], new CmdCenter.PARAM_TYPE[] { CmdCenter.PARAM_TYPE.PARAM_DIALOG_RESULT });
         }
 
         /// <summary>
