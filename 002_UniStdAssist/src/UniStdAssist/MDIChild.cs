@@ -4677,9 +4677,8 @@ namespace UniStdAssist
             object oMissing = System.Reflection.Missing.Value;
             try
             {
-                // Starts the application through its registered class ID and shows it, with alerts
-                // off.
-                wrdApp = (Microsoft.Office.Interop.Word.Application)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("000209FF-0000-0000-C000-000000000046")));
+                // Starts the application and shows it, with alerts off.
+                wrdApp = new Microsoft.Office.Interop.Word.Application();
                 wrdApp.Visible = true;
                 wrdApp.DisplayAlerts = Microsoft.Office.Interop.Word.WdAlertLevel.wdAlertsNone;
 

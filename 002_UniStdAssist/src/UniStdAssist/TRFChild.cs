@@ -1609,7 +1609,7 @@ namespace UniStdAssist {
 
                             if (tableDoc != null) {
                                 tableDoc.Close(false, Type.Missing, Type.Missing);
-                                Marshal.ReleaseComObject(tableDoc);
+                                if (Marshal.IsComObject(tableDoc)) Marshal.ReleaseComObject(tableDoc);
                             }
                         }
                     }
@@ -1703,9 +1703,9 @@ namespace UniStdAssist {
                 return;
             }
 
-            Marshal.ReleaseComObject(wrdDoc);
+            if (Marshal.IsComObject(wrdDoc)) Marshal.ReleaseComObject(wrdDoc);
             wrdDoc = null;
-            Marshal.ReleaseComObject(wrdApp);
+            if (Marshal.IsComObject(wrdApp)) Marshal.ReleaseComObject(wrdApp);
             wrdApp = null;
             GC.Collect();
         }
