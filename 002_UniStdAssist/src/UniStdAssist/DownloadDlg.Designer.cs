@@ -87,9 +87,9 @@ namespace UniStdAssist
 
         #endregion
 
-        private System.Windows.Forms.ProgressBar progressBar_Current;
-        private System.Windows.Forms.Button button_Abort;
-        private System.Windows.Forms.Label label_Current;
-        private System.Windows.Forms.Timer timer1;
+        protected System.Windows.Forms.ProgressBar progressBar_Current;
+        protected System.Windows.Forms.Button button_Abort;
+        protected System.Windows.Forms.Label label_Current;
+        protected System.Windows.Forms.Timer timer1;
     }
 }

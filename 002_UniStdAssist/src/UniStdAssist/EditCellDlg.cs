@@ -132,7 +132,7 @@ namespace UniStdAssist
             assReport report = test.Report;
             // A single cell is located either by row index, when the report has a parameter list,
             // or by the label of the table cell.
-            if (_runScope == assTest.TEST_SCOPE_E.TEST_ONLY_ONE)
+            if (_runScope == assTest.TEST_SCOPE_E.TEST_SINGLE_CELL)
             {
                 if (report.ListParams != null)
                 {

@@ -316,7 +316,7 @@ namespace UniStdAssist
         private ToolStripMenuItem toolStripMenuItem_Play;
         private ToolStripMenuItem toolStripMenuItem_Edit;
         private ToolStripMenuItem toolStripMenuItem_MultiEdit;
-        private ImageList imageList_Node;
+        protected ImageList imageList_Node;
 
         protected MDIChild()
         {
@@ -4827,6 +4827,56 @@ namespace UniStdAssist
                 }
             }
             return null;
+        }
+
+        /// <summary>
+        /// Writes the test's report table into the document at the range, walking the report as
+        /// TRFChild's _fillHTMLTable does: one table per tab entry when the report has a tab
+        /// enumeration, the folded layout when there are more than 9 columns. Values that fail
+        /// their pass check are red.
+        /// </summary>
+        protected void _fillTRFTable(Microsoft.Office.Interop.Word._Document wrdDoc, Microsoft.Office.Interop.Word.Range range, assTest test)
+        {
+            assReport report = test.Report;
+            assEnumerateParam rowRec = report.SolveRowParam() as assEnumerateParam;
+            assEnumerateParam colRec = report.SolveColParam() as assEnumerateParam;
+            if (colRec == null)
+            {
+                return;
+            }
+            assEnumerateParam tabRec = report.SolveTabParam() as assEnumerateParam;
+            int nTabNum = (tabRec == null) ? 1 : tabRec.Enums.Length;
+            int nRowNum = (rowRec == null) ? 1 : rowRec.Enums.Length;
+            bool bFold = colRec.Enums.Length > 9;
+            for (int t = 0; t < nTabNum; t++)
+            {
+                Microsoft.Office.Interop.Word.Table table = bFold ? _createFoldTableTRF(wrdDoc, range, test, rowRec, colRec)
+                    : _createTableTRF(wrdDoc, range, test, rowRec, colRec);
+                for (int r = 0; r < nRowNum; r++)
+                {
+                    for (int c = 0; c < colRec.Enums.Length; c++)
+                    {
+                        assReportValue reportV = test.SolveReportValue(tabRec == null ? -1 : t, rowRec == null ? -1 : r, c);
+                        if (reportV == null)
+                        {
+                            continue;
+                        }
+                        // The folded layout puts column c in fold c / 9, below the rows of the
+                        // folds before it, as _createFoldTableTRF lays out the headers.
+                        int nRow = bFold ? r + 3 + (c / 9) * (nRowNum + 1) : r + 3;
+                        int nCol = bFold ? c % 9 + 2 : c + 2;
+                        Microsoft.Office.Interop.Word.Range cellRange = table.Cell(nRow, nCol).Range;
+                        cellRange.Text = reportV.Value.ToString();
+                        if (reportV.Overflow)
+                        {
+                            cellRange.Font.Color = Microsoft.Office.Interop.Word.WdColor.wdColorRed;
+                        }
+                    }
+                }
+                // The next tab's table follows this one.
+                object oEnd = table.Range.End;
+                range = wrdDoc.Range(ref oEnd, ref oEnd);
+            }
         }
 
         private Microsoft.Office.Interop.Word.Table _createFoldTableTRF(Microsoft.Office.Interop.Word._Document _wrdDoc, Microsoft.Office.Interop.Word.Range range, assTest test, assEnumerateParam rowRec, assEnumerateParam colRec)

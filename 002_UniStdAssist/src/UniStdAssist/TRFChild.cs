@@ -2149,6 +2149,7 @@ namespace UniStdAssist {
             this.tabControl_Test.Controls.Add(this.tabPage_Diagram);
             this.tabControl_Test.Dock = DockStyle.Fill;
             this.tabControl_Test.Font = new Font("Microsoft Sans Serif", 15F);
+            this.tabControl_Test.ImageList = this.imageList_Node;
             this.tabControl_Test.Location = new Point(3, 3);
             this.tabControl_Test.Name = "tabControl_Test";
             this.tabControl_Test.SelectedIndex = 0;

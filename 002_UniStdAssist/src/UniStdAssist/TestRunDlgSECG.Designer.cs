@@ -3,15 +3,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
-using static AssistTypes;
-
-using static Assist;
-
-
-using static ASS_Default;
 using ZedGraph;
-
-using static UC_Edit;
 
 namespace UniStdAssist
 {

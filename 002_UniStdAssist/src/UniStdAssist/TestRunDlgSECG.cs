@@ -12,17 +12,6 @@ using ZedGraph;
 
 using BriteLor;
 
-using static AssistTypes;
-using static Assist;
-using static DA_Def;
-using static DA_DevThreading;
-using static DA_DevCmds;
-
-using static ASS_Default;
-using static UC_Edit;
-
-
-using _CALLBACKFUNC = DA_Def._CALLBACKFUNC;
 using nint = System.IntPtr;
 
 namespace UniStdAssist
@@ -233,7 +222,7 @@ namespace UniStdAssist
             #endregion
 
             #region Time Amplitude CB SET UP
-            DA_Def.assDeviceSDK sdk = _test.Standard().SDK;
+            assDeviceSDK sdk = _test.Standard().SDK;
             if( sdk != null)
             {
                 fpTimeAmp = new TimeAmplitudeCBDelegate( TimeAmplitudeCB );

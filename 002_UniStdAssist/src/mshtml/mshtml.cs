@@ -4,6 +4,14 @@ using System.Runtime.InteropServices;
 using System.Security;
 namespace mshtml
 {
+    [ComImport, Guid("626FC520-A41E-11CF-A731-00A0C9082637"), TypeIdentifier]
+    public interface IHTMLDocument
+    {
+    }
+    [ComImport, Guid("3050F1FF-98B5-11CF-BB82-00AA00BDCE0B"), TypeIdentifier]
+    public interface IHTMLElement
+    {
+    }
     [ComImport, Guid("332C4425-26CB-11D0-B483-00C04FD90119"), TypeIdentifier]
     public interface IHTMLDocument2 : IHTMLDocument
     {
