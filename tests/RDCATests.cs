@@ -15,7 +15,7 @@ namespace UniStdAssist.Tests
         [Fact]
         public void RDCAExpressionsGiveTheNumbersInTheReportFiles()
         {
-            string dir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "RDCA");
+            string dir = Path.Combine(Path.GetDirectoryName(typeof(SampleLibrary).Assembly.Location), "data", "RDCA");
             RDCAParser parser = new RDCAParser();
             parser.LoadDB("AHA", Path.Combine(dir, "AHA_RDCA_1"));
             parser.LoadDB("MIT", Path.Combine(dir, "MIT_RDCA_1"));

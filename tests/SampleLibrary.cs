@@ -21,7 +21,7 @@ namespace UniStdAssist.Tests
         {
             Root = Path.Combine(Path.GetTempPath(), "UniStdAssistTests_" + Guid.NewGuid().ToString("N"));
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Root, "data"));
-            CloudLib = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../stubs/server/CloudLib"));
+            CloudLib = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(SampleLibrary).Assembly.Location), "../../../../stubs/server/CloudLib"));
             string library = Path.Combine(RscManager.Get().RscPath, "Assistant");
             foreach (string kindDir in Directory.GetDirectories(CloudLib))
                 foreach (string categoryDir in Directory.GetDirectories(kindDir))

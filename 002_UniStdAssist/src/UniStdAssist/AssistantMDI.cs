@@ -1364,6 +1364,7 @@ namespace UniStdAssist
                         if (refStd.SDK.IsConnected == true)
                         {
                             TreeNode SubNode = node.Nodes.Add(refStd.GetSDKName() + "[" + refStd.SDK.DeviceInfo() + "]");
+                            SubNode.Tag = refStd;
                             if (refStd.SDK.IsConnected == true)
                                 SubNode.ForeColor = Color.Blue;
                             else

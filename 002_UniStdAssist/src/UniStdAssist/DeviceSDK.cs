@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.InteropServices;
-using System.Windows.Threading;
 
 namespace UniStdAssist
 {
@@ -29,7 +28,7 @@ namespace UniStdAssist
         Boolean ReturnValue;
 
         Boolean completed = false;
-        DispatcherTimer _completedTimer = null;
+        System.Windows.Forms.Timer _completedTimer = null;
 
         public InvokeSDKRoutine
              (assDeviceSDK sdk,
@@ -64,15 +63,15 @@ namespace UniStdAssist
         }
 
         /// <summary>
-        /// Checks the completion flag once a second on the dispatcher thread of the caller, so the
+        /// Checks the completion flag once a second on the UI thread of the caller, so the
         /// test resumes up to a second after Invoke returns. If Invoke never returns, the timer
         /// keeps ticking.
         /// </summary>
         public void StartTimer()
         {
-            this._completedTimer = new DispatcherTimer();
+            this._completedTimer = new System.Windows.Forms.Timer();
             _completedTimer.Tick += new EventHandler(TimerCallbackCompleted);
-            _completedTimer.Interval = new TimeSpan(0, 0, 1);
+            _completedTimer.Interval = 1000;
             _completedTimer.Start();
         }
 
@@ -515,7 +514,7 @@ namespace UniStdAssist
             if (sdk == null)
             {
                 // SECG4 is tested before SECG5, and a CMRR name containing '+' selects SDK_CMRR3P.
-                // Any other name, including BPA, gets the base class here.
+                // Any other name gets the base class here.
                 if (name.Contains("SECG4"))
                     sdk = new SDK_SECG4(name, dllPath);
                 else if (name.Contains("SECG5"))
@@ -527,6 +526,8 @@ namespace UniStdAssist
                     else
                         sdk = new SDK_CMRR3(name, dllPath);
                 }
+                else if (name.Contains("BPA"))
+                    sdk = new SDK_BPA(name, dllPath);
                 else
                     sdk = new assDeviceSDK(name, dllPath);
                 Add(sdk);

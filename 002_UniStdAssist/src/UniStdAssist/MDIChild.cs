@@ -4234,7 +4234,7 @@ namespace UniStdAssist
                 int colIdx = paramArray[report.ColIdx].Key;
                 paramStr += colParam.Title + " : " + colParam.Enums[colIdx].Key + ";";
             }
-            else if (this._ActionRunScope == assTest.TEST_SCOPE_E.TEST_WHOLE_ROW)
+            else if (this._ActionRunScope == assTest.TEST_SCOPE_E.TEST_WHOLE_ROW && rowParam != null)
             {
                 int rowIdx = paramArray[report.RowIdx].Key;
                 paramStr += rowParam.Title + " : " + rowParam.Enums[rowIdx].Key + ";";

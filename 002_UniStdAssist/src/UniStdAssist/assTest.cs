@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.IO;
-using System.Windows;
-using System.Windows.Threading;
 using BriteLor;
 
 
@@ -1543,7 +1541,7 @@ namespace UniStdAssist
         int[] _execLoopCurr = new int[16] ;            // Loop target var
 
         List<KeyValuePair<string, float>> _execVariableList;
-        DispatcherTimer _countDownTimer;
+        System.Windows.Forms.Timer _countDownTimer;
         int _countDownSecond;
         List<int> _countAlarmSeconds;
         int _countAlarmSecond;
@@ -1707,10 +1705,10 @@ namespace UniStdAssist
                 OnTimerTrigger(-_countDownSecond, true);
                 OnTimerTrigger(_countDownSecond, false);
 
-                _countDownTimer = new DispatcherTimer();
+                _countDownTimer = new System.Windows.Forms.Timer();
 
                 _countDownTimer.Tick += new EventHandler(TimerCallbackCountDown);
-                _countDownTimer.Interval = new TimeSpan(0,0,1);
+                _countDownTimer.Interval = 1000;
                 _countDownTimer.Start();
 
                 return false;
@@ -1754,9 +1752,9 @@ namespace UniStdAssist
                 // The alarm counts up from 0 and fires at each listed second in order; see
                 // TimerCallbackCountAlarm.
                 _countAlarmSecond = 0;
-                _countDownTimer = new DispatcherTimer();
+                _countDownTimer = new System.Windows.Forms.Timer();
                 _countDownTimer.Tick += new EventHandler(TimerCallbackCountAlarm);
-                _countDownTimer.Interval = new TimeSpan(0, 0, 1);
+                _countDownTimer.Interval = 1000;
                 _countDownTimer.Start();
 
                 return false;                
