@@ -29,6 +29,13 @@ namespace UniStdAssist.Tests
             } while (DateTime.Now < end);
         }
 
+        /// <summary>Handles the window messages until the condition holds, 20 s at most.</summary>
+        public static void PumpUntil(Func<bool> condition)
+        {
+            for (int i = 0; i < 2000 && !condition(); i++)
+                Pump(10);
+        }
+
         /// <summary>A shown main window with the standard's window open and active.</summary>
         public static AssistantMDI OpenStandard(string dirName)
         {

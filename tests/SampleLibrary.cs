@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using UniStdAssist;
 using Xunit;
 
@@ -16,11 +18,20 @@ namespace UniStdAssist.Tests
     {
         public static readonly string Root;
         public static readonly string CloudLib;
+        /// <summary>The port the program's web requests go to (http_proxy), see StandIn.</summary>
+        public static readonly int ProxyPort;
 
         static SampleLibrary()
         {
             Root = Path.Combine(Path.GetTempPath(), "UniStdAssistTests_" + Guid.NewGuid().ToString("N"));
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Root, "data"));
+            Environment.SetEnvironmentVariable("HOME", Directory.CreateDirectory(Path.Combine(Root, "home")).FullName);
+            // The servers' stand-in listens here while a test runs it; otherwise requests fail.
+            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            ProxyPort = ((IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + ProxyPort);
             CloudLib = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(SampleLibrary).Assembly.Location), "../../../../stubs/server/CloudLib"));
             string library = Path.Combine(RscManager.Get().RscPath, "Assistant");
             foreach (string kindDir in Directory.GetDirectories(CloudLib))

@@ -10,6 +10,7 @@
 #include <stdlib.h>
 #include <stdio.h>
 #include <string.h>
+#include <sys/stat.h>
 
 static int last_error;
 
@@ -37,7 +38,7 @@ int GetLastError(void)
     return last_error;
 }
 
-/* Answers every folder id with $HOME/Downloads as a UTF-16 string from malloc. */
+/* Answers every folder id with $HOME/Downloads, made if missing, as a UTF-16 string from malloc. */
 int SHGetKnownFolderPath(const void *rfid, unsigned flags, void *token, uint16_t **path)
 {
     const char *home = getenv("HOME");
@@ -47,6 +48,7 @@ int SHGetKnownFolderPath(const void *rfid, unsigned flags, void *token, uint16_t
     if (!home)
         return -1;
     n = (size_t)snprintf(buf, sizeof buf, "%s/Downloads", home);
+    mkdir(buf, 0755);
     *path = malloc((n + 1) * sizeof(uint16_t));
     if (!*path)
         return -1;

@@ -1467,12 +1467,6 @@ namespace UniStdAssist
 
         private void UpdateToolCheck()
         {
-            // The ignored app version is cleared and saved before every check. Because of this,
-            // the value read for the worker below is always empty here, and every newer version is
-            // offered again.
-            Properties.Settings.Default.IgnoreVersionAP = "";
-            Properties.Settings.Default.Save();
-
             ToolLiveUpdate cloudUpdate = new ToolLiveUpdate();
             // The delegate is assigned after the thread object is created but before Start. This
             // order is required so the worker never runs without a callback.

@@ -1,0 +1,139 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using UniStdAssist;
+using Xunit;
+
+namespace UniStdAssist.Tests
+{
+    public class CloudTests
+    {
+        static void WaitFor(CloudServer cloud)
+        {
+            for (int i = 0; i < 300 && cloud._downloanding; i++)
+                Thread.Sleep(100);
+            Assert.False(cloud._downloanding);
+            Assert.Null(cloud._downloadErrMsg);
+        }
+
+        [Fact]
+        public void CloudCatalogueListsTheLibraryAndDownloadsAStandard()
+        {
+            string local = Path.Combine(RscManager.Get().RscPath, "Assistant", "NIBP.BPA");
+            Assert.NotNull(SampleLibrary.Manager);
+            using (new StandIn())
+            {
+                var standards = new List<assStandard>();
+                var trfs = new List<assStandard>();
+                CloudServer cloud = new CloudServer();
+                cloud.ConnectCloudServer(standards, trfs);
+                WaitFor(cloud);
+                Assert.Equal(new[] { "CMRR3.CMRR3", "CMRR3P.CMRR3+", "IEC60601-2-25.SECG4", "JJG1041.SECG5", "NIBP.BPA", "YY1139.SECG4" },
+                    standards.Select(s => s.GetDirName()).OrderBy(n => n).ToArray());
+                Assert.Equal("YY 1139-2013", trfs.Single().Name);
+
+                Directory.Delete(local, true);
+                cloud.DownloadCloud(standards.Single(s => s.GetDirName() == "NIBP.BPA"));
+                WaitFor(cloud);
+            }
+            Assert.True(File.Exists(Path.Combine(local, "NIBP.xml")));
+            Assert.True(File.Exists(Path.Combine(local, "BPA.dll")));
+        }
+
+        [Fact]
+        public void UpdateCheckOffersStandardsNewerInTheCloud()
+        {
+            Assert.NotNull(SampleLibrary.Manager);
+            string root = Path.Combine(SampleLibrary.Root, "newer");
+            SampleLibrary.CopyFolder(Path.Combine(SampleLibrary.CloudLib), Path.Combine(root, "CloudLib"));
+            string xml = Path.Combine(root, "CloudLib", "Assistant", "CMRR", "CMRR3.CMRR3", "CMRR3.xml");
+            File.WriteAllText(xml, File.ReadAllText(xml).Replace("DateTime=\"2026-03-01 09:00:00\"", "DateTime=\"2026-09-01 09:00:00\""));
+            List<KeyValuePair<assStandard, assStandard>> offered = null;
+            using (new StandIn(root))
+            {
+                CloudServer cloud = new CloudServer();
+                cloud.PromptUpdate = list => offered = list;
+                cloud.CheckLatestVersionThread();
+            }
+            var update = offered.Single();
+            Assert.Same(SampleLibrary.Manager.FindAssistant("CMRR3.CMRR3"), update.Key);
+            Assert.Equal(9, update.Value.Version.Month);
+        }
+
+        [Fact]
+        public void ToolUpdateIsDownloadedOfferedAndCanBeIgnored()
+        {
+            Assert.NotNull(SampleLibrary.Manager);
+            string package = Path.Combine(SampleLibrary.Root, "home", "Downloads", "UniStdAssist_1.1.0.zip");
+            string message = null;
+            using (new StandIn())
+            {
+                using (AssistantMDI mdi = new AssistantMDI())
+                {
+                    Driver.WhileModal(() => { mdi.Show(); Driver.PumpUntil(() => message != null); }, forms =>
+                    {
+                        Form prompt = forms.FirstOrDefault(f => f is LiveUpdateConfirmForm);
+                        if (prompt == null)
+                            return false;
+                        message = Driver.Find<Label>(prompt, "labelMessage").Text;
+                        // The package is downloaded before the question, and removed on No.
+                        Assert.True(File.Exists(package));
+                        Driver.Find<CheckBox>(prompt, "checkIgnore").Checked = true;
+                        Driver.Post(prompt, () => Driver.Find<Button>(prompt, "buttonNo").PerformClick());
+                        return true;
+                    });
+                }
+                Assert.Contains("1.1.0.0", message);
+                Assert.False(File.Exists(package));
+                // Once ignored, the same version is not offered again.
+                using (AssistantMDI mdi = new AssistantMDI())
+                {
+                    mdi.Show();
+                    Driver.Pump(3000);
+                    Assert.DoesNotContain(Application.OpenForms.Cast<Form>(), f => f is LiveUpdateConfirmForm);
+                }
+            }
+        }
+
+        [Fact]
+        public void RefusedLoginLeavesTheTRFLicenceCheckFailing()
+        {
+            Assert.NotNull(SampleLibrary.Manager);
+            string refusal = null;
+            bool loggedIn = true;
+            using (new StandIn())
+            {
+                bool clicked = false;
+                Driver.WhileModal(() => loggedIn = MivoZa.ServerLoginForm.Login("trf-2-25", "tester"), forms =>
+                {
+                    Form box = forms.FirstOrDefault(f => f.Text == "Server Responce Error");
+                    if (box != null)
+                    {
+                        refusal = box.Text;
+                        box.BeginInvoke(new System.Action(box.Close));
+                        return false;
+                    }
+                    Form login = forms.FirstOrDefault(f => f is MivoZa.ServerLoginForm);
+                    if (login == null)
+                        return refusal != null;
+                    if (!clicked)
+                    {
+                        clicked = true;
+                        Driver.Find<TextBox>(login, "textPassword").Text = "secret";
+                        Driver.Post(login, () => Driver.Find<Button>(login, "btnLogin").PerformClick());
+                    }
+                    else if (refusal != null)
+                    {
+                        login.Close();
+                        return true;
+                    }
+                    return false;
+                });
+                Assert.False(loggedIn);
+                Assert.False(MivoZa.ServerLoginForm.Checkout("trf-2-25", out string reason, out int days));
+            }
+        }
+    }
+}
