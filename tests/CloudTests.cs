@@ -32,7 +32,7 @@ namespace UniStdAssist.Tests
                 WaitFor(cloud);
                 Assert.Equal(new[] { "CMRR3.CMRR3", "CMRR3P.CMRR3+", "IEC60601-2-25.SECG4", "JJG1041.SECG5", "NIBP.BPA", "YY1139.SECG4" },
                     standards.Select(s => s.GetDirName()).OrderBy(n => n).ToArray());
-                Assert.Equal("YY 1139-2013", trfs.Single().Name);
+                Assert.Equal(new[] { "IEC 60601-2-25:2011", "YY 1139-2013" }, trfs.Select(t => t.Name).OrderBy(n => n).ToArray());
 
                 Directory.Delete(local, true);
                 cloud.DownloadCloud(standards.Single(s => s.GetDirName() == "NIBP.BPA"));

@@ -143,14 +143,15 @@ namespace UniStdAssist.Tests
             {
                 mdi.Show();
                 Driver.Pump();
-                assStandard trf = SampleLibrary.Manager.TRF_list.Single();
-                CmdCenter.RunCmd("CMD_MDI_treeView_TRF_NodeMouseClick", new int[] { 0, 0 });
+                assStandard trf = SampleLibrary.Manager.TRF_list.Single(t => t.GetDirName() == "YY1139.TRF");
+                int node = SampleLibrary.Manager.TRF_list.IndexOf(trf);
+                CmdCenter.RunCmd("CMD_MDI_treeView_TRF_NodeMouseClick", new int[] { node, 0 });
                 Assert.False(trf.RefStandardUsedArray[0]);
                 Assert.True(File.Exists(trf.GetUnuseRefPath()));
                 trf.RefStandardUsedArray[0] = true;
                 trf.ReadUnuseRefStd();
                 Assert.False(trf.RefStandardUsedArray[0]);
-                CmdCenter.RunCmd("CMD_MDI_treeView_TRF_NodeMouseClick", new int[] { 0, 0 });
+                CmdCenter.RunCmd("CMD_MDI_treeView_TRF_NodeMouseClick", new int[] { node, 0 });
                 Assert.True(trf.RefStandardUsedArray[0]);
             }
         }
