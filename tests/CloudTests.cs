@@ -30,7 +30,7 @@ namespace UniStdAssist.Tests
                 CloudServer cloud = new CloudServer();
                 cloud.ConnectCloudServer(standards, trfs);
                 WaitFor(cloud);
-                Assert.Equal(new[] { "CMRR3.CMRR3", "CMRR3P.CMRR3+", "IEC60601-2-25.SECG4", "JJG1041.SECG5", "NIBP.BPA", "YY1139.SECG4" },
+                Assert.Equal(new[] { "CMRR3.CMRR3", "CMRR3P.CMRR3+", "Forms.CMRR3", "IEC60601-2-25.SECG4", "JJG1041.SECG5", "NIBP.BPA", "YY1139.SECG4" },
                     standards.Select(s => s.GetDirName()).OrderBy(n => n).ToArray());
                 Assert.Equal(new[] { "IEC 60601-2-25:2011", "YY 1139-2013" }, trfs.Select(t => t.Name).OrderBy(n => n).ToArray());
 

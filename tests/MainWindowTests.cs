@@ -21,13 +21,13 @@ namespace UniStdAssist.Tests
                 TreeView trf = Driver.Find<TreeView>(mdi, "treeView_TRF");
                 TreeView lib = Driver.Find<TreeView>(mdi, "treeView_Library");
                 Assert.EndsWith("(2) ", Driver.Find<TabPage>(mdi, "tabPage_TRF").Text);
-                Assert.EndsWith("(4) ", Driver.Find<TabPage>(mdi, "tabPage_Lib").Text);
+                Assert.EndsWith("(5) ", Driver.Find<TabPage>(mdi, "tabPage_Lib").Text);
                 Assert.Equal(SampleLibrary.Manager.TRF_list, trf.Nodes.Cast<TreeNode>().Select(n => n.Tag));
 
                 // The standards paired with the TRFs stay out of the library tree.
                 Driver.Find<RadioButton>(mdi, "radioButton_LibAll").Checked = true;
                 Assert.Equal(new[] { "Common mode rejection (CMRR3)[CMRR3]", "Common mode rejection (CMRR3+)[CMRR3+]",
-                    "JJG 1041-2008[SECG5]", "NIBP simulator check[BPA]" }, Texts(lib.Nodes));
+                    "JJG 1041-2008[SECG5]", "NIBP simulator check[BPA]", "Report forms sample[CMRR3]" }, Texts(lib.Nodes));
 
                 Driver.Find<RadioButton>(mdi, "radioButton_LibByDevice").Checked = true;
                 Assert.Equal(new[] { "BPA", "CMRR3", "CMRR3+", "SECG5" }, Texts(lib.Nodes));
@@ -35,7 +35,7 @@ namespace UniStdAssist.Tests
 
                 Driver.Find<RadioButton>(mdi, "radioButton_LibByStd").Checked = true;
                 Assert.Equal(new[] { "Common mode rejection (CMRR3)", "Common mode rejection (CMRR3+)",
-                    "JJG 1041-2008", "NIBP simulator check" }, Texts(lib.Nodes));
+                    "JJG 1041-2008", "NIBP simulator check", "Report forms sample" }, Texts(lib.Nodes));
                 Assert.Equal(new[] { "BPA[NIBP simulator check]" }, Texts(lib.Nodes.Cast<TreeNode>().Single(n => n.Text == "NIBP simulator check").Nodes));
             }
         }

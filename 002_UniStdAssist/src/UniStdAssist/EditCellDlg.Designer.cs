@@ -174,7 +174,6 @@ namespace UniStdAssist
             // button_OK
             // 
             resources.ApplyResources(this.button_OK, "button_OK");
-            this.button_OK.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.button_OK.Name = "button_OK";
             this.button_OK.UseVisualStyleBackColor = true;
             this.button_OK.Click += new System.EventHandler(this.button_OK_Click);

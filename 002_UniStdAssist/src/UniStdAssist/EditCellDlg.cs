@@ -520,7 +520,9 @@ namespace UniStdAssist
                     _nextLabel = null;
                 }
 
-                if (button_Right.Visible)
+                // The first call comes from the constructor, before the dialog is shown, when
+                // Visible still reads false; the scope tells which forward button is in use.
+                if (_runScope == assTest.TEST_SCOPE_E.TEST_WHOLE_ROW)
                 {
                     button_Right.Enabled = (-1 != _nextEnumIdx);
                 }
@@ -620,6 +622,9 @@ namespace UniStdAssist
         private void button_OK_Click(object sender, EventArgs e)
         {
             CmdCenter.RunCmd("CMD_button_OK_Click");
+            // The dialog closes only after the value is stored: Mono closes a modal form as soon
+            // as a button's DialogResult is applied, before the button's Click runs.
+            DialogResult = DialogResult.OK;
         }
 
         private void button_Apply_Click(object sender, EventArgs e)
