@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System;
 using System.IO;
 using System.Linq;
-using System.Windows.Threading;
 
 namespace BriteLor
 {
@@ -141,8 +140,8 @@ namespace BriteLor
         }
 
         private static System.IO.StreamReader _player = null;
-        private static DispatcherTimer _ProcedureTimer = null;
-        private static List<DispatcherTimer> _dialogTimerList = new List<DispatcherTimer>();
+        private static Timer _ProcedureTimer = null;
+        private static List<Timer> _dialogTimerList = new List<Timer>();
 
         private static System.IO.StreamWriter _logger = null;
 
@@ -253,11 +252,10 @@ namespace BriteLor
                 _player = null;
                 return;
             }
-            _ProcedureTimer = new DispatcherTimer();
+            _ProcedureTimer = new Timer();
             _ProcedureTimer.Tick += TimerCallbackProcedure;
-            // TimeSpan(long) counts 100-nanosecond ticks, so 3000 ticks is 0.3 ms. In effect every
-            // dispatcher pass reads the next line.
-            _ProcedureTimer.Interval = new TimeSpan(3000);
+            // 1 ms: in effect every pass of the message loop reads the next line.
+            _ProcedureTimer.Interval = 1;
             _ProcedureTimer.Start();
         }
 
@@ -270,11 +268,11 @@ namespace BriteLor
         {
             if (_player == null)
                 return;
-            DispatcherTimer timer = new DispatcherTimer();
+            Timer timer = new Timer();
             timer.Tick += TimerCallbackDialog;
-            // Same 3000-tick interval as the procedure timer. While a modal dialog runs its own
-            // message loop, this timer keeps reading lines from the same shared reader.
-            timer.Interval = new TimeSpan(3000);
+            // Same interval as the procedure timer. While a modal dialog runs its own message
+            // loop, this timer keeps reading lines from the same shared reader.
+            timer.Interval = 1;
             timer.Start();
             _dialogTimerList.Add(timer);
         }
@@ -332,7 +330,7 @@ namespace BriteLor
         {
             _player.Close();
             _player = null;
-            foreach (DispatcherTimer timer in _dialogTimerList)
+            foreach (Timer timer in _dialogTimerList)
                 timer.Stop();
             _dialogTimerList.Clear();
             // _ProcedureTimer is set only by Replay. If _player came from elsewhere it would be

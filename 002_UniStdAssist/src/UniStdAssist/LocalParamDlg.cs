@@ -45,7 +45,7 @@ namespace UniStdAssist
             }
 
             CmdCenter.RegCmd("EVT_LocalParamDlg_SetValues", WRAPs[0], new CmdCenter.PARAM_TYPE[] { CmdCenter.PARAM_TYPE.PARAM_ARRAY_INT });
-            CmdCenter.RegCmd("EVT_LocalParamDlg_FormClosed", WRAPs[1], new CmdCenter.PARAM_TYPE[] { CmdCenter.PARAM_TYPE.PARAM_INT });
+            CmdCenter.RegCmd("EVT_LocalParamDlg_FormClosed", WRAPs[1], new CmdCenter.PARAM_TYPE[] { CmdCenter.PARAM_TYPE.PARAM_DIALOG_RESULT });
         }
 
         /// <summary>

@@ -232,6 +232,10 @@ namespace UniStdAssist
         }
         private void CmdCenter_Deactivate(object sender, EventArgs e)
         {
+            // Mono raises a newly shown child's Activated before the former child's Deactivate:
+            // the names then belong to the active child already.
+            if (this.MdiParent != null && this.MdiParent.ActiveMdiChild != null && this.MdiParent.ActiveMdiChild != this)
+                return;
             this.CmdCenter_unregisterCommands();
 
         }
