@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
+using BriteLor;
 using UniStdAssist;
 using Xunit;
 
@@ -40,6 +41,90 @@ namespace UniStdAssist.Tests
             }
             Assert.True(File.Exists(Path.Combine(local, "NIBP.xml")));
             Assert.True(File.Exists(Path.Combine(local, "BPA.dll")));
+        }
+
+        static TreeNode FindNode(TreeNodeCollection nodes, string dirName)
+        {
+            foreach (TreeNode node in nodes)
+            {
+                if (node.Tag is assStandard std && std.GetDirName() == dirName)
+                    return node;
+                TreeNode inner = FindNode(node.Nodes, dirName);
+                if (inner != null)
+                    return inner;
+            }
+            return null;
+        }
+
+        [Fact]
+        public void CloudDialogUpdatesRemovesAndDownloadsAgain()
+        {
+            const string dirName = "CMRR3P.CMRR3+";
+            Assert.NotNull(SampleLibrary.Manager);
+            string root = Path.Combine(SampleLibrary.Root, "newerPlus");
+            SampleLibrary.CopyFolder(SampleLibrary.CloudLib, Path.Combine(root, "CloudLib"));
+            string xml = Path.Combine(root, "CloudLib", "Assistant", "CMRR", dirName, "CMRR3P.xml");
+            File.WriteAllText(xml, File.ReadAllText(xml).Replace("DateTime=\"2026-03-01 09:00:00\"", "DateTime=\"2026-09-01 09:00:00\""));
+            int step = 0, updatedMonth = 0;
+            bool downloadableAfterRemove = false;
+            using (AssistantMDI mdi = new AssistantMDI())
+            {
+                mdi.Show();
+                Driver.Pump(500);
+                using (new StandIn(root))
+                {
+                    Driver.WhileModal(() => CmdCenter.RunCmd("CMD_toolStripMenuItem_Connect_Click"), forms =>
+                    {
+                        // The main window's own update check may still offer the newer standard.
+                        Form offer = forms.FirstOrDefault(f => f is CloudUpdateConfirmForm);
+                        if (offer != null)
+                        {
+                            offer.Close();
+                            return false;
+                        }
+                        CloudLibDlg dlg = forms.OfType<CloudLibDlg>().FirstOrDefault();
+                        if (dlg == null || forms.Any(f => f is DownloadDlg) || step % 2 == 1)
+                            return false;
+                        TreeView cloudTree = Driver.Find<TreeView>(dlg, "treeView_Library");
+                        if (step == 0)
+                        {
+                            if (FindNode(cloudTree.Nodes, dirName) == null)
+                                return false;
+                            cloudTree.SelectedNode = FindNode(cloudTree.Nodes, dirName);
+                            step = 1;
+                            Driver.Post(dlg, () => { CmdCenter.RunCmd("CMD_button_Update_Click"); step = 2; });
+                        }
+                        else if (step == 2)
+                        {
+                            updatedMonth = ((assStandard)FindNode(Driver.Find<TreeView>(mdi, "treeView_Library").Nodes, dirName).Tag).Version.Month;
+                            TreeView localTree = Driver.Find<TreeView>(dlg, "treeView_LocalLibrary");
+                            localTree.SelectedNode = FindNode(localTree.Nodes, dirName);
+                            step = 3;
+                            Driver.Post(dlg, () => { CmdCenter.RunCmd("CMD_button_Remove_Click"); step = 4; });
+                        }
+                        else if (step == 4)
+                        {
+                            cloudTree.SelectedNode = cloudTree.Nodes[0];
+                            cloudTree.SelectedNode = FindNode(cloudTree.Nodes, dirName);
+                            downloadableAfterRemove = Driver.Find<Button>(dlg, "button_Download").Enabled;
+                            step = 5;
+                            Driver.Post(dlg, () => { CmdCenter.RunCmd("CMD_button_Download_Click"); step = 6; });
+                        }
+                        else
+                        {
+                            dlg.Close();
+                            return true;
+                        }
+                        return false;
+                    });
+                }
+            }
+            Assert.Equal(9, updatedMonth);
+            Assert.True(downloadableAfterRemove);
+            Assert.Equal(9, SampleLibrary.Manager.FindAssistant(dirName).Version.Month);
+            // The sample copy is put back for the other tests.
+            SampleLibrary.CopyFolder(Path.Combine(SampleLibrary.CloudLib, "Assistant", "CMRR", dirName), Path.Combine(RscManager.Get().RscPath, "Assistant", dirName));
+            SampleLibrary.Manager.Reload();
         }
 
         [Fact]

@@ -1184,6 +1184,8 @@ namespace UniStdAssist
                 return;
 
             AssistantManager.Get().Reload();        // reload local assistant
+            ((AssistantMDI)Application.OpenForms[0]).RebuildTree();
+            syncLocalTree();
 
             _activeCloudNode.ForeColor = Color.Gray;
         }
@@ -1309,7 +1311,7 @@ namespace UniStdAssist
             // The cloud node is found by directory name in either cloud tree, since the old node
             // references are gone after the rebuild.
             if ((cloudNode = findCloudTreeNode(stdDir_XMLPATH)) != null)
-                cloudNode.ForeColor = Color.Black;
+                cloudNode.ForeColor = _colorCloud;
         }
     }
 }
