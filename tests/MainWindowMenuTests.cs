@@ -53,13 +53,13 @@ namespace UniStdAssist.Tests
         }
 
         /// <summary>The user data of the standard, emptied, and the standard read again.</summary>
-        static string CleanUsrDir()
+        static string CleanUsrDir(string standard = Standard)
         {
             Assert.NotNull(SampleLibrary.Manager);
-            string dir = Path.Combine(RscManager.Get().UsrPath, Standard);
+            string dir = Path.Combine(RscManager.Get().UsrPath, standard);
             if (Directory.Exists(dir))
                 Directory.Delete(dir, true);
-            SampleLibrary.Open(Standard);
+            SampleLibrary.Open(standard);
             return dir;
         }
 
@@ -249,14 +249,16 @@ namespace UniStdAssist.Tests
         }
 
         /// <summary>
-        /// data/Replay/JJG1041.SECG5.txt is the log of a session of the program: the standard
-        /// reopened at start, its check box parameter set, the 1 Hz cell edited to 1002.
+        /// data/Replay/Session.txt is the log of a session of the program: the standard
+        /// reopened at start, its check box parameter set, the 1 Hz cell edited to 1002; then
+        /// CMRR3, whose name holds parentheses, opened and its 10 V cell edited to 77.
         /// </summary>
         [Fact]
         public void ReplayPlaysARecordedSessionIntoTheUserData()
         {
             string dir = CleanUsrDir();
-            string file = Path.Combine(Path.GetDirectoryName(typeof(SampleLibrary).Assembly.Location), "data", "Replay", Standard + ".txt");
+            string cmrr = CleanUsrDir("CMRR3.CMRR3");
+            string file = Path.Combine(Path.GetDirectoryName(typeof(SampleLibrary).Assembly.Location), "data", "Replay", "Session.txt");
             using (AssistantMDI mdi = new AssistantMDI())
             {
                 mdi.Show();
@@ -269,10 +271,11 @@ namespace UniStdAssist.Tests
                     CmdCenter.Replay(file);
                     Driver.PumpUntil(() => ended);
                 }, forms => ended = !CmdCenter.IsReplay() && !forms.Any(f => f.Modal), 20);
-                Assert.Equal(Standard, ((MDIChild)mdi.ActiveMdiChild).Standard.GetDirName());
+                Assert.Equal("CMRR3.CMRR3", ((MDIChild)mdi.ActiveMdiChild).Standard.GetDirName());
             }
             Assert.Equal(new[] { "Warmup" }, File.ReadAllLines(Path.Combine(dir, "GlobalParameter")));
             Assert.Equal(new[] { "-1 -1 1", "1002 False" }, File.ReadAllLines(Path.Combine(dir, "6.1.txt")));
+            Assert.Equal(new[] { "-1 -1 0", "77 False" }, File.ReadAllLines(Path.Combine(cmrr, "7.1.txt")));
         }
 
         /// <summary>

@@ -362,24 +362,22 @@ namespace BriteLor
             KeyValuePair<CmdCenter.PARAM_TYPE[], CmdCenter.CMD_GENERIC> pair;
             if (!_cmdMap.TryGetValue(msg, out pair))
                 return;
-            // The text after '(' includes the closing ')'. _SolveParams drops it as a separator.
-            // For example "Open(5,x)" gives the pieces "5" and "x".
+            // The text after '(' includes the closing ')'. _SolveParams ends the values at the
+            // line's last ')'. For example "Open(5,x)" gives the pieces "5" and "x".
             string paramsLine = cmdLine.Substring(nParamStart + 1);
             pair.Value(_SolveParams(pair.Key, paramsLine));
         }
 
         private static object[] _SolveParams(PARAM_TYPE[] types, string paramLine)
         {
-            // Splitting on ',' and ')' means a value that itself contains a comma or a closing
-            // parenthesis is cut into extra pieces. A value that is empty text disappears, so the
-            // later values shift one slot left.
-            string[] paramList = paramLine.Split(new char[] { ',', ')' }, StringSplitOptions.RemoveEmptyEntries);
+            // The text before the last ')' is split on ',' into at most one piece per type, so a
+            // value may hold ')', and the last value may hold ','. A value that is empty text
+            // disappears, so the later values shift one slot left.
+            string[] paramList = paramLine.Substring(0, paramLine.LastIndexOf(')')).Split(new char[] { ',' }, types.Length, StringSplitOptions.RemoveEmptyEntries);
 
             object[] resultList = new object[types.Length];
 
-            // This loop runs over the pieces found, not over the declared types. If the line has
-            // more pieces than types, indexing types throws. If it has fewer, the trailing slots
-            // stay null.
+            // If the line has fewer pieces than types, the trailing slots stay null.
             for (int i = 0; i < paramList.Length; i++)
                 resultList[i] = _CvtStr(types[i], paramList[i]);
 
