@@ -15,9 +15,9 @@ namespace UniStdAssist.Tests
         static readonly string Data = Path.Combine(Path.GetDirectoryName(typeof(SampleLibrary).Assembly.Location), "data");
 
         /// <summary>Enters a result into a report cell as the run window's editor does.</summary>
-        static void Enter(assTest test, int row, int col, float value)
+        static void Enter(assTest test, int row, int col, float value, int tab = -1)
         {
-            test.FillParamArray(row, col, -1, out KeyValuePair<int, object>[] paramArray);
+            test.FillParamArray(row, col, tab, out KeyValuePair<int, object>[] paramArray);
             test.SolvePassCheck(paramArray).SolveOverflow(paramArray, value, out bool overflow, out float dev);
             test.UpdateReportValue(paramArray.Select(kv => kv.Key).ToArray(), value, overflow, dev);
         }
@@ -137,9 +137,10 @@ namespace UniStdAssist.Tests
         }
 
         [Fact]
-        public void TablesAreWrittenToWordPlainAndFolded()
+        public void TablesAreWrittenToWordPlainFoldedAndTabbed()
         {
             assStandard std = SampleLibrary.Open("YY1139.SECG4");
+            assStandard forms = SampleLibrary.Open("Forms.CMRR3");
             try
             {
                 std.CleanReportValue();
@@ -162,10 +163,24 @@ namespace UniStdAssist.Tests
                     Assert.Contains("<tr><td style=\"border:1px solid\"></td><td style=\"border:1px solid\">40 Hz</td>", folded);
                     Assert.Contains("<tr><td style=\"border:1px solid\">1 mV</td><td style=\"border:1px solid; color:#FF0000\">0.8</td>", folded);
                 }
+
+                // A tabbed report: each tab's table follows its tab's line.
+                forms.CleanGlobalParameter();
+                forms.CleanReportValue();
+                Enter(forms.Records[2].Tests[0], 0, 0, 2.5f, 0);
+                Enter(forms.Records[2].Tests[0], 0, 0, 5f, 1);
+                using (AssistantMDI mdi = Driver.OpenStandard("Forms.CMRR3"))
+                {
+                    string tabbed = File.ReadAllText(OutputTable(mdi, 2));
+                    Assert.InRange(tabbed.IndexOf("Paper speed : 25 mm/s"), 0, tabbed.IndexOf("<table"));
+                    Assert.InRange(tabbed.IndexOf("Paper speed : 50 mm/s"), tabbed.IndexOf(">2.5<"), tabbed.LastIndexOf("<table"));
+                    Assert.InRange(tabbed.IndexOf(">5<"), tabbed.LastIndexOf("<table"), tabbed.Length);
+                }
             }
             finally
             {
                 std.CleanReportValue();
+                forms.CleanReportValue();
             }
         }
 

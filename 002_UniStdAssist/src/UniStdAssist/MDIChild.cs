@@ -4835,9 +4835,9 @@ namespace UniStdAssist
 
         /// <summary>
         /// Writes the test's report table into the document at the range, walking the report as
-        /// TRFChild's _fillHTMLTable does: one table per tab entry when the report has a tab
-        /// enumeration, the folded layout when there are more than 9 columns. Values that fail
-        /// their pass check are red.
+        /// TRFChild's _fillHTMLTable does: one table per tab entry, after the tab's line, when the
+        /// report has a tab enumeration, the folded layout when there are more than 9 columns.
+        /// Values that fail their pass check are red.
         /// </summary>
         protected void _fillTRFTable(Microsoft.Office.Interop.Word._Document wrdDoc, Microsoft.Office.Interop.Word.Range range, assTest test)
         {
@@ -4854,6 +4854,14 @@ namespace UniStdAssist
             bool bFold = colRec.Enums.Length > 9;
             for (int t = 0; t < nTabNum; t++)
             {
+                if (tabRec != null)
+                {
+                    // Each tab's table follows its "Title : Key" line, as _createTableHTML writes it.
+                    string tabTitle = tabRec.Title + " : " + tabRec.Enums[t].Key;
+                    range.Text = tabTitle;
+                    object oTitleEnd = range.Start + tabTitle.Length;
+                    range = wrdDoc.Range(ref oTitleEnd, ref oTitleEnd);
+                }
                 Microsoft.Office.Interop.Word.Table table = bFold ? _createFoldTableTRF(wrdDoc, range, test, rowRec, colRec)
                     : _createTableTRF(wrdDoc, range, test, rowRec, colRec);
                 for (int r = 0; r < nRowNum; r++)
