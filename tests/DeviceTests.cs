@@ -84,6 +84,25 @@ namespace UniStdAssist.Tests
         }
 
         [Fact]
+        public void RunParametersAreAskedForAndPassedToTheRoutines()
+        {
+            using (AssistantMDI mdi = Driver.OpenStandard("JJG1041.SECG5"))
+            {
+                assTest test = OpenTest(mdi, 0);
+                string routines = null;
+                Driver.RunTest(2, 2, 0, run => routines = Driver.Find<TextBox>(run, "textBox_SDKRoutines").Text, local =>
+                {
+                    Panel content = Driver.Find<Panel>(local, "panel_Content");
+                    content.Controls.OfType<NumericUpDown>().Single().Value = 2.5m;
+                    content.Controls.OfType<ComboBox>().Single().SelectedIndex = 0;
+                });
+                Assert.Contains("SetSineWave(2.5, 1000)", routines);
+                Assert.Contains("ReadPeriod(0)", routines);
+                Assert.Equal(1000f, test.SolveReportValue(-1, -1, 1).Value);
+            }
+        }
+
+        [Fact]
         public void BPARunsItsRoutinesOnWorkerThreads()
         {
             using (AssistantMDI mdi = Driver.OpenStandard("NIBP.BPA"))

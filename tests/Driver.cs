@@ -87,14 +87,22 @@ namespace UniStdAssist.Tests
         /// Starts the run of the selected test from a report cell and answers the run window:
         /// runtime variables get the value, Continue is pressed when offered, the result editor
         /// that opens at the end is cancelled, and the window is closed when the run ends.
-        /// inspect sees the run window on every step.
+        /// inspect sees the run window on every step; runParams fills the run parameters that
+        /// LocalParamDlg asks for before the run, and OK is pressed.
         /// </summary>
-        public static void RunTest(int col, int row, decimal variableValue, Action<Form> inspect = null)
+        public static void RunTest(int col, int row, decimal variableValue, Action<Form> inspect = null, Action<Form> runParams = null)
         {
             CmdCenter.RunCmd("EVT_cellLabel_Click", col, row);
             bool pressed = false;
             WhileModal(() => CmdCenter.RunCmd("CMD_toolStripMenuItem_Play_Click"), forms =>
             {
+                Form local = forms.FirstOrDefault(f => f is LocalParamDlg);
+                if (local != null)
+                {
+                    runParams(local);
+                    Post(local, () => Find<Button>(local, "button_OK").PerformClick());
+                    return false;
+                }
                 Form edit = forms.FirstOrDefault(f => f is EditCellDlg);
                 if (edit != null)
                 {
