@@ -67,64 +67,70 @@ namespace UniStdAssist.Tests
             File.WriteAllText(xml, File.ReadAllText(xml).Replace("DateTime=\"2026-03-01 09:00:00\"", "DateTime=\"2026-09-01 09:00:00\""));
             int step = 0, updatedMonth = 0;
             bool downloadableAfterRemove = false;
-            using (AssistantMDI mdi = new AssistantMDI())
+            try
             {
-                mdi.Show();
-                Driver.Pump(500);
-                using (new StandIn(root))
+                using (AssistantMDI mdi = new AssistantMDI())
                 {
-                    Driver.WhileModal(() => CmdCenter.RunCmd("CMD_toolStripMenuItem_Connect_Click"), forms =>
+                    mdi.Show();
+                    Driver.Pump(500);
+                    using (new StandIn(root))
                     {
-                        // The main window's own update check may still offer the newer standard.
-                        Form offer = forms.FirstOrDefault(f => f is CloudUpdateConfirmForm);
-                        if (offer != null)
+                        Driver.WhileModal(() => CmdCenter.RunCmd("CMD_toolStripMenuItem_Connect_Click"), forms =>
                         {
-                            offer.Close();
-                            return false;
-                        }
-                        CloudLibDlg dlg = forms.OfType<CloudLibDlg>().FirstOrDefault();
-                        if (dlg == null || forms.Any(f => f is DownloadDlg) || step % 2 == 1)
-                            return false;
-                        TreeView cloudTree = Driver.Find<TreeView>(dlg, "treeView_Library");
-                        if (step == 0)
-                        {
-                            if (FindNode(cloudTree.Nodes, dirName) == null)
+                            // The main window's own update check may still offer the newer standard.
+                            Form offer = forms.FirstOrDefault(f => f is CloudUpdateConfirmForm);
+                            if (offer != null)
+                            {
+                                offer.Close();
                                 return false;
-                            cloudTree.SelectedNode = FindNode(cloudTree.Nodes, dirName);
-                            step = 1;
-                            Driver.Post(dlg, () => { CmdCenter.RunCmd("CMD_button_Update_Click"); step = 2; });
-                        }
-                        else if (step == 2)
-                        {
-                            updatedMonth = ((assStandard)FindNode(Driver.Find<TreeView>(mdi, "treeView_Library").Nodes, dirName).Tag).Version.Month;
-                            TreeView localTree = Driver.Find<TreeView>(dlg, "treeView_LocalLibrary");
-                            localTree.SelectedNode = FindNode(localTree.Nodes, dirName);
-                            step = 3;
-                            Driver.Post(dlg, () => { CmdCenter.RunCmd("CMD_button_Remove_Click"); step = 4; });
-                        }
-                        else if (step == 4)
-                        {
-                            cloudTree.SelectedNode = cloudTree.Nodes[0];
-                            cloudTree.SelectedNode = FindNode(cloudTree.Nodes, dirName);
-                            downloadableAfterRemove = Driver.Find<Button>(dlg, "button_Download").Enabled;
-                            step = 5;
-                            Driver.Post(dlg, () => { CmdCenter.RunCmd("CMD_button_Download_Click"); step = 6; });
-                        }
-                        else
-                        {
-                            dlg.Close();
-                            return true;
-                        }
-                        return false;
-                    });
+                            }
+                            CloudLibDlg dlg = forms.OfType<CloudLibDlg>().FirstOrDefault();
+                            if (dlg == null || forms.Any(f => f is DownloadDlg) || step % 2 == 1)
+                                return false;
+                            TreeView cloudTree = Driver.Find<TreeView>(dlg, "treeView_Library");
+                            if (step == 0)
+                            {
+                                if (FindNode(cloudTree.Nodes, dirName) == null)
+                                    return false;
+                                cloudTree.SelectedNode = FindNode(cloudTree.Nodes, dirName);
+                                step = 1;
+                                Driver.Post(dlg, () => { CmdCenter.RunCmd("CMD_button_Update_Click"); step = 2; });
+                            }
+                            else if (step == 2)
+                            {
+                                updatedMonth = ((assStandard)FindNode(Driver.Find<TreeView>(mdi, "treeView_Library").Nodes, dirName).Tag).Version.Month;
+                                TreeView localTree = Driver.Find<TreeView>(dlg, "treeView_LocalLibrary");
+                                localTree.SelectedNode = FindNode(localTree.Nodes, dirName);
+                                step = 3;
+                                Driver.Post(dlg, () => { CmdCenter.RunCmd("CMD_button_Remove_Click"); step = 4; });
+                            }
+                            else if (step == 4)
+                            {
+                                cloudTree.SelectedNode = cloudTree.Nodes[0];
+                                cloudTree.SelectedNode = FindNode(cloudTree.Nodes, dirName);
+                                downloadableAfterRemove = Driver.Find<Button>(dlg, "button_Download").Enabled;
+                                step = 5;
+                                Driver.Post(dlg, () => { CmdCenter.RunCmd("CMD_button_Download_Click"); step = 6; });
+                            }
+                            else
+                            {
+                                dlg.Close();
+                                return true;
+                            }
+                            return false;
+                        });
+                    }
                 }
+                Assert.Equal(9, updatedMonth);
+                Assert.True(downloadableAfterRemove);
+                Assert.Equal(9, SampleLibrary.Manager.FindAssistant(dirName).Version.Month);
             }
-            Assert.Equal(9, updatedMonth);
-            Assert.True(downloadableAfterRemove);
-            Assert.Equal(9, SampleLibrary.Manager.FindAssistant(dirName).Version.Month);
-            // The sample copy is put back for the other tests.
-            SampleLibrary.CopyFolder(Path.Combine(SampleLibrary.CloudLib, "Assistant", "CMRR", dirName), Path.Combine(RscManager.Get().RscPath, "Assistant", dirName));
-            SampleLibrary.Manager.Reload();
+            finally
+            {
+                // The sample copy is put back for the other tests.
+                SampleLibrary.CopyFolder(Path.Combine(SampleLibrary.CloudLib, "Assistant", "CMRR", dirName), Path.Combine(RscManager.Get().RscPath, "Assistant", dirName));
+                SampleLibrary.Manager.Reload();
+            }
         }
 
         [Fact]
