@@ -90,9 +90,10 @@ namespace UniStdAssist.Tests
                             TreeView cloudTree = Driver.Find<TreeView>(dlg, "treeView_Library");
                             if (step == 0)
                             {
-                                if (FindNode(cloudTree.Nodes, dirName) == null)
+                                TreeNode cloudNode = FindNode(cloudTree.Nodes, dirName);
+                                if (cloudNode == null)
                                     return false;
-                                cloudTree.SelectedNode = FindNode(cloudTree.Nodes, dirName);
+                                cloudTree.SelectedNode = cloudNode;
                                 step = 1;
                                 Driver.Post(dlg, () => { CmdCenter.RunCmd("CMD_button_Update_Click"); step = 2; });
                             }
