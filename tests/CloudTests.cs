@@ -100,16 +100,15 @@ namespace UniStdAssist.Tests
                             else if (step == 2)
                             {
                                 updatedMonth = ((assStandard)FindNode(Driver.Find<TreeView>(mdi, "treeView_Library").Nodes, dirName).Tag).Version.Month;
-                                TreeView localTree = Driver.Find<TreeView>(dlg, "treeView_LocalLibrary");
-                                localTree.SelectedNode = FindNode(localTree.Nodes, dirName);
+                                // Selecting the installed item in the cloud tree also selects its local node.
+                                cloudTree.SelectedNode = cloudTree.Nodes[0];
+                                cloudTree.SelectedNode = FindNode(cloudTree.Nodes, dirName);
                                 step = 3;
                                 Driver.Post(dlg, () => { CmdCenter.RunCmd("CMD_button_Remove_Click"); step = 4; });
                             }
                             else if (step == 4)
                             {
-                                cloudTree.SelectedNode = cloudTree.Nodes[0];
-                                cloudTree.SelectedNode = FindNode(cloudTree.Nodes, dirName);
-                                downloadableAfterRemove = Driver.Find<Button>(dlg, "button_Download").Enabled;
+                                downloadableAfterRemove = Driver.Find<Button>(dlg, "button_Download").Enabled && !Driver.Find<Button>(dlg, "button_Update").Enabled;
                                 step = 5;
                                 Driver.Post(dlg, () => { CmdCenter.RunCmd("CMD_button_Download_Click"); step = 6; });
                             }

@@ -1311,7 +1311,15 @@ namespace UniStdAssist
             // The cloud node is found by directory name in either cloud tree, since the old node
             // references are gone after the rebuild.
             if ((cloudNode = findCloudTreeNode(stdDir_XMLPATH)) != null)
+            {
                 cloudNode.ForeColor = _colorCloud;
+                // A selected cloud item gets the buttons AfterSelect gives a not-installed item.
+                if (cloudNode == _activeCloudNode)
+                {
+                    this.button_Download.Enabled = true;
+                    this.button_Update.Enabled = false;
+                }
+            }
         }
     }
 }
