@@ -251,7 +251,8 @@ namespace UniStdAssist.Tests
         /// <summary>
         /// data/Replay/Session.txt is the log of a session of the program: the standard
         /// reopened at start, its check box parameter set, the 1 Hz cell edited to 1002; then
-        /// CMRR3, whose name holds parentheses, opened and its 10 V cell edited to 77.
+        /// CMRR3, whose name holds parentheses, opened and its 10 V cell edited to 77. Its last
+        /// line, a selection of the selected test, is cut short before its ')'.
         /// </summary>
         [Fact]
         public void ReplayPlaysARecordedSessionIntoTheUserData()

@@ -363,17 +363,19 @@ namespace BriteLor
             if (!_cmdMap.TryGetValue(msg, out pair))
                 return;
             // The text after '(' includes the closing ')'. _SolveParams ends the values at the
-            // line's last ')'. For example "Open(5,x)" gives the pieces "5" and "x".
+            // line's last ')', if it has one. For example "Open(5,x)" gives the pieces "5" and "x".
             string paramsLine = cmdLine.Substring(nParamStart + 1);
             pair.Value(_SolveParams(pair.Key, paramsLine));
         }
 
         private static object[] _SolveParams(PARAM_TYPE[] types, string paramLine)
         {
-            // The text before the last ')' is split on ',' into at most one piece per type, so a
-            // value may hold ')', and the last value may hold ','. A value that is empty text
-            // disappears, so the later values shift one slot left.
-            string[] paramList = paramLine.Substring(0, paramLine.LastIndexOf(')')).Split(new char[] { ',' }, types.Length, StringSplitOptions.RemoveEmptyEntries);
+            // The text before the last ')' (all of it, when a cut line has none) is split on ','
+            // into at most one piece per type, so a value may hold ')', and the last value may
+            // hold ','. A value that is empty text disappears, so the later values shift one slot
+            // left.
+            int nParamEnd = paramLine.LastIndexOf(')');
+            string[] paramList = (nParamEnd < 0 ? paramLine : paramLine.Substring(0, nParamEnd)).Split(new char[] { ',' }, types.Length, StringSplitOptions.RemoveEmptyEntries);
 
             object[] resultList = new object[types.Length];
 
