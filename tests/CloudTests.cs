@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using BriteLor;
@@ -35,12 +36,19 @@ namespace UniStdAssist.Tests
                     standards.Select(s => s.GetDirName()).OrderBy(n => n).ToArray());
                 Assert.Equal(new[] { "IEC 60601-2-25:2011", "YY 1139-2013" }, trfs.Select(t => t.Name).OrderBy(n => n).ToArray());
 
-                Directory.Delete(local, true);
+                // A removed standard leaves the library's lookups and counts with its folder.
+                int count = SampleLibrary.Manager.WithoutAssistCount();
+                Assert.Null(SampleLibrary.Manager.RemoveStandard(SampleLibrary.Manager.FindAssistant("NIBP.BPA")));
+                Assert.False(Directory.Exists(local));
+                Assert.Null(SampleLibrary.Manager.FindAssistant("NIBP.BPA"));
+                Assert.Equal(count - 1, SampleLibrary.Manager.WithoutAssistCount());
                 cloud.DownloadCloud(standards.Single(s => s.GetDirName() == "NIBP.BPA"));
                 WaitFor(cloud);
             }
             Assert.True(File.Exists(Path.Combine(local, "NIBP.xml")));
             Assert.True(File.Exists(Path.Combine(local, "BPA.dll")));
+            SampleLibrary.Manager.Reload();
+            Assert.NotNull(SampleLibrary.Manager.FindAssistant("NIBP.BPA"));
         }
 
         static TreeNode FindNode(TreeNodeCollection nodes, string dirName)
@@ -65,7 +73,8 @@ namespace UniStdAssist.Tests
             SampleLibrary.CopyFolder(SampleLibrary.CloudLib, Path.Combine(root, "CloudLib"));
             string xml = Path.Combine(root, "CloudLib", "Assistant", "CMRR", dirName, "CMRR3P.xml");
             File.WriteAllText(xml, File.ReadAllText(xml).Replace("DateTime=\"2026-03-01 09:00:00\"", "DateTime=\"2026-09-01 09:00:00\""));
-            int step = 0, updatedMonth = 0;
+            string served = Path.GetDirectoryName(xml);
+            int step = 0, keptMonth = 0, updatedMonth = 0;
             bool downloadableAfterRemove = false;
             try
             {
@@ -84,6 +93,12 @@ namespace UniStdAssist.Tests
                                 offer.Close();
                                 return false;
                             }
+                            Form failed = forms.FirstOrDefault(f => f.Text == "Download Failed");
+                            if (failed != null)
+                            {
+                                failed.BeginInvoke(new System.Action(failed.Close));
+                                return false;
+                            }
                             CloudLibDlg dlg = forms.OfType<CloudLibDlg>().FirstOrDefault();
                             if (dlg == null || forms.Any(f => f is DownloadDlg) || step % 2 == 1)
                                 return false;
@@ -94,23 +109,39 @@ namespace UniStdAssist.Tests
                                 if (cloudNode == null)
                                     return false;
                                 cloudTree.SelectedNode = cloudNode;
+                                // Taken off the server after the listing: the first Update's download fails.
+                                Directory.Move(served, served + "_gone");
                                 step = 1;
                                 Driver.Post(dlg, () => { CmdCenter.RunCmd("CMD_button_Update_Click"); step = 2; });
                             }
                             else if (step == 2)
                             {
+                                // The failed update leaves the installed standard as it was.
+                                assStandard kept = SampleLibrary.Manager.FindAssistant(dirName);
+                                keptMonth = kept == null ? 0 : kept.Version.Month;
+                                if (keptMonth != 3)
+                                {
+                                    dlg.Close();
+                                    return true;
+                                }
+                                Directory.Move(served + "_gone", served);
+                                step = 3;
+                                Driver.Post(dlg, () => { CmdCenter.RunCmd("CMD_button_Update_Click"); step = 4; });
+                            }
+                            else if (step == 4)
+                            {
                                 updatedMonth = ((assStandard)FindNode(Driver.Find<TreeView>(mdi, "treeView_Library").Nodes, dirName).Tag).Version.Month;
                                 // Selecting the installed item in the cloud tree also selects its local node.
                                 cloudTree.SelectedNode = cloudTree.Nodes[0];
                                 cloudTree.SelectedNode = FindNode(cloudTree.Nodes, dirName);
-                                step = 3;
-                                Driver.Post(dlg, () => { CmdCenter.RunCmd("CMD_button_Remove_Click"); step = 4; });
+                                step = 5;
+                                Driver.Post(dlg, () => { CmdCenter.RunCmd("CMD_button_Remove_Click"); step = 6; });
                             }
-                            else if (step == 4)
+                            else if (step == 6)
                             {
                                 downloadableAfterRemove = Driver.Find<Button>(dlg, "button_Download").Enabled && !Driver.Find<Button>(dlg, "button_Update").Enabled;
-                                step = 5;
-                                Driver.Post(dlg, () => { CmdCenter.RunCmd("CMD_button_Download_Click"); step = 6; });
+                                step = 7;
+                                Driver.Post(dlg, () => { CmdCenter.RunCmd("CMD_button_Download_Click"); step = 8; });
                             }
                             else
                             {
@@ -121,6 +152,7 @@ namespace UniStdAssist.Tests
                         });
                     }
                 }
+                Assert.Equal(3, keptMonth);
                 Assert.Equal(9, updatedMonth);
                 Assert.True(downloadableAfterRemove);
                 Assert.Equal(9, SampleLibrary.Manager.FindAssistant(dirName).Version.Month);
@@ -142,15 +174,37 @@ namespace UniStdAssist.Tests
             string xml = Path.Combine(root, "CloudLib", "Assistant", "CMRR", "CMRR3.CMRR3", "CMRR3.xml");
             File.WriteAllText(xml, File.ReadAllText(xml).Replace("DateTime=\"2026-03-01 09:00:00\"", "DateTime=\"2026-09-01 09:00:00\""));
             List<KeyValuePair<assStandard, assStandard>> offered = null;
-            using (new StandIn(root))
+            string local = Path.Combine(RscManager.Get().RscPath, "Assistant", "CMRR3.CMRR3");
+            try
             {
-                CloudServer cloud = new CloudServer();
-                cloud.PromptUpdate = list => offered = list;
-                cloud.CheckLatestVersionThread();
+                using (new StandIn(root))
+                {
+                    CloudServer cloud = new CloudServer();
+                    cloud.PromptUpdate = list => offered = list;
+                    cloud.CheckLatestVersionThread();
+                    var update = offered.Single();
+                    Assert.Same(SampleLibrary.Manager.FindAssistant("CMRR3.CMRR3"), update.Key);
+                    Assert.Equal(9, update.Value.Version.Month);
+
+                    // Yes in the offer restarts the program, so its update of one standard is run
+                    // alone; a folder where a file is expected makes its download fail.
+                    Directory.CreateDirectory(Path.Combine(Path.GetDirectoryName(xml), "broken.dat"));
+                    using (CloudUpdateConfirmForm form = new CloudUpdateConfirmForm(offered))
+                    {
+                        typeof(CloudUpdateConfirmForm).GetField("server", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form, new CloudServer());
+                        Assert.False((bool)typeof(CloudUpdateConfirmForm).GetMethod("_updateOne", BindingFlags.NonPublic | BindingFlags.Instance)
+                            .Invoke(form, new object[] { update.Key, update.Value }));
+                    }
+                }
+                // The local standard is kept as it was.
+                Assert.Contains("DateTime=\"2026-03-01 09:00:00\"", File.ReadAllText(Path.Combine(local, "CMRR3.xml")));
+                Assert.True(File.Exists(Path.Combine(local, "CMRR3.dll")));
             }
-            var update = offered.Single();
-            Assert.Same(SampleLibrary.Manager.FindAssistant("CMRR3.CMRR3"), update.Key);
-            Assert.Equal(9, update.Value.Version.Month);
+            finally
+            {
+                SampleLibrary.CopyFolder(Path.Combine(SampleLibrary.CloudLib, "Assistant", "CMRR", "CMRR3.CMRR3"), local);
+                SampleLibrary.Manager.Reload();
+            }
         }
 
         [Fact]

@@ -25,6 +25,41 @@ namespace UniStdAssist.Tests
             Assert.True(std.WithTRF);
         }
 
+        /// <summary>A standard read from the given text, kept outside the library.</summary>
+        static assStandard Unlisted(string dirName, string xml)
+        {
+            string path = Path.Combine(Directory.CreateDirectory(Path.Combine(SampleLibrary.Root, dirName)).FullName, "Standard.xml");
+            File.WriteAllText(path, xml);
+            return new assStandard(path, dirName, false, null, null, true);
+        }
+
+        [Fact]
+        public void StandardCutShortIsReadAgainOnTheNextLoad()
+        {
+            // A copy of the sample that ends inside its second record.
+            string xml = File.ReadAllText(SampleLibrary.Manager.FindStandard(Sample).XMLPath);
+            assStandard std = Unlisted("Cut.SECG4", xml.Substring(0, xml.IndexOf("<Record Index=\"4.3") + 10));
+            Assert.False(std.Load());
+
+            // Once the file is whole, the next Load reads all of it.
+            File.WriteAllText(std.XMLPath, xml);
+            Assert.True(std.Load());
+            Assert.Equal(4, std.Records.Count(r => r != null));
+        }
+
+        [Fact]
+        public void ExpressionsWithNegativePartsAreSolved()
+        {
+            // Strictly left to right: 2*(1-4) is 2*-3, then -6-1.
+            Assert.Equal("-7", assStandard.SolveExpression("2*(1-4)-1"));
+            assTest test = SampleLibrary.Open(Sample).Records[0].Tests[0];
+            Assert.Equal(-6, test.SolveDoubleExp("1-5-2", null));
+            // TRF operands: a negative number, a group after an operator, three operands.
+            Assert.Equal(-3f, test.solveTRFToken("(-3)"));
+            Assert.Equal(8f, test.solveTRFToken("(2*(1+3))"));
+            Assert.Equal(-6f, test.solveTRFToken("(1-5-2)"));
+        }
+
         [Fact]
         public void GlobalParametersAreSavedAndReadBack()
         {

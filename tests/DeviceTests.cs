@@ -45,6 +45,19 @@ namespace UniStdAssist.Tests
         }
 
         [Fact]
+        public void DeviceSDKKeepsItsCopyWhenTheSourceLibraryIsGone()
+        {
+            Assert.NotNull(SampleLibrary.Manager);
+            // The copy an earlier start made; the library it came from is no longer there.
+            string copy = Path.Combine(RscManager.Get().RscPath, "DLL", "Spare.dll");
+            File.WriteAllText(copy, "library");
+            assDeviceSDK sdk = DeviceSDKManager.Get().RegisterSDK("Spare", Path.Combine(SampleLibrary.Root, "Spare", "Spare.dll"));
+            DeviceSDKManager.Get().Remove(sdk);
+            Assert.Equal(copy, sdk.DllFile);
+            Assert.Equal("library", File.ReadAllText(copy));
+        }
+
+        [Fact]
         public void TestRunFillsTheReportFromRoutineResults()
         {
             using (AssistantMDI mdi = Driver.OpenStandard("CMRR3.CMRR3"))

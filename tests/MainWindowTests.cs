@@ -1,5 +1,8 @@
+using System;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using BriteLor;
 using UniStdAssist;
 using Xunit;
 
@@ -16,8 +19,19 @@ namespace UniStdAssist.Tests
         public void MainWindowBuildsTheTRFTreeAndTheLibraryInEachGrouping()
         {
             Assert.NotNull(SampleLibrary.Manager);
+            // Started without -replay: the command line cut where a replay argument would end
+            // names a log of one command, which must not be played.
+            string cwd = Environment.CurrentDirectory;
+            Environment.CurrentDirectory = Directory.CreateDirectory(Path.Combine(SampleLibrary.Root, "cwd")).FullName;
+            string fragment = Environment.CommandLine.Substring(CmdCenter.ARGU_REPLAY.Length - 1);
+            Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(fragment)));
+            File.WriteAllText(fragment, "CMD_AssistantMDI_NewMdiChild(NIBP.BPA)\n");
             using (AssistantMDI mdi = new AssistantMDI())
             {
+                mdi.Show();
+                Driver.Pump();
+                Environment.CurrentDirectory = cwd;
+                Assert.Empty(mdi.MdiChildren);
                 TreeView trf = Driver.Find<TreeView>(mdi, "treeView_TRF");
                 TreeView lib = Driver.Find<TreeView>(mdi, "treeView_Library");
                 Assert.EndsWith("(2) ", Driver.Find<TabPage>(mdi, "tabPage_TRF").Text);

@@ -251,8 +251,9 @@ namespace UniStdAssist.Tests
                 Assert.IsType<Label>(grid.GetControlFromPosition(1, 3));
                 Assert.Null(grid.GetControlFromPosition(2, 3));
 
-                // Twelve steps fold into two bands of nine columns.
+                // Twelve steps fold into two bands of nine columns. The old grid is disposed.
                 Select(0, 1);
+                Assert.True(grid.IsDisposed);
                 Assert.DoesNotContain(diagramPage, pages.TabPages.Cast<TabPage>());
                 TableLayoutPanel folded = (TableLayoutPanel)report.Controls.Cast<Control>().Single();
                 Assert.Equal(10, folded.ColumnCount);
@@ -342,6 +343,22 @@ namespace UniStdAssist.Tests
                 TreeNode record = Node(child, "treeView_Standard", 0, 0);
                 Assert.Equal("1 - Grid...(100% - Failed)", record.Text);
                 Assert.Equal(Color.Red, record.ForeColor);
+                // With limits at 10 Hz only, a value out of them there, then Right to 20 Hz, which
+                // has none: that cell is stored as not out of limits.
+                grid.Report.PassChecks[0].CondIdx = 1;
+                grid.Report.PassChecks[0].CondValue = "0";
+                grid.Report.PassChecks.Add(new assPassCheck(grid) { CondIdx = 1, CondValue = ">0" });
+                CmdCenter.RunCmd("EVT_cellLabel_Click", 1, 2);
+                EditCell(() => CmdCenter.RunCmd("CMD_toolStripMenuItem_MultiEdit_Click"), (forms, dlg) =>
+                {
+                    Type(dlg, "5");
+                    Btn(dlg, "button_Apply").PerformClick();
+                    Btn(dlg, "button_Right").PerformClick();
+                    Driver.Post(dlg, Btn(dlg, "button_OK").PerformClick);
+                    return true;
+                });
+                Assert.True(grid.SolveReportValue(-1, 0, 0).Overflow);
+                Assert.False(grid.SolveReportValue(-1, 0, 1).Overflow);
 
                 // A column of the folded grid, in its second band.
                 Select(0, 1);
@@ -403,7 +420,77 @@ namespace UniStdAssist.Tests
                 Assert.Equal(61f, list.SolveReportValue(1, 0, 0, new[] { 0 }).Value);
                 DataGridView rows = (DataGridView)Driver.Find<Panel>(child, "panelReport").Controls[0];
                 Assert.Equal(new object[] { "60", "61" }, new[] { rows.Rows[0].Cells[4].Value, rows.Rows[1].Cells[4].Value });
+
+                // A list of one row: Down starts disabled too.
+                foreach (assEnumerateParam param in list.Params)
+                    param.Enums = new[] { param.Enums[0] };
+                Select(0, 0);
+                Select(0, 3, 0);
+                CmdCenter.RunCmd("CMD_tableView_CellMouseClick", 0, 4, new Point(5, 5));
+                EditCell(() => CmdCenter.RunCmd("CMD_toolStripMenuItem_MultiEdit_Click"), (forms, dlg) =>
+                {
+                    Assert.False(Btn(dlg, "button_Down").Enabled);
+                    Driver.Post(dlg, Btn(dlg, "button_Cancel").PerformClick);
+                    return true;
+                });
             }
+        }
+
+        /// <summary>A standard with nested items: an '@' item under the first paper speed, and the
+        /// list record under a category record that the check box enables.</summary>
+        [Fact]
+        public void NestedEnumerationItemsAndCategoryRecordsKeepTheirPlaces()
+        {
+            assStandard std = Fresh();
+            string xml = File.ReadAllText(std.XMLPath);
+            File.WriteAllText(std.XMLPath, xml.Replace("Count=\"4\" DateTime", "Count=\"5\" DateTime")
+                .Replace("Count=\"2\">\n        <Label>25 mm/s</Label>", "Count=\"3\">\n        <Label>25 mm/s</Label>\n        <Value>25</Value>\n        <Label>@grid</Label>")
+                .Replace("<Record Index=\"4\"", "<Record Index=\"4$Mains==1\" Name=\"Checks\" Count=\"0\" />\n  <Record Index=\"4\""));
+            try
+            {
+                using (AssistantMDI mdi = Driver.OpenStandard(Dir))
+                {
+                    Form child = mdi.ActiveMdiChild;
+                    // Other values are added after the items and deleted by their own place.
+                    Answer(() => ClickParam(2, 2), "10");
+                    Answer(() => ClickParam(2, 3), "12.5");
+                    ClickParam(2, 2);
+                    CmdCenter.RunCmd("CMD_toolStripMenuItem_Node_Delete_Click");
+                    Assert.Equal(new[] { "25 mm/s", "50 mm/s", "12.5 mm/s", "Add Other..." },
+                        Node(child, "treeView_GlobalParam", 2).Nodes.Cast<TreeNode>().Select(n => n.Text));
+                    Assert.Equal(new[] { "12.5" }, ((assGlobalEnum)std.FindGlobalParam("Speed")).OtherList);
+
+                    // The list record, with a result, goes gray with its category.
+                    std.Records[4].Tests[0].UpdateReportValue(new[] { 0, 0, 0, 0 }, 60f);
+                    ClickParam(0);
+                    Assert.Equal(Color.DarkGray, Node(child, "treeView_Standard", 0, 3, 0).ForeColor);
+                }
+            }
+            finally
+            {
+                File.WriteAllText(std.XMLPath, xml);
+                std.Unload();
+            }
+        }
+
+        /// <summary>A double run parameter is passed and logged as shown, in units of 1/10000: 1.13
+        /// is 11300, though the nearest double lies just below 1.13.</summary>
+        [Fact]
+        public void RunParameterDialogPassesADoubleAsShown()
+        {
+            assTest test = SampleLibrary.Open("JJG1041.SECG5").Records[0].Tests[0];
+            using (LocalParamDlg dlg = new LocalParamDlg(test, test.Params.Where(p => p is assNumUpDownParam).ToList()))
+            {
+                Driver.WhileModal(() => dlg.ShowDialog(), forms =>
+                {
+                    Driver.Find<Panel>(dlg, "panel_Content").Controls.OfType<NumericUpDown>().Single().Value = 1.13m;
+                    Driver.Post(dlg, Btn(dlg, "button_OK").PerformClick);
+                    return true;
+                });
+                Assert.Equal(new[] { 11300 }, dlg.GetValues());
+            }
+            using (FileStream log = new FileStream("CommandLog.txt", FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+                Assert.Contains("EVT_LocalParamDlg_SetValues({11300})", new StreamReader(log).ReadToEnd());
         }
 
         [Fact]

@@ -286,7 +286,7 @@ namespace UniStdAssist
             // Everything after the replay argument on the command line is handed to
             // CmdCenter.Replay as the script to run.
             int replayArgIdx = cmdline.IndexOf(CmdCenter.ARGU_REPLAY);
-            if (cmdline.Length != replayArgIdx)
+            if (replayArgIdx != -1)
             {
                 CmdCenter.Replay(cmdline.Substring(replayArgIdx + CmdCenter.ARGU_REPLAY.Length));
             }

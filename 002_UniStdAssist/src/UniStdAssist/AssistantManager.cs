@@ -262,6 +262,7 @@ namespace UniStdAssist
 						}
 					}
 				}
+				this.Remove(standard);
 			}
 			else if (this.TRF_list != null && this.TRF_list.Contains(standard))
 			{

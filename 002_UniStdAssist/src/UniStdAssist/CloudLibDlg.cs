@@ -1040,13 +1040,13 @@ namespace UniStdAssist
                 MessageBox.Show(server._downloadErrMsg, "Download Failed");
             }
 
-            // On abort or error, the folder named by the last segment of XMLPath is deleted from
-            // Assistant. Example: "a/b/Foo/" splits to "Foo", because empty entries are dropped.
+            // On abort or error, the folder that holds the XML file of XMLPath is deleted from
+            // Assistant. Example: "a/b/Foo.Kind/Foo.xml" gives "Foo.Kind".
             // Delete errors are swallowed because the folder may never have been created.
             if (server._downloadAbort || server._downloadErrMsg != null)
             {
                 string[] sArray = cloudStd.XMLPath.Split(new char[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
-                string path = Path.Combine(Path.Combine(RscManager.Get().RscPath, "Assistant"), sArray.Last());
+                string path = Path.Combine(Path.Combine(RscManager.Get().RscPath, "Assistant"), sArray[sArray.Length - 2]);
 
                 try
                 {
@@ -1162,8 +1162,8 @@ namespace UniStdAssist
         }
 
         /// <summary>
-        /// The local copy is removed before the new one is downloaded. If the download then fails,
-        /// no local copy remains.
+        /// The local copy is removed before the new one is downloaded. It is first set aside as
+        /// &lt;dir&gt;_bak, which the library scan skips, and put back if the download fails.
         /// </summary>
         private void CMD_button_Update_Click()
         {
@@ -1173,6 +1173,16 @@ namespace UniStdAssist
             assStandard cloudStd = (assStandard)_activeCloudNode.Tag;
             assStandard localStd = AssistantManager.Get().FindStandard(cloudStd.GetDirName());
 
+            // removeOneLocal deletes the empty folders left in place of the set-aside ones.
+            List<string> dirs = new List<string> { localStd.Dir };
+            if (localStd.IsTRF && localStd.RefStandard != null)
+                dirs.AddRange(localStd.RefStandard.Select(ass => ass.Dir));
+            foreach (string dir in dirs)
+            {
+                Directory.Move(dir, dir + "_bak");
+                Directory.CreateDirectory(dir);
+            }
+
             string error = removeOneLocal(localStd);
             if (error != null)
             {
@@ -1180,14 +1190,25 @@ namespace UniStdAssist
                 return;
             }
 
-            if (!downloadCloud(cloudStd))
-                return;
+            bool downloaded = downloadCloud(cloudStd);
+            foreach (string dir in dirs)
+            {
+                if (downloaded)
+                    Directory.Delete(dir + "_bak", true);
+                else
+                {
+                    if (Directory.Exists(dir))
+                        Directory.Delete(dir, true);
+                    Directory.Move(dir + "_bak", dir);
+                }
+            }
 
             AssistantManager.Get().Reload();        // reload local assistant
             ((AssistantMDI)Application.OpenForms[0]).RebuildTree();
             syncLocalTree();
 
-            _activeCloudNode.ForeColor = Color.Gray;
+            if (downloaded)
+                _activeCloudNode.ForeColor = Color.Gray;
         }
 
         /// <summary>

@@ -231,6 +231,9 @@ namespace UniStdAssist
             string listURL = toDownload.XMLPath.Substring(0, lastIdx+1);
             string localPath = Path.Combine(RscManager.Get().RscPath, "Assistant");
             _downloadErrMsg = iDownloadListURL(listURL, localPath);
+            // A 404 only means an empty folder below the standard's own, which must be there.
+            if (_downloadErrMsg == null && !Directory.Exists(Path.Combine(localPath, toDownload.GetDirName())))
+                _downloadErrMsg = listURL + "list.txt: 404 Not Found";
             _downloanding = false;
         }
 

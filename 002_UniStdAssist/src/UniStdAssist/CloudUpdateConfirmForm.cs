@@ -65,6 +65,19 @@ namespace UniStdAssist
 
         bool _updateOne(assStandard localStd, assStandard cloudStd)
         {
+            // The local copy is set aside as <dir>_bak, which the library scan skips, and is put
+            // back if the download is aborted or fails; only the empty folder left in its place
+            // is removed with the standard.
+            string bakDir = localStd.Dir + "_bak";
+            try
+            {
+                Directory.Move(localStd.Dir, bakDir);
+                Directory.CreateDirectory(localStd.Dir);
+            }
+            catch
+            {
+                return false;
+            }
             string msg = AssistantManager.Get().RemoveStandard(localStd);
             if (msg != null)
                 return false;
@@ -93,7 +106,21 @@ namespace UniStdAssist
                 catch
                 {
                 }
+                try
+                {
+                    Directory.Move(bakDir, localStd.Dir);
+                }
+                catch
+                {
+                }
                 return false;
+            }
+            try
+            {
+                Directory.Delete(bakDir, true);
+            }
+            catch
+            {
             }
             return true;
         }

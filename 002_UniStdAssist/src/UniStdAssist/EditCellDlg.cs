@@ -91,9 +91,9 @@ namespace UniStdAssist
             DialogResult = result;
             if (InvokeRequired)
             {
-                new Action(() => {
+                Invoke(new Action(() => {
                     Close();
-                }).Invoke();
+                }));
             }
             else
             {
@@ -266,8 +266,13 @@ namespace UniStdAssist
             CmdCenter.LogEvt("EVT_textBox_Value_TextChanged", textBox_Value.Text);
 
             // When both limits still hold the -9.999 sentinel there is no pass check for this
-            // cell, so the text keeps whatever colour it already has and is never judged.
-            if ((_max == -9.999f) && (_min == -9.999f)) return;
+            // cell, so the text is never judged and is shown black, as neither passing nor out
+            // of range.
+            if ((_max == -9.999f) && (_min == -9.999f))
+            {
+                textBox_Value.ForeColor = Color.Black;
+                return;
+            }
 
             float curv;
             if (!float.TryParse(textBox_Value.Text, out curv))
@@ -449,11 +454,12 @@ namespace UniStdAssist
                 if (_rowIdx != 0)
                 {
                     button_Up.Enabled = true;
-
-                    // Down is disabled on the last row, whose index is _rowIdxMax - 1.
-                    if (_rowIdx == (_rowIdxMax - 1))
-                        button_Down.Enabled = false;
                 }
+
+                // Down is disabled on the last row, whose index is _rowIdxMax - 1, also when that
+                // is row 0.
+                if (_rowIdx == (_rowIdxMax - 1))
+                    button_Down.Enabled = false;
 
                 _setParam();
             }

@@ -230,7 +230,7 @@ namespace UniStdAssist
                         {
                             // Doubles are sent as fixed point scaled by 10000 and truncated toward
                             // zero. For example, 1.25 becomes 12500.
-                            vs[i] = (int)((double)numericUpDown.Value * 10000);
+                            vs[i] = (int)(numericUpDown.Value * 10000);
                         }
                         else
                         {
@@ -308,7 +308,7 @@ namespace UniStdAssist
                         {
                             // Uses the same 10000 fixed-point encoding as the logged values, so
                             // 3.14 becomes 31400.
-                            vs[i] = (int)((double)numericUpDown.Value * 10000);
+                            vs[i] = (int)(numericUpDown.Value * 10000);
                         }
                         else
                         {

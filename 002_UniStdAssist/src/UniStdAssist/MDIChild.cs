@@ -1585,6 +1585,12 @@ namespace UniStdAssist
             assGlobalEnum globalEnum = (assGlobalEnum)parentTN.Tag;
             assEnumerateParam enumParam = globalEnum.GlobalEnum;
             int nCount = enumParam.Enums.Length; // note: 1.3.46 must count children
+            // Nested '@' entries are children of earlier nodes, so they are taken off to count the
+            // fixed nodes among the enum node's direct children.
+            foreach (TreeNode fixedTN in parentTN.Nodes)
+            {
+                nCount -= fixedTN.Nodes.Count;
+            }
             int nOtherCount = globalEnum.OtherList == null ? 0 : globalEnum.OtherList.Count;
             // The "Add Other..." node sits right after all the Other values. Any other index means
             // an existing value is being edited.
@@ -1672,9 +1678,14 @@ namespace UniStdAssist
             TreeNode parentTN = node.Parent;
             assGlobalEnum globalEnum = (assGlobalEnum)parentTN.Tag;
             assEnumerateParam enumParam = globalEnum.GlobalEnum;
-            // Other values start after the Enums.Length fixed children. This assumes the clicked
-            // node is a direct child of the enum node.
+            // Other values start after the fixed children: the Enums.Length entries less the nested
+            // '@' entries, which are children of earlier nodes. This assumes the clicked node is a
+            // direct child of the enum node.
             int nOtherIdx = node.Index - enumParam.Enums.Length;
+            foreach (TreeNode fixedTN in parentTN.Nodes)
+            {
+                nOtherIdx += fixedTN.Nodes.Count;
+            }
             if (bDelete)
             {
                 this.Standard.DelGlobalEnumOther(globalEnum, nOtherIdx);
@@ -2628,6 +2639,11 @@ namespace UniStdAssist
 			{
                 recordTN.Text = record.Index + " - " + record.Name + "...(" + percent.ToString() + "%)";
 			}
+			// A disabled record stays gray: only an enabled record is coloured by its completeness.
+			if (!this._isNodeEnable(recordTN))
+			{
+				return;
+			}
 			if (isCompleted)
 			{
 				recordTN.ForeColor = isPass ? Color.Blue : Color.Red;
@@ -2787,9 +2803,14 @@ namespace UniStdAssist
             }
             this._tabControl_Test.Tag = test;
             // Tooltips are removed along with the old cells, so stale labels are not left
-            // registered.
+            // registered, and the old report controls are disposed, so their handles are freed.
             this.toolTip_TableCell.RemoveAll();
+            System.Collections.ArrayList oldReport = new System.Collections.ArrayList(this._panel_Report.Controls);
             this._panel_Report.Controls.Clear();
+            foreach (Control oldControl in oldReport)
+            {
+                oldControl.Dispose();
+            }
             this._textBox_Describe.Text = "";
             this._textBox_Procedure.Text = "";
             // Pages removed for a previous test are added back before the placeholder checks

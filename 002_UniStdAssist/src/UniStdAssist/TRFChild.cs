@@ -477,7 +477,7 @@ namespace UniStdAssist {
         private void _initHTML() {
             WordExportHtmlDelegate wordExporter = new WordExportHtmlDelegate(exportGoldenHtml);
             // The HTML preview is exported off the UI thread through BeginInvoke. The callback
-            // navigates the browser, and that callback also runs on a pool thread.
+            // runs on a pool thread and hands the navigation over to the UI thread.
             IAsyncResult wordExportResult = wordExporter.BeginInvoke(new AsyncCallback(exportGoldenHtmlComplete), null);
         }
 
@@ -525,6 +525,14 @@ namespace UniStdAssist {
         }
 
         private void exportGoldenHtmlComplete(IAsyncResult result) {
+            if (this.InvokeRequired) {
+                try {
+                    this.Invoke(new Action(() => exportGoldenHtmlComplete(result)));
+                }
+                catch {
+                }
+                return;
+            }
             string sHTML = Standard.GetHTMLPath();
             if (File.Exists(sHTML)) {
                 webBrowser1.Navigate(sHTML);

@@ -43,22 +43,23 @@ namespace UniStdAssist
                 Passes = new int[nVarNum];
                 MINs = new string[nVarNum];
                 MAXs = new string[nVarNum];
-                // The loop walks varSegs, not the variables, so segment i configures variable i.
-                // If Content starts with "%s", the binding text after the second placeholder lands
-                // on slot 0, and the slot past the last segment keeps no default.
-                for (int nIdx = 0; nIdx < varSegs.Length; nIdx++)
+                // The segment after placeholder i configures variable i. Text before a first
+                // placeholder binds nothing and is skipped, and a slot with no segment after it
+                // keeps no default.
+                int nSkip = content.StartsWith("%s") ? 0 : 1;
+                for (int nIdx = 0; nIdx + nSkip < varSegs.Length; nIdx++)
                 {
                     // 99 marks "no pass rule"; IsPass skips any variable that still holds it.
                     Passes[nIdx] = 99;
                     // A segment that opens with "(...)" carries a binding for its variable. The
                     // bracket must enclose at least one character, so a ")" at position 0 or 1 is
                     // ignored.
-                    if (varSegs[nIdx][0] == '(')
+                    if (varSegs[nIdx + nSkip][0] == '(')
                     {
                         int nPos = 0;
-                        if (1 < (nPos = varSegs[nIdx].IndexOf(')')))
+                        if (1 < (nPos = varSegs[nIdx + nSkip].IndexOf(')')))
                         {
-                            string candidate = varSegs[nIdx].Substring(1, nPos - 1);
+                            string candidate = varSegs[nIdx + nSkip].Substring(1, nPos - 1);
                             int nColon = candidate.IndexOf(':');
                             string sBinding;
                             if (nColon > 0)

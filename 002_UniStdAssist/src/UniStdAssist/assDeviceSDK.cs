@@ -86,18 +86,17 @@ namespace UniStdAssist
         /// path does nothing. If no copy exists, the source is copied. If a copy exists, the sizes
         /// are compared first; equal sizes are treated as identical and the timestamps are never
         /// checked. When the sizes differ, a copy newer than the source is kept. Copy failures are
-        /// swallowed, so the old file, or no file, stays in place.
+        /// swallowed, so the old file, or no file, stays in place. A path to a missing file also
+        /// does nothing, so the copy already there is kept.
         /// </summary>
         public void UpdateDll(string sdkDllPath)
         {
-            if (sdkDllPath == null || sdkDllPath.Length <= 0) return;
+            if (sdkDllPath == null || sdkDllPath.Length <= 0 || !File.Exists(sdkDllPath)) return;
             // 파일이 없다면 복사!
             if (File.Exists(DllFile))
             {
                 // 사이즈가 다르면 복사!
                 long diskSize = new FileInfo(DllFile).Length;
-                // This throws FileNotFoundException when sdkDllPath does not exist and a copy is
-                // already present. This method does not catch it.
                 long curSize = new FileInfo(sdkDllPath).Length;
                 if (diskSize == curSize) return;
 

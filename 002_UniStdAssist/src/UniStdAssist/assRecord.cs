@@ -238,7 +238,7 @@ public class assRecord:assNodeBase
                     }
                     countCounted += result;
                     count++;
-                    preResult = countCounted;
+                    preResult = result;
                 }
             }
         }
@@ -272,8 +272,7 @@ public class assRecord:assNodeBase
                             // This is the linked follow-up of a partly done test, so it is
                             // skipped. If the previous test was not partial, it is judged
                             // normally.
-                            if (ispercent) continue;
-                            ispercent = true;
+                            if (!ispercent) { ispercent = true; continue; }
                         }
                         // A partly done test is excused when the next test is a linked ")" one;
                         // the flag tells that test to skip.

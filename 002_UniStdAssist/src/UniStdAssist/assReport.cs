@@ -323,7 +323,7 @@ namespace UniStdAssist
         /// <returns></returns>
         public bool IsValueCorrect(assReportValue value)
         {
-            assEnumerateParam tabEnumParam = (assEnumerateParam)SolveTabParam();
+            assEnumerateParam tabEnumParam = SolveTabEnum();
             if (tabEnumParam != null)
             {
                 if (value.TabValue < 0 || value.TabValue >= tabEnumParam.Enums.Length)
@@ -332,7 +332,7 @@ namespace UniStdAssist
                 }
             }
 
-            assEnumerateParam rowEnumParam = (assEnumerateParam)SolveRowParam();
+            assEnumerateParam rowEnumParam = SolveRowEnum();
             if (rowEnumParam != null)
             {
                 if (value.RowValue < 0 || value.RowValue >= rowEnumParam.Enums.Length)
@@ -341,7 +341,7 @@ namespace UniStdAssist
                 }
             }
 
-            assEnumerateParam colEnumParam = (assEnumerateParam)SolveColParam();
+            assEnumerateParam colEnumParam = SolveColEnum();
             if (colEnumParam != null)
             {
                 if (value.ColValue < 0 || value.ColValue >= colEnumParam.Enums.Length)
@@ -508,6 +508,8 @@ namespace UniStdAssist
             Value = src.Value;
             Overflow = src.Overflow;
             Delta = src.Delta;
+            if (src.ListParamValue != null)
+                ListParamValue = new List<int>(src.ListParamValue);
         }
 
         /// <summary>

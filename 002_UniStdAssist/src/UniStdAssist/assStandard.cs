@@ -223,8 +223,9 @@ namespace UniStdAssist {
 			}
 
 			// No operator left means the string is already a single value and is returned
-			// unchanged.
-			int nIndex = exp.IndexOfAny(new char[] { '/', '*', '+', '-', '%' });
+			// unchanged. A '-' at the start, or right after the operator, is the sign of a
+			// negative operand such as a partial result.
+			int nIndex = exp.IndexOfAny(new char[] { '/', '*', '+', '-', '%' }, Math.Min(1, exp.Length));
 			if (nIndex < 0) {
 				return exp;
 			}
@@ -232,7 +233,7 @@ namespace UniStdAssist {
 
 			// The right operand ends at the next operator, so only one binary step is done per
 			// call.
-			int ret3 = exp.IndexOfAny(new char[] { '/', '*', '+', '-', '%' }, nIndex + 1);
+			int ret3 = exp.IndexOfAny(new char[] { '/', '*', '+', '-', '%' }, Math.Min(nIndex + 2, exp.Length));
 			string sToken2;
 			if (ret3 < 0) {
 				sToken2 = exp.Substring(nIndex + 1);
@@ -818,6 +819,8 @@ namespace UniStdAssist {
 				}
 			}
 			catch {
+				// A partly built standard is dropped, so the next Load reads the file again.
+				this.Records = null;
 				return false;
 			}
 

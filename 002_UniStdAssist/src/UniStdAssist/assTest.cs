@@ -444,7 +444,7 @@ namespace UniStdAssist
                 }
                 else // like $1+$2*$3 etc
                 {
-                    int nFrontSec = exp.IndexOf(result[1]);
+                    int nFrontSec = exp.IndexOf(result[1], result[0].Length);
                     nFrontSec += result[1].Length;
                     string sFront = exp.Substring(0, nFrontSec);
 
@@ -485,7 +485,7 @@ namespace UniStdAssist
 
                 return operand1 + operand2;
             }
-            if (0 < (idx = exp.IndexOf('-')))
+            if (0 < (idx = exp.IndexOf('-', 1)))
             {
                 double operand1 = solveDoubleToken(exp.Substring(0, idx), paramArray);
                 double operand2 = solveDoubleToken(exp.Substring(idx + 1), paramArray);
@@ -2942,9 +2942,10 @@ namespace UniStdAssist
 
 
         /// <summary>
-        /// Splits at the last + - * / (before a trailing quoted literal) and evaluates the two
-        /// sides. Operators bind left to right with no precedence. Division by 0 or any unsolved
-        /// side gives UNSOLVED_VALUE (-9999).
+        /// Splits at the last + - * / outside parentheses (before a trailing quoted literal) and
+        /// evaluates the two sides. A '-' with no operand before it is a sign. Operators bind left
+        /// to right with no precedence. Division by 0 or any unsolved side gives UNSOLVED_VALUE
+        /// (-9999).
         /// </summary>
         float solveTRFExp(string exp)
         {
@@ -2962,7 +2963,22 @@ namespace UniStdAssist
             }
 
             int idx;
-            if (0 <= (idx = exp.LastIndexOfAny(new char[] { '/', '-', '+', '*' }, nLeftR)))
+            int nDepth = 0;
+            for (idx = nLeftR; idx > 0; idx--)
+            {
+                if (exp[idx] == ')')
+                    nDepth++;
+                else if (exp[idx] == '(')
+                    nDepth--;
+                else if (nDepth == 0 && 0 <= "/-+*".IndexOf(exp[idx]))
+                {
+                    // A '-' with no operand before it is the sign of the number after it.
+                    string sBefore = exp.Substring(0, idx).TrimEnd(' ');
+                    if (exp[idx] != '-' || (sBefore.Length > 0 && 0 > "/-+*".IndexOf(sBefore[sBefore.Length - 1])))
+                        break;
+                }
+            }
+            if (0 < idx)
             {
                 float fleft, fright;
 
@@ -2996,7 +3012,7 @@ namespace UniStdAssist
 
             string left = exp.Substring(0, operandIdx);
 
-            if (UNSOLVED_VALUE == (fLeft = solveTRFToken(left)))
+            if (UNSOLVED_VALUE == (fLeft = solveTRFExp(left)))
                 return false;
 
             string right = exp.Substring(operandIdx + 1);
