@@ -248,6 +248,28 @@ namespace UniStdAssist.Tests
             }
         }
 
+        /// <summary>No window has a command with a string array: one is registered here.</summary>
+        [Fact]
+        public void CommandLogReplaysTheItemsOfAStringArray()
+        {
+            string[] items = null;
+            CmdCenter.RegCmd("EVT_Test_Items", args => items = (string[])args[0], CmdCenter.PARAM_TYPE.PARAM_ARRAY_STRING);
+            try
+            {
+                CmdCenter.RunCmd("EVT_Test_Items", new object[] { new[] { "SECG4", "BPA" } });
+                string file = Path.Combine(SampleLibrary.Root, "Items.txt");
+                File.WriteAllLines(file, new[] { LoggedLines().Last() });
+                items = null;
+                CmdCenter.Replay(file);
+                Driver.PumpUntil(() => !CmdCenter.IsReplay());
+                Assert.Equal(new[] { "SECG4", "BPA" }, items);
+            }
+            finally
+            {
+                CmdCenter.UnregCmd("EVT_Test_Items");
+            }
+        }
+
         /// <summary>
         /// data/Replay/Session.txt is the log of a session of the program: the standard
         /// reopened at start, its check box parameter set, the 1 Hz cell edited to 1002; then

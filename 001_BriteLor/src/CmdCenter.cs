@@ -170,9 +170,9 @@ namespace BriteLor
                 System.Drawing.Point p = (System.Drawing.Point)obj;
                 return "{" + p.X.ToString() + ";" + p.Y.ToString() + "}";
             }
-            else if (obj.GetType() == typeof(List<string>))
+            else if (obj.GetType() == typeof(List<string>) || obj.GetType() == typeof(string[]))
             {
-                List<string> lst = (List<string>)obj;
+                IList<string> lst = (IList<string>)obj;
                 string outStr = "{";
                 for (int i = 0; i < lst.Count; i++)
                 {
