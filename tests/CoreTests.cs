@@ -48,6 +48,26 @@ namespace UniStdAssist.Tests
         }
 
         [Fact]
+        public void ReportTableEnumKeepsItemsAfterAnExpandingGroup()
+        {
+            // Up and Down both expand Level; Full follows them.
+            assStandard std = Unlisted("Expand", @"<Standard Name=""Expand"" Count=""0"">
+  <GlobalParameter Count=""2"">
+    <Param Type=""3"" VarName=""Level"" ValueType=""6"" Clothes=""0"" Title=""Level"" Postfix="""">
+      <EnumerateArray Count=""2""> <Label>1 mV</Label> <Value>1</Value> <Label>2 mV</Label> <Value>2</Value> </EnumerateArray>
+    </Param>
+    <Param Type=""3"" VarName=""Rows"" ValueType=""6"" Clothes=""2"" Title=""Rows"" Postfix="""">
+      <EnumerateArray Count=""4""> <Label>Zero</Label> <Value>0</Value> <Label>$Level up</Label> <Value>$Level</Value>
+        <Label>$Level down</Label> <Value>$Level</Value> <Label>Full</Label> <Value>9</Value> </EnumerateArray>
+    </Param>
+  </GlobalParameter>
+</Standard>");
+            Assert.True(std.Load());
+            var rows = ((assGlobalEnum)std.FindGlobalParam("Rows")).Enum.Enums;
+            Assert.Equal(new[] { "Zero", "1 mV up", "1 mV down", "2 mV up", "2 mV down", "Full" }, rows.Select(kv => kv.Key));
+        }
+
+        [Fact]
         public void ExpressionsWithNegativePartsAreSolved()
         {
             // Strictly left to right: 2*(1-4) is 2*-3, then -6-1.

@@ -53,5 +53,35 @@ namespace UniStdAssist.Tests
                 Assert.Equal(new[] { "BPA[NIBP simulator check]" }, Texts(lib.Nodes.Cast<TreeNode>().Single(n => n.Text == "NIBP simulator check").Nodes));
             }
         }
+
+        [Fact]
+        public void ATRFWithoutAssistantsOpensBesideAnAssistantAndLetsAnotherOpen()
+        {
+            // A TRF none of whose assistants is installed has no references.
+            assStandard trf = SampleLibrary.Manager.FindTRF("IEC60601-2-25.TRF");
+            assStandard[] refs = trf.RefStandard;
+            bool[] used = trf.RefStandardUsedArray;
+            trf.RefStandard = null;
+            trf.RefStandardUsedArray = null;
+            try
+            {
+                using (AssistantMDI mdi = Driver.OpenStandard("NIBP.BPA"))
+                {
+                    CmdCenter.RunCmd("CMD_AssistantMDI_NewMdiChild", "IEC60601-2-25.TRF");
+                    Driver.Pump();
+                    TreeView lib = Driver.Find<TreeView>(mdi, "treeView_Library");
+                    int forms = lib.Nodes.Cast<TreeNode>().ToList().FindIndex(n => ((assStandard)n.Tag).GetDirName() == "Forms.CMRR3");
+                    CmdCenter.RunCmd("CMD_MDI_treeView_Library_NodeMouseClick", new int[] { forms });
+                    Driver.Pump();
+                    Assert.Equal(new[] { "Forms.CMRR3", "IEC60601-2-25.TRF", "NIBP.BPA" },
+                        mdi.MdiChildren.Select(c => ((MDIChild)c).Standard.GetDirName()).OrderBy(d => d));
+                }
+            }
+            finally
+            {
+                trf.RefStandard = refs;
+                trf.RefStandardUsedArray = used;
+            }
+        }
     }
 }

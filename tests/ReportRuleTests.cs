@@ -64,10 +64,14 @@ namespace UniStdAssist.Tests
         }
 
         [Fact]
-        public void TextParametersWithTextAroundThePlaceholderLoad()
+        public void TextParametersWithTextAroundOrWithoutAPlaceholderLoad()
         {
-            assStandard std = Load(@"<Param Type=""5"" VarName=""Lead"" ValueType=""8"" Title=""Lead"" Postfix="""" Content=""Lead %s(II) only"" />");
+            assStandard std = Load(@"<Param Type=""5"" VarName=""Lead"" ValueType=""8"" Title=""Lead"" Postfix="""" Content=""Lead %s(II) only"" />",
+                @"<Param Type=""5"" VarName=""Note"" ValueType=""8"" Title=""Note"" Postfix="""" Content=""No cable"" />");
             Assert.Equal("Lead II only", ((assTextParam)std.FindGlobalParam("Lead")).GetContentStr());
+            // Fixed text has nothing to fill in, so the TRF shows it as passed.
+            Assert.Equal("No cable", std.EvalTRF("$Note"));
+            Assert.False(std.EvalTRF_ResultFail());
         }
 
         [Fact]
@@ -97,8 +101,11 @@ namespace UniStdAssist.Tests
             assTest test = Load().Records[1].Tests[0];
             Enter(test, 1, 1f);
             Assert.True(test.IsPass());
-            Enter(test, 2, 3f, true);
+            assReportValue value = Enter(test, 2, 3f, true);
             Assert.False(test.IsPass());
+            // No pass check covers the third amplitude, so its value is no reference for the others.
+            test.FillParamArray(-1, 2, -1, out KeyValuePair<int, object>[] paramArray);
+            Assert.False(test.SyncRefPass(paramArray, value));
         }
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using BriteLor;
 using Microsoft.Win32;
@@ -78,7 +79,13 @@ namespace UniStdAssist.Tests
                 bool analyzing = false;
                 using (AssistantMDI mdi = Driver.OpenStandard("YY1139.TRF"))
                 {
-                    GenerateWordTRF(mdi, forms =>
+                    // The preview's table of 4.2, which has a column and no row parameter. The
+                    // preview's browser does nothing under Mono, so the table is made directly.
+                    string table = (string)typeof(TRFChild).GetMethod("_fillHTMLTable", BindingFlags.NonPublic | BindingFlags.Instance)
+                        .Invoke(mdi.ActiveMdiChild, new object[] { std.Records[0].Tests[0] });
+                    Assert.Contains(">Trace height</td><td align=\"center\" valign=\"center\" class=\"num\">5</td>", table);
+
+                    Func<Form[], bool> answer = forms =>
                     {
                         analyzing |= forms.Any(f => f is AnalyzeDlg);
                         Form box = forms.FirstOrDefault(f => f.Modal && !(f is AnalyzeDlg));
@@ -87,7 +94,12 @@ namespace UniStdAssist.Tests
                         done = box.Text;
                         box.Close();
                         return true;
-                    });
+                    };
+                    // No one, root included, may create a file in /sys: the failure is reported.
+                    Driver.WhileModal(() => Assert.False(((TRFChild)mdi.ActiveMdiChild).OutputTRF("/sys/YY1139.doc")), answer);
+                    Assert.Equal("Generate TRF Word File Failed", done);
+                    analyzing = false;
+                    GenerateWordTRF(mdi, answer);
                 }
                 Assert.True(analyzing);
                 Assert.Equal("Integration Questionnaire & Report Table to TRF Word File Succeed", done);

@@ -124,7 +124,7 @@ namespace LordeLio
         public string[] GetTokenStringArray(string key)
         {
             JToken jArray = response[key];
-            if (jArray.GetType() != typeof(JArray)) return null;
+            if (jArray == null || jArray.GetType() != typeof(JArray)) return null;
             ArrayList list = new ArrayList();
             foreach (var item in jArray.Children())
             {

@@ -1146,7 +1146,7 @@ namespace UniStdAssist
                 }
                 else if (!std.IsTRF && child.Standard.IsTRF)
                 {
-                    if (child.Standard.RefStandard.Contains(std))
+                    if (child.Standard.RefStandard != null && child.Standard.RefStandard.Contains(std))
                     {
                         child.BringToFront();
                         // The standard stays closed. The user sees the TRF generator that is
@@ -1230,7 +1230,7 @@ namespace UniStdAssist
                 {
                     if (child.Standard != std && !child.Standard.IsTRF)
                     {
-                        if (std.RefStandard.Contains(child.Standard))
+                        if (std.RefStandard != null && std.RefStandard.Contains(child.Standard))
                             children.Add(child);
                     }
                 }

@@ -203,7 +203,7 @@ namespace UniStdAssist
             this.DialogResult = result;
 
             if (this.InvokeRequired)
-                new Action(() => { this.Close(); }).Invoke();
+                this.Invoke(new Action(() => { this.Close(); }));
             else
                 this.Close();
 

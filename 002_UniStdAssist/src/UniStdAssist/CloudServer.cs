@@ -129,6 +129,7 @@ namespace UniStdAssist
         {
             _downloadAbort = true;
             thread.Abort();
+            _downloanding = false;
         }
 
         //macro to list all cloud stand

@@ -89,6 +89,7 @@ namespace UniStdAssist
             if (DialogResult.Abort == dlg.ShowDialog())
                 //download abort
                 server.SetAbort();
+            dlg.Dispose();
             //clear dir
             if (server._downloadAbort || server._downloadErrMsg != null)
             {

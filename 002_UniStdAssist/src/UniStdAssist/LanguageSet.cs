@@ -27,7 +27,7 @@ namespace UniStdAssist
         public static string GetLang()
         {
             string lang = "en";
-            RegistryKey key = Registry.CurrentUser.OpenSubKey(c_sSECGKeyName);
+            using RegistryKey key = Registry.CurrentUser.OpenSubKey(c_sSECGKeyName);
             if (key != null)
             {
                 object value = key.GetValue(c_sLangValueName);
@@ -55,7 +55,7 @@ namespace UniStdAssist
         private static string iGetPath(string sName)
         {
             string path = "";
-            RegistryKey key = Registry.CurrentUser.OpenSubKey(c_sSECGKeyName);
+            using RegistryKey key = Registry.CurrentUser.OpenSubKey(c_sSECGKeyName);
             if (key != null)
             {
                 object value = key.GetValue(sName);

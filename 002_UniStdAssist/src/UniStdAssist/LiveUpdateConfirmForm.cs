@@ -57,8 +57,8 @@ namespace UniStdAssist
 
         private void button_releaseNote_Click(object sender, EventArgs e)
         {
-            ReleaseNote_Dlg dlg = new ReleaseNote_Dlg(_releaseNoteFile);
-            dlg.ShowDialog();
+            using (ReleaseNote_Dlg dlg = new ReleaseNote_Dlg(_releaseNoteFile))
+                dlg.ShowDialog();
         }
     }
 }

@@ -345,6 +345,9 @@ namespace UniStdAssist
         /// </summary>
         private string EvalStringSumAllReportSummary(string[] args)
         {
+            if (args == null || args.Length < 3)
+                return "";
+
             int sum = 0;
             foreach (string db in dbs)
             {

@@ -1391,7 +1391,7 @@ namespace UniStdAssist {
             if (tabKey != null && tabKey.Type == NODE_TYPE.NODE_ENUMERATION) {
                 assEnumerateParam tabRec = (assEnumerateParam)tabKey;
                 for (int t = 0; t < tabRec.Enums.Length; t++) {
-                    if (rowKey != null && colKey != null)
+                    if (colKey != null)
                     {
                         assEnumerateParam couldFoldCol = (assEnumerateParam)colKey;
                         // Column sets with more than 9 entries go to the folded layout, and that
@@ -1441,7 +1441,7 @@ namespace UniStdAssist {
 
             retStr += @"<tr>";
             retStr += @"<td align=""center"" valign=""center"" style=""width:" + cellWidth.ToString() + @"%;"">";
-            retStr += rowRec.Title;
+            retStr += (rowRec == null) ? _htmlSpace : rowRec.Title;
             retStr += @"</td>";
 
             for (int c = 0; c < colRec.Enums.Length; c++) {
@@ -1451,16 +1451,17 @@ namespace UniStdAssist {
             }
             retStr += @"</tr>";
 
-            for (int r = 0; r < rowRec.Enums.Length; r++) {
+            // Without a row parameter the values form one row, headed by the report title.
+            for (int r = 0; r < ((rowRec == null) ? 1 : rowRec.Enums.Length); r++) {
                 retStr += @"<tr>";
                 retStr += @"<td align=""center"" valign=""center"">";
-                retStr += rowRec.Enums[r].Key;
+                retStr += (rowRec == null) ? report.Title : rowRec.Enums[r].Key;
                 retStr += @"</td>";
 
                 for (int c = 0; c < colRec.Enums.Length; c++) {
                     // Without a tab parameter tabIdx is -1. SolveReportValue then receives -1 as
                     // the tab index.
-                    assReportValue reportV = test.SolveReportValue(tabIdx, r, c);
+                    assReportValue reportV = test.SolveReportValue(tabIdx, (rowRec == null) ? -1 : r, c);
                     if (reportV != null && reportV.Overflow)
                         retStr += @"<td style=""color:#ff0000"" align=""center"" valign=""center"" class=""num"">";
                     else
@@ -1541,7 +1542,7 @@ namespace UniStdAssist {
             try {
                 File.Copy(sTRF, wordPath, true);
             }
-            catch(IOException ex){
+            catch(Exception ex){
                 _analyzeErrMsg = "Clone Golden TRF Word File Failed:\n" + ex.ToString();
                 return;
             }
@@ -1572,7 +1573,7 @@ namespace UniStdAssist {
                 // deleting rows can remove comments.
                 for (i = 1; i <= wrdComments.Count; i++) {
                     if (_analyzeAbort)
-                        break;
+                        throw new Exception("Aborted by user");
 
                     Word.Comment comt = wrdComments[i];
                     analyzeMsg = @"" + i.ToString() + @" / " + wrdComments.Count.ToString() + @" : " + comt.Range.Text;

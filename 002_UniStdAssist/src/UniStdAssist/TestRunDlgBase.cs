@@ -246,6 +246,7 @@ namespace UniStdAssist
 
                 EditCellDlg editCellDlg = new EditCellDlg(newLocation, _parent, assTest.TEST_SCOPE_E.TEST_SINGLE_CELL, _test, _paramArray);
                 editCellDlg.ShowDialog();
+                editCellDlg.Dispose();
             }
 
             _button_PromptContinue.Enabled = (flags & (int)assTest.TEST_PROMPT_FLAG.PROMPT_CONTINUE_BUTTON) != 0;
@@ -459,6 +460,7 @@ namespace UniStdAssist
             // Unlike the prompt-driven editor, this one opens with the parent's current run scope.
             EditCellDlg editCellDlg = new EditCellDlg(newLocation, _parent, _parent.RunScope(), _test, _paramArray);
             editCellDlg.ShowDialog();
+            editCellDlg.Dispose();
         }
     }
 }

@@ -426,9 +426,9 @@ namespace UniStdAssist
         {
             // Registration happened only when an SDK was present, so unregistering is skipped
             // otherwise. Passing IntPtr.Zero stops the SDK calling back into a closed form.
-            if( fpTimeAmp != null )
+            assDeviceSDK sdk = _test.Standard().SDK;
+            if( sdk != null )
             {
-                assDeviceSDK sdk = _test.Standard().SDK;
                 sdk.Invoke_vpv( "RegisterTimeAmpCB", ( IntPtr.Zero ) );
                 sdk.Invoke_vpv( "RegisterPacingTimeAmpCB", ( IntPtr.Zero ) );
             }

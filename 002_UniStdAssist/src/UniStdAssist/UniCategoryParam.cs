@@ -201,6 +201,8 @@ namespace UniStdAssist
         /// </summary>
         public override bool IsPass()
         {
+            if (Variables == null)
+                return true;
             for (int i = 0; i < Variables.Length; i++)
             {
                 if (string.IsNullOrEmpty(Variables[i]))

@@ -195,7 +195,7 @@ namespace UniStdAssist
             int nVarNum = (int)(varSegs.Length - 1);
             if (Text.EndsWith("%s"))
                 nVarNum++;
-            if (Text.Length >= nVarNum)
+            if (Variables.Length >= nVarNum)
             {
                 string output = "";
                 for (int i = 0; i < varSegs.Length; i++)

@@ -449,6 +449,7 @@ namespace UniStdAssist
                     InvokeDelgDict.Add("v", _invoke_v);
                     InvokeDelgDict.Add("vi", _invoke_vi);
                     InvokeDelgDict.Add("viii",_invoke_viii);
+                    InvokeDelgDict.Add("vpv", _invoke_vpv);
                     InvokeDelgDict.Add("b", _invoke_b);
                     InvokeDelgDict.Add("bpv", _invoke_bpv);
                     InvokeDelgDict.Add("bu", _invoke_bu);

@@ -47,9 +47,8 @@ namespace UniStdAssist
 					if (Parent != null) {
 						double d = ((assTest)Parent).SolveDoubleExp(Enums[idx].Value, null);
 						if (d != -9.999) {
-							// Rounds half up for positive results, e.g. 2.5 gives 3; a negative
-							// value such as -2.5 gives -2 because the cast truncates toward zero.
-							i = (int)(d+0.5);
+							// Rounds half up, e.g. 2.5 gives 3, -2.5 gives -2 and -2.7 gives -3.
+							i = (int)Math.Floor(d+0.5);
 						}
 					}
 				}
@@ -60,9 +59,9 @@ namespace UniStdAssist
 					// A Value starting with '#' that is not numeric gives null instead of 0; an
 					// empty Value would throw here.
 					if (Enums[idx].Value[0] == '#') return null;
-					// Unlike the integer branch, Parent is not checked for null here, so an
-					// unparented double parameter with an expression Value would throw.
-					double e = ((assTest)Parent).SolveDoubleExp(Enums[idx].Value, null);
+					// As in the integer branch, an expression needs a parent test; without one
+					// the value is 0.
+					double e = (Parent != null) ? ((assTest)Parent).SolveDoubleExp(Enums[idx].Value, null) : 0;
 					if (e != -9.999) {
 						d = e;
 					} else {

@@ -415,7 +415,7 @@ namespace UniStdAssist
                 return false;
             }
             assPassCheck passCheck = SolvePassCheck(paramArray);
-            if(passCheck.MaxIdx != -1 || passCheck.MinIdx != -1)
+            if(passCheck == null || passCheck.MaxIdx != -1 || passCheck.MinIdx != -1)
             {
                 return false;
             }

@@ -449,6 +449,12 @@ namespace UniStdAssist {
 									value);
 							}
 						}
+						// Items after the last expanding one are copied unchanged.
+						for (int i = iArray[nEnmArrCount - 1] + 1; i < enm.Enums.Length; ++i) {
+							myEnm.Enum.Enums[nCounter++]
+								= new KeyValuePair<string, string>(enm.Enums[i].Key,
+									enm.Enums[i].Value);
+						}
 					}
 					else {
 						int j = 0;
