@@ -62,7 +62,7 @@ namespace LiveUpdate
                 //query latest version
                 string strToolLatestPath = strdomain + strLocalLatestPath + strTool + "/latest.txt";
                 string strTempLatestVer = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-                WebClient webClient = new WebClient();
+                using WebClient webClient = new WebClient();
                 try
                 {
                     webClient.DownloadFile(strToolLatestPath, strTempLatestVer);
@@ -101,6 +101,7 @@ namespace LiveUpdate
                         strTempPack = Path.Combine(Marshal.PtrToStringUni(outPath), fileDownload);
                     else
                         strTempPack = Path.Combine(Path.GetTempPath(), fileDownload);
+                    Marshal.FreeCoTaskMem(outPath);
                 }
                 try
                 {

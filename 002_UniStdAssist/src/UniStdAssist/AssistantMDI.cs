@@ -585,8 +585,8 @@ namespace UniStdAssist
         private void CMD_toolStripMenuItem_Connect_Click()
         {
             //popup the dialog for connect cloud
-            CloudLibDlg cloudDlg = new CloudLibDlg();
-            cloudDlg.ShowDialog();
+            using (CloudLibDlg cloudDlg = new CloudLibDlg())
+                cloudDlg.ShowDialog();
         }
 
 
@@ -873,8 +873,8 @@ namespace UniStdAssist
         }
         void CMD_aboutToolStripMenuItem_Click()
         {
-            AboutBox about = new AboutBox();
-            about.ShowDialog();
+            using (AboutBox about = new AboutBox())
+                about.ShowDialog();
         }
 
         #region Resize
@@ -1209,6 +1209,7 @@ namespace UniStdAssist
             // "TRF" key, a known SDK uses its icon key, and anything else falls back to image 0.
             Bitmap bitmap = new Bitmap(iconImg);
             System.Drawing.Icon newIcon = System.Drawing.Icon.FromHandle(bitmap.GetHicon());
+            bitmap.Dispose();
             childForm.Icon = newIcon;
 
             //Open Standard for assist.
@@ -1324,7 +1325,7 @@ namespace UniStdAssist
         {
             var _tabControl = ((TabControl)sender);
 
-            e.Graphics.FillRectangle(new SolidBrush(e.State == DrawItemState.Selected ? System.Drawing.SystemColors.Window : SystemColors.Control), e.Bounds);
+            e.Graphics.FillRectangle(e.State == DrawItemState.Selected ? SystemBrushes.Window : SystemBrushes.Control, e.Bounds);
 
             var paddedBounds = e.Bounds;
             SizeF sz = paddedBounds.Size;
@@ -1335,7 +1336,8 @@ namespace UniStdAssist
 
             SizeF strSz = e.Graphics.MeasureString(_tabControl.TabPages[e.Index].Text, e.Font);
             // The first tab's caption is drawn in a darker colour than the others.
-            e.Graphics.DrawString(_tabControl.TabPages[e.Index].Text, e.Font, new SolidBrush(e.Index==0?Color.MidnightBlue:Color.FromArgb(102,153,196)),  -strSz.Width/2,-strSz.Height/2);
+            using (SolidBrush brush = new SolidBrush(e.Index==0?Color.MidnightBlue:Color.FromArgb(102,153,196)))
+                e.Graphics.DrawString(_tabControl.TabPages[e.Index].Text, e.Font, brush,  -strSz.Width/2,-strSz.Height/2);
 
             // The transform is reset so later drawing on the same Graphics is not rotated.
             e.Graphics.ResetTransform();
@@ -1571,8 +1573,8 @@ namespace UniStdAssist
             if (updateList.Count <= 0)
                 return;
 
-            CloudUpdateConfirmForm cfmForm = new CloudUpdateConfirmForm(updateList);
-            cfmForm.ShowDialog();
+            using (CloudUpdateConfirmForm cfmForm = new CloudUpdateConfirmForm(updateList))
+                cfmForm.ShowDialog();
 
         }
 

@@ -808,7 +808,7 @@ namespace UniStdAssist
             int assCount = 0;
             foreach (assStandard trf in this.cloudTRFMgr)
             {
-                assStandard[] auxList = new assStandard[6];
+                assStandard[] auxList = new assStandard[this.cloudAssMgr.Count];
                 int idx = 0;
 
                 foreach (assStandard ass in this.cloudAssMgr)
@@ -1259,16 +1259,17 @@ namespace UniStdAssist
         {
             TabControl tabCtrl = (TabControl)sender;
 
-            e.Graphics.FillRectangle(new SolidBrush(e.State == DrawItemState.Selected ? SUB_TAB_SELECT_BACKGROUD : SUB_TAB_BACKGROUND), e.Bounds);
+            using (SolidBrush brush = new SolidBrush(e.State == DrawItemState.Selected ? SUB_TAB_SELECT_BACKGROUD : SUB_TAB_BACKGROUND))
+                e.Graphics.FillRectangle(brush, e.Bounds);
 
             SizeF sizeF = (SizeF)e.Bounds.Size;
             e.Graphics.TranslateTransform(e.Bounds.Left + sizeF.Width / 2, e.Bounds.Top + sizeF.Height / 2);
             e.Graphics.RotateTransform(270.0f);
 
             SizeF sizeStr = e.Graphics.MeasureString(tabCtrl.TabPages[e.Index].Text, e.Font);
-            e.Graphics.DrawString(tabCtrl.TabPages[e.Index].Text, e.Font,
-                new SolidBrush(e.State == DrawItemState.Selected ? SUB_TAB_SELECT_FORECOLOR : SUB_TAB_FORECOLOR),
-                -(sizeStr.Width / 2), -(sizeStr.Height / 2));
+            using (SolidBrush brush = new SolidBrush(e.State == DrawItemState.Selected ? SUB_TAB_SELECT_FORECOLOR : SUB_TAB_FORECOLOR))
+                e.Graphics.DrawString(tabCtrl.TabPages[e.Index].Text, e.Font, brush,
+                    -(sizeStr.Width / 2), -(sizeStr.Height / 2));
 
             e.Graphics.ResetTransform();
         }
@@ -1277,16 +1278,17 @@ namespace UniStdAssist
         {
             TabControl tabCtrl = (TabControl)sender;
 
-            e.Graphics.FillRectangle(new SolidBrush(e.State == DrawItemState.Selected ? SUB_TAB_SELECT_BACKGROUD_LOCAL : SUB_TAB_BACKGROUND), e.Bounds);
+            using (SolidBrush brush = new SolidBrush(e.State == DrawItemState.Selected ? SUB_TAB_SELECT_BACKGROUD_LOCAL : SUB_TAB_BACKGROUND))
+                e.Graphics.FillRectangle(brush, e.Bounds);
 
             SizeF sizeF = (SizeF)e.Bounds.Size;
             e.Graphics.TranslateTransform(e.Bounds.Left + sizeF.Width / 2, e.Bounds.Top + sizeF.Height / 2);
             e.Graphics.RotateTransform(270.0f);
 
             SizeF sizeStr = e.Graphics.MeasureString(tabCtrl.TabPages[e.Index].Text, e.Font);
-            e.Graphics.DrawString(tabCtrl.TabPages[e.Index].Text, e.Font,
-                new SolidBrush(e.State == DrawItemState.Selected ? SUB_TAB_SELECT_FORECOLOR : SUB_TAB_FORECOLOR),
-                -(sizeStr.Width / 2), -(sizeStr.Height / 2));
+            using (SolidBrush brush = new SolidBrush(e.State == DrawItemState.Selected ? SUB_TAB_SELECT_FORECOLOR : SUB_TAB_FORECOLOR))
+                e.Graphics.DrawString(tabCtrl.TabPages[e.Index].Text, e.Font, brush,
+                    -(sizeStr.Width / 2), -(sizeStr.Height / 2));
 
             e.Graphics.ResetTransform();
         }

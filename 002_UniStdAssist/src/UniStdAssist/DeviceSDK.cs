@@ -467,13 +467,16 @@ namespace UniStdAssist
 
         /// <summary>
         /// The opposite check from SDK_CMRR3: it connects only when the device is not generation 3.
-        /// No free is called on mismatch.
+        /// Otherwise the connection is freed.
         /// </summary>
         public override void InitSDK()
         {
             bool bIs3;
-            if (Connect() && Is3(out bIs3) && !bIs3)
+            bool bCon = Connect();
+            if (bCon && Is3(out bIs3) && !bIs3)
                 ConnectCB(true);
+            else if (bCon)
+                Invoke_v("CMRRFree");
         }
 
     }

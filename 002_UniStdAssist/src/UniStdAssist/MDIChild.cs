@@ -457,9 +457,13 @@ namespace UniStdAssist
         private void toolTip_TableCell_Popup(object sender, PopupEventArgs e)
         {
             string toolTipString = this.toolTip_TableCell.GetToolTip(e.AssociatedControl);
-            // The size is measured with the same font that Draw uses. The info icon's extra width
-            // is not added.
+            // The size is measured with the same font that Draw uses, and widened by the info
+            // icon that Draw puts before the text: its 5 px inset, its width and the 2 px gap.
             e.ToolTipSize = TextRenderer.MeasureText(toolTipString, this.tooltipFont);
+            if (this.imageList_Node.Images.ContainsKey("Info"))
+            {
+                e.ToolTipSize = new Size(e.ToolTipSize.Width + 5 + this.imageList_Node.ImageSize.Width + 2, e.ToolTipSize.Height);
+            }
         }
         #endregion
 
@@ -2189,7 +2193,10 @@ namespace UniStdAssist
 						{
 							foreColorBrush = this._DisableColor;
 						}
-						e.Graphics.DrawString(e.Node.Text, new Font(nodeFont, FontStyle.Bold), foreColorBrush, LocationPt );
+						using (Font boldFont = new Font(nodeFont, FontStyle.Bold))
+						{
+							e.Graphics.DrawString(e.Node.Text, boldFont, foreColorBrush, LocationPt );
+						}
                     }
                     break;
 					default:
@@ -2862,6 +2869,13 @@ namespace UniStdAssist
             if (test.Diagram != null && test.Diagram.Length > 0)
 			{
 				string sPath = System.IO.Path.Combine( test.Record().Standard().GetDiagramPath(), test.Diagram );
+				// The previous test's diagram is taken off and released first.
+				Image oldImage = this._pictureBox_Diagram.Image;
+				this._pictureBox_Diagram.Image = null;
+				if (oldImage != null)
+				{
+					oldImage.Dispose();
+				}
 				try
 				{
 					// An unreadable diagram leaves the picture blank instead of failing the

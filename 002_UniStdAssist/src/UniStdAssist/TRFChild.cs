@@ -421,7 +421,8 @@ namespace UniStdAssist {
         }
 
         private void tabControl_TRF_DrawItem(object sender, DrawItemEventArgs e) {
-            e.Graphics.FillRectangle(new SolidBrush(_RowHeaderColor), e.Bounds);
+            using (SolidBrush brush = new SolidBrush(_RowHeaderColor))
+                e.Graphics.FillRectangle(brush, e.Bounds);
 
             // The tabs are drawn on the right side, so the text is rotated 90 degrees about the
             // centre of the tab rectangle. The string is then drawn centred on that origin.
@@ -430,7 +431,7 @@ namespace UniStdAssist {
             e.Graphics.RotateTransform(90);
 
             SizeF szText = e.Graphics.MeasureString(tabPage_TRF.Text, e.Font);
-            e.Graphics.DrawString(tabPage_TRF.Text, e.Font, new SolidBrush(Color.Black), -(szText.Width / 2), -(szText.Height / 2));
+            e.Graphics.DrawString(tabPage_TRF.Text, e.Font, Brushes.Black, -(szText.Width / 2), -(szText.Height / 2));
             e.Graphics.ResetTransform();
         }
 
@@ -782,6 +783,10 @@ namespace UniStdAssist {
                         iFillCDCATable(sSolve, link);
                     else if (sSolve == "TABLE")
                         _formTableHTML(link, _fillHTMLTable(test));
+                    else if (sSolve == "DELETE_ROW") {
+                        link.Style = "color:red; font-weight:bold; background-color:powderblue";
+                        link.InnerHtml = "---- REMOVED ROW ----";
+                    }
                     else {
                         link.InnerHtml = sSolve;
                         if (bFailValue)

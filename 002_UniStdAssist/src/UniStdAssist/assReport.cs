@@ -186,7 +186,7 @@ namespace UniStdAssist
 
         public int SolveEnumParamIdxByParam(assParamBase param)
         {
-            if(param == SolveTabParam())
+            if(param == SolveTabEnum())
             {
                 return 0;
             }

@@ -946,7 +946,7 @@ namespace UniStdAssist
         /// Rewrites the whole value file. For each value: a line "tab row col [list...]", then
         /// "value overflow [delta]", with delta written only when it is not the unsolved marker.
         /// Then each text: a line "col row", then the text. The format must stay in step with
-        /// ReadReportValue. I/O errors are swallowed, and an exception leaves the writer open.
+        /// ReadReportValue. I/O errors are swallowed; the writer is closed either way.
         /// </summary>
         void writeReportValue()
         {
@@ -956,46 +956,45 @@ namespace UniStdAssist
 
             try
             {
-                StreamWriter sw = new StreamWriter(ustPath);
-
-                if (ReportValueList != null)
+                using (StreamWriter sw = new StreamWriter(ustPath))
                 {
-                    foreach (assReportValue rVal in ReportValueList)
+                    if (ReportValueList != null)
                     {
-                        sw.Write(rVal.TabValue.ToString() + " ");
-                        sw.Write(rVal.RowValue.ToString() + " ");
-                        if (rVal.ListParamValue == null)
-                            sw.WriteLine(rVal.ColValue.ToString());
-                        else
+                        foreach (assReportValue rVal in ReportValueList)
+                        {
+                            sw.Write(rVal.TabValue.ToString() + " ");
+                            sw.Write(rVal.RowValue.ToString() + " ");
+                            if (rVal.ListParamValue == null)
+                                sw.WriteLine(rVal.ColValue.ToString());
+                            else
+                            {
+                                sw.Write(rVal.ColValue.ToString() + " ");
+                                for (int nLoop = 0; nLoop < rVal.ListParamValue.Count; nLoop++)
+                                {
+                                    if (nLoop == rVal.ListParamValue.Count - 1)
+                                        sw.WriteLine(rVal.ListParamValue[nLoop].ToString());
+                                    else
+                                        sw.Write(rVal.ListParamValue[nLoop].ToString() + " ");
+                                }
+                            }
+
+                            if(rVal.Delta != (float)UNSOLVED_REFERENCE)
+                                sw.WriteLine(rVal.Value.ToString() + " " + rVal.Overflow.ToString() + " " + rVal.Delta.ToString());
+                            else
+                                sw.WriteLine(rVal.Value.ToString() + " " + rVal.Overflow.ToString());
+                        }
+                    }
+
+                    if (ReportTextList != null)
+                    {
+                        foreach (assReportText rVal in ReportTextList)
                         {
                             sw.Write(rVal.ColValue.ToString() + " ");
-                            for (int nLoop = 0; nLoop < rVal.ListParamValue.Count; nLoop++)
-                            {
-                                if (nLoop == rVal.ListParamValue.Count - 1)
-                                    sw.WriteLine(rVal.ListParamValue[nLoop].ToString());
-                                else
-                                    sw.Write(rVal.ListParamValue[nLoop].ToString() + " ");
-                            }
+                            sw.WriteLine(rVal.RowValue.ToString());
+                            sw.WriteLine(rVal.Text);
                         }
-
-                        if(rVal.Delta != (float)UNSOLVED_REFERENCE)
-                            sw.WriteLine(rVal.Value.ToString() + " " + rVal.Overflow.ToString() + " " + rVal.Delta.ToString());
-                        else
-                            sw.WriteLine(rVal.Value.ToString() + " " + rVal.Overflow.ToString());
                     }
                 }
-
-                if (ReportTextList != null)
-                {
-                    foreach (assReportText rVal in ReportTextList)
-                    {
-                        sw.Write(rVal.ColValue.ToString() + " ");
-                        sw.WriteLine(rVal.RowValue.ToString());
-                        sw.WriteLine(rVal.Text);
-                    }
-                }
-
-                sw.Close();
             }
             catch
             {
@@ -1021,9 +1020,10 @@ namespace UniStdAssist
             assEnumerateParam rowEP = Report.SolveRowEnum();
             assEnumerateParam colEP = Report.SolveColEnum();
 
+            StreamReader sr = null;
             try
             {
-                StreamReader sr = new StreamReader(ustPath);
+                sr = new StreamReader(ustPath);
                 string s;
 
                 while ((s = sr.ReadLine()) != null)
@@ -1138,6 +1138,8 @@ namespace UniStdAssist
             }
             catch
             {
+                if (sr != null)
+                    sr.Close();
             }
         }
 
