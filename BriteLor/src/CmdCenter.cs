@@ -60,35 +60,35 @@ namespace BriteLor
         /// An unknown type name yields the value -1, which has no member. SolveStrFromParamType
         /// maps it back to null, and _CvtStr maps it to null.
         /// </summary>
-        public static CmdCenter.PARAM_TYPE SolveParamTypeFromStr(string sType)
+        public static PARAM_TYPE SolveParamTypeFromStr(string sType)
         {
             if (sType == "bool")
-                return CmdCenter.PARAM_TYPE.PARAM_BOOL;
+                return PARAM_TYPE.PARAM_BOOL;
             else if (sType == "int")
-                return CmdCenter.PARAM_TYPE.PARAM_INT;
+                return PARAM_TYPE.PARAM_INT;
             else if (sType == "float")
-                return CmdCenter.PARAM_TYPE.PARAM_FLOAT;
+                return PARAM_TYPE.PARAM_FLOAT;
             else if (sType == "double")
-                return CmdCenter.PARAM_TYPE.PARAM_DOUBLE;
+                return PARAM_TYPE.PARAM_DOUBLE;
             else if (sType == "string" || sType == "String")
-                return CmdCenter.PARAM_TYPE.PARAM_STRING;
+                return PARAM_TYPE.PARAM_STRING;
             else if (sType == "DialogResult")
-                return CmdCenter.PARAM_TYPE.PARAM_DIALOG_RESULT;
+                return PARAM_TYPE.PARAM_DIALOG_RESULT;
             else if (sType == "MouseButtons")
-                return CmdCenter.PARAM_TYPE.PARAM_MOUSE_BUTTONS;
+                return PARAM_TYPE.PARAM_MOUSE_BUTTONS;
             else if (sType == "int[]")
-                return CmdCenter.PARAM_TYPE.PARAM_ARRAY_INT;
+                return PARAM_TYPE.PARAM_ARRAY_INT;
             else if (sType == "Point")
-                return CmdCenter.PARAM_TYPE.PARAM_POINT;
+                return PARAM_TYPE.PARAM_POINT;
             else if (sType == "List<string>" || sType == "List<String>")
-                return CmdCenter.PARAM_TYPE.PARAM_LIST_STRING;
+                return PARAM_TYPE.PARAM_LIST_STRING;
             else if (sType == "string[]" || sType == "String[]")
-                return CmdCenter.PARAM_TYPE.PARAM_ARRAY_STRING;
+                return PARAM_TYPE.PARAM_ARRAY_STRING;
             else
-                return (CmdCenter.PARAM_TYPE)(-1);
+                return (PARAM_TYPE)(-1);
         }
 
-        public static string SolveStrFromParamType(CmdCenter.PARAM_TYPE type)
+        public static string SolveStrFromParamType(PARAM_TYPE type)
         {
             int nIdx = (int)type;
             if (nIdx < 0 || nIdx >= _TypeStrArray.Length)
@@ -97,7 +97,7 @@ namespace BriteLor
                 return _TypeStrArray[nIdx];
         }
 
-        public static string SolveEnumStrFromParamType(CmdCenter.PARAM_TYPE type)
+        public static string SolveEnumStrFromParamType(PARAM_TYPE type)
         {
             int nIdx = (int)type;
             // Bounds are checked against _TypeStrArray, which is correct only while both arrays
@@ -119,8 +119,7 @@ namespace BriteLor
                 if (_cmdMap[name].Value == func)
                     return;
             }
-            KeyValuePair<CmdCenter.PARAM_TYPE[], CMD_GENERIC> pair = new KeyValuePair<PARAM_TYPE[], CMD_GENERIC>(paramTypes, func);
-            _cmdMap[name] = pair;
+            _cmdMap[name] = new KeyValuePair<PARAM_TYPE[], CMD_GENERIC>(paramTypes, func);
         }
 
         public static void UnregCmd(string name)
@@ -130,7 +129,7 @@ namespace BriteLor
 
         public static void RunCmd(string name, params object[] objs)
         {
-            KeyValuePair<CmdCenter.PARAM_TYPE[], CmdCenter.CMD_GENERIC> pair;
+            KeyValuePair<PARAM_TYPE[], CMD_GENERIC> pair;
             if (!_cmdMap.TryGetValue(name, out pair))
                 return;
             // The call is logged before the handler runs, so a handler that throws still leaves
@@ -139,11 +138,11 @@ namespace BriteLor
             pair.Value(objs);
         }
 
-        private static System.IO.StreamReader _player = null;
+        private static StreamReader _player = null;
         private static Timer _ProcedureTimer = null;
         private static List<Timer> _dialogTimerList = new List<Timer>();
 
-        private static System.IO.StreamWriter _logger = null;
+        private static StreamWriter _logger = null;
 
         /// <summary>
         /// Arrays, points and string lists are written as {a;b;c}, for example Point(3,4) becomes
@@ -165,9 +164,9 @@ namespace BriteLor
                 outStr += "}";
                 return outStr;
             }
-            else if (obj.GetType() == typeof(System.Drawing.Point))
+            else if (obj.GetType() == typeof(Point))
             {
-                System.Drawing.Point p = (System.Drawing.Point)obj;
+                Point p = (Point)obj;
                 return "{" + p.X.ToString() + ";" + p.Y.ToString() + "}";
             }
             else if (obj.GetType() == typeof(List<string>) || obj.GetType() == typeof(string[]))
@@ -196,8 +195,7 @@ namespace BriteLor
             string logStr = name + "(";
             for (int i = 0; i < objs.Length; i++)
             {
-                object obj = objs[i];
-                logStr += _objToString(obj);
+                logStr += _objToString(objs[i]);
                 if (i != objs.Length - 1)
                     logStr += ",";
             }
@@ -214,7 +212,7 @@ namespace BriteLor
                     // The log file is relative to the current directory and opened with append
                     // false, so each run overwrites the previous log. If it cannot be opened,
                     // messages are silently dropped and opening is retried on the next call.
-                    _logger = new System.IO.StreamWriter("CommandLog.txt", false);
+                    _logger = new StreamWriter("CommandLog.txt", false);
                 }
                 catch
                 {
@@ -245,7 +243,7 @@ namespace BriteLor
         {
             try
             {
-                _player = new System.IO.StreamReader(cmdFile);
+                _player = new StreamReader(cmdFile);
             }
             catch
             {
@@ -358,9 +356,9 @@ namespace BriteLor
             int nParamStart = cmdLine.IndexOf('(');
             if (nParamStart < 0)
                 return;
-            string msg = cmdLine.Substring(0, nParamStart);
-            KeyValuePair<CmdCenter.PARAM_TYPE[], CmdCenter.CMD_GENERIC> pair;
-            if (!_cmdMap.TryGetValue(msg, out pair))
+            string name = cmdLine.Substring(0, nParamStart);
+            KeyValuePair<PARAM_TYPE[], CMD_GENERIC> pair;
+            if (!_cmdMap.TryGetValue(name, out pair))
                 return;
             // The text after '(' includes the closing ')'. _SolveParams ends the values at the
             // line's last ')', if it has one. For example "Open(5,x)" gives the pieces "5" and "x".
@@ -395,55 +393,47 @@ namespace BriteLor
                         // Parse failures fall back to defaults here: false, 0, DialogResult.Cancel
                         // or MouseButtons.None. A bad value therefore replays as a default instead
                         // of stopping the run.
-                        bool result = false;
                         try
                         {
-                            result = System.Boolean.Parse(param);
+                            return Boolean.Parse(param);
                         }
                         catch
                         {
-                            result = false;
+                            return false;
                         }
-                        return result;
                     }
                 case PARAM_TYPE.PARAM_INT:
                     {
-                        int result = 0;
                         try
                         {
-                            result = System.Int32.Parse(param);
+                            return Int32.Parse(param);
                         }
                         catch
                         {
-                            result = 0;
+                            return 0;
                         }
-                        return result;
                     }
                 case PARAM_TYPE.PARAM_FLOAT:
                     {
-                        float result = 0;
                         try
                         {
-                            result = System.Single.Parse(param);
+                            return Single.Parse(param);
                         }
                         catch
                         {
-                            result = 0;
+                            return 0f;
                         }
-                        return result;
                     }
                 case PARAM_TYPE.PARAM_DOUBLE:
                     {
-                        double result = 0;
                         try
                         {
-                            result = Double.Parse(param);
+                            return Double.Parse(param);
                         }
                         catch
                         {
-                            result = 0;
+                            return 0.0;
                         }
-                        return result;
                     }
                 case PARAM_TYPE.PARAM_STRING:
                     {
@@ -451,29 +441,25 @@ namespace BriteLor
                     }
                 case PARAM_TYPE.PARAM_DIALOG_RESULT:
                     {
-                        DialogResult result;
                         try
                         {
-                            result = (DialogResult)(Enum.Parse(typeof(DialogResult), param));
+                            return (DialogResult)Enum.Parse(typeof(DialogResult), param);
                         }
                         catch
                         {
-                            result = DialogResult.Cancel;
+                            return DialogResult.Cancel;
                         }
-                        return result;
                     }
                 case PARAM_TYPE.PARAM_MOUSE_BUTTONS:
                     {
-                        MouseButtons result;
                         try
                         {
-                            result = (MouseButtons)(Enum.Parse(typeof(MouseButtons), param));
+                            return (MouseButtons)Enum.Parse(typeof(MouseButtons), param);
                         }
                         catch
                         {
-                            result = MouseButtons.None;
+                            return MouseButtons.None;
                         }
-                        return result;
                     }
                 case PARAM_TYPE.PARAM_ARRAY_INT:
                     {
@@ -500,18 +486,12 @@ namespace BriteLor
                 case PARAM_TYPE.PARAM_LIST_STRING:
                     {
                         string[] subParams = param.Split(new char[] { '{', ';', '}' }, StringSplitOptions.RemoveEmptyEntries);
-                        List<string> lst = new List<string>();
-                        for (int i = 0; i < subParams.Length; i++)
-                            lst.Add(subParams[i]);
-                        return lst;
+                        return new List<string>(subParams);
                     }
                 case PARAM_TYPE.PARAM_ARRAY_STRING:
                     {
                         string[] subParams = param.Split(new char[] { '{', ';', '}' }, StringSplitOptions.RemoveEmptyEntries);
-                        string[] strArr = new string[subParams.Length];
-                        for (int i = 0; i < subParams.Length; i++)
-                            strArr[i] = subParams[i];
-                        return strArr;
+                        return subParams;
                     }
                 default:
                     return null;
