@@ -439,19 +439,19 @@ namespace UniStdAssist
             e.DrawBackground();
             e.DrawBorder();
 
-            Point Point = e.Bounds.Location;
+            Point origin = e.Bounds.Location;
             Image infoImage = this.imageList_Node.Images["Info"];
             if (infoImage != null)
             {
                 // The icon is inset by (5, 3), and the text starts 2 px after it.
-                Point.X += 5;
-                Point.Y += 3;
+                origin.X += 5;
+                origin.Y += 3;
 
-                e.Graphics.DrawImage(infoImage, Point);
-                Point.X += infoImage.Width + 2;
-                Point.Y -= 3;
+                e.Graphics.DrawImage(infoImage, origin);
+                origin.X += infoImage.Width + 2;
+                origin.Y -= 3;
             }
-            e.Graphics.DrawString(e.ToolTipText, this.tooltipFont, Brushes.Black, Point);
+            e.Graphics.DrawString(e.ToolTipText, this.tooltipFont, Brushes.Black, origin);
         }
 
         private void toolTip_TableCell_Popup(object sender, PopupEventArgs e)
@@ -1355,15 +1355,14 @@ namespace UniStdAssist
 
             // The node is passed as an index path, so the command center can log it and find the
             // same node again on replay.
-            int[] indexs = BriteLor.CmdCenter.SolveHierPathFromTreeNode( e.Node );
-            Point ptLocation = e.Location;
+            int[] indexPath = BriteLor.CmdCenter.SolveHierPathFromTreeNode( e.Node );
 
-            BriteLor.CmdCenter.RunCmd("CMD_treeView_GlobalParam_NodeMouseClick", new object[] { indexs, ptLocation } );
+            BriteLor.CmdCenter.RunCmd("CMD_treeView_GlobalParam_NodeMouseClick", new object[] { indexPath, e.Location } );
         }
-        private void CMD_treeView_GlobalParam_NodeMouseClick( int[] iArray, Point location )
+        private void CMD_treeView_GlobalParam_NodeMouseClick( int[] indexPath, Point location )
         {
             // list 1.2.7: CMD_treeView_GlobalParam_NodeMouseClick
-            TreeNode node = BriteLor.CmdCenter.SolveTreeNodeFromHierPath( _treeView_GlobalParam, iArray );
+            TreeNode node = BriteLor.CmdCenter.SolveTreeNodeFromHierPath( _treeView_GlobalParam, indexPath );
             // Disabled nodes ignore clicks.
             if (!this._isParamNodeEnable(node))
 			{
@@ -2078,8 +2077,7 @@ namespace UniStdAssist
                 e.Graphics.FillRectangle(new SolidBrush(((TreeView)sender).BackColor), e.Bounds);
 				// 参数只能是assGlobalBase类型---所有参数内部存储的信息量占比最高
                 assGlobalBase globalParam = (assGlobalBase)e.Node.Tag;
-                NODE_TYPE enumNodeType = globalParam.Type;
-                switch (enumNodeType)
+                switch (globalParam.Type)
                 {
 					case NODE_TYPE.NODE_ENUMERATION:
                     {
@@ -2295,11 +2293,11 @@ namespace UniStdAssist
                             {
                                 continue;
                             }
-                            foreach (assRecord assRecord2 in this.Standard.RefStandard[n].Records)
+                            foreach (assRecord refStdRecord in this.Standard.RefStandard[n].Records)
                             {
-                                if (assRecord2.Index == ref_record.Index)
+                                if (refStdRecord.Index == ref_record.Index)
                                 {
-                                    refRecord = assRecord2;
+                                    refRecord = refStdRecord;
                                     break;
                                 }
                             }
@@ -2424,12 +2422,12 @@ namespace UniStdAssist
         {
             this._updateStandardNodeSelected();
             // record command
-            int[] iArray = BriteLor.CmdCenter.SolveHierPathFromTreeNode( ((TreeView)sender).SelectedNode );
-            BriteLor.CmdCenter.LogEvt( "EVT_treeView_Standard_AfterSelect", new object[]{ iArray } );
+            int[] indexPath = BriteLor.CmdCenter.SolveHierPathFromTreeNode( ((TreeView)sender).SelectedNode );
+            BriteLor.CmdCenter.LogEvt( "EVT_treeView_Standard_AfterSelect", new object[]{ indexPath } );
         }
-        private void EVT_treeView_Standard_AfterSelect( int[] iArray )
+        private void EVT_treeView_Standard_AfterSelect( int[] indexPath )
         {
-            TreeNode node = BriteLor.CmdCenter.SolveTreeNodeFromHierPath( this._treeView_Standard, iArray );
+            TreeNode node = BriteLor.CmdCenter.SolveTreeNodeFromHierPath( this._treeView_Standard, indexPath );
             this._treeView_Standard.SelectedNode = node;
         }
         protected assTest _solveFocusTest()
@@ -2508,8 +2506,7 @@ namespace UniStdAssist
                 return record;
             }
             // 同步到TRF
-            record = this.Standard.SolveRecord(record.Index);
-            return record;
+            return this.Standard.SolveRecord(record.Index);
         }
 		private void _updateStandardNodeSelected()
 		{
@@ -3007,11 +3004,11 @@ namespace UniStdAssist
             // {2, 3, 4} and indexes {1, 2, 3}, the row is 1 + 2*2 + 3*6 = 23.
             int nParamNum = 3 + report.ListParams.Count;
             int rowIdx = 0;
-            int mulTIplier = 1;
+            int multiplier = 1;
             for (int n = 0; n < nParamNum; n++)
             {
-               rowIdx = rowIdx + mulTIplier * paramArray[report.SolveTestParamIdx(n)].Key;
-               mulTIplier = mulTIplier * report.SolveEnumParam(n).Enums.Length;
+               rowIdx = rowIdx + multiplier * paramArray[report.SolveTestParamIdx(n)].Key;
+               multiplier = multiplier * report.SolveEnumParam(n).Enums.Length;
             }
             return rowIdx;
         }
@@ -3065,9 +3062,8 @@ namespace UniStdAssist
 						TableLayoutPanel view;
                         assEnumerateParam colEnum = (assEnumerateParam)colParam;
                         string title = enumParam.Title + ":" + enumParam.Enums[n].Key;
-                        // More than 9 column enums switch to the folded layout. MAX_COLUMN_NUM and
-                        // the literal 9 used elsewhere must stay equal.
-                        if ( colEnum.Enums.Length > 9 )
+                        // More than MAX_COLUMN_NUM column enums switch to the folded layout.
+                        if ( colEnum.Enums.Length > MAX_COLUMN_NUM )
 						{
 							view = this._createFoldTable( test, (assEnumerateParam)rowParam, colEnum, title );
 						}
@@ -3089,7 +3085,7 @@ namespace UniStdAssist
                 this._panel_Report.Visible = false;
                 assEnumerateParam colEnum = (assEnumerateParam)colParam;
                 TableLayoutPanel view;
-                if (colEnum.Enums.Length > 9)
+                if (colEnum.Enums.Length > MAX_COLUMN_NUM)
                 {
                     view = this._createFoldTable(test, (assEnumerateParam)rowParam, colEnum);
                 }
@@ -3221,11 +3217,11 @@ namespace UniStdAssist
                         // RowCount is skipped.
                         int nParamNum = 3 + report.ListParams.Count;
                         int rowIdx = 0;
-                        int mulTIplier = 1;
+                        int multiplier = 1;
                         for (int n = 0; n < nParamNum; n++)
                         {
-                            rowIdx = rowIdx + mulTIplier * reportValue.SolveEnumParamIdx(n);
-                            mulTIplier = mulTIplier * report.SolveEnumParam(n).Enums.Length;
+                            rowIdx = rowIdx + multiplier * reportValue.SolveEnumParamIdx(n);
+                            multiplier = multiplier * report.SolveEnumParam(n).Enums.Length;
                         }
                         if (rowIdx < list.RowCount)
                         {
@@ -3237,7 +3233,7 @@ namespace UniStdAssist
                             {
                                 list.Rows[rowIdx].Cells[nParamNum].Value = reportValue.Value.ToString();
                                 // A delta equal to the sentinel is not shown.
-                                if (-9.999f != reportValue.Delta)
+                                if (assReportValue.UNSOLVED_DELTA != reportValue.Delta)
                                 {
                                     DataGridViewCell cell = list.Rows[rowIdx].Cells[nParamNum];
                                     cell.Value += "(" + reportValue.Delta.ToString("0.##") + "%)";
@@ -3265,14 +3261,14 @@ namespace UniStdAssist
                             else
                             {
                                 // Table cells show "--" for the no-result sentinel.
-                                if (reportValue.Value == -9.999f)
+                                if (reportValue.Value == assReportValue.UNSOLVED_VALUE)
                                 {
                                     l.Text = "--";
                                 }
                                 else
                                 {
                                     l.Text = reportValue.Value.ToString();
-                                    if (-9.999f != reportValue.Delta)
+                                    if (assReportValue.UNSOLVED_DELTA != reportValue.Delta)
                                     {
                                         l.Text = l.Text + "(" + reportValue.Delta.ToString("0.##") + "%)";
                                     }
@@ -3291,8 +3287,8 @@ namespace UniStdAssist
         }
         private void EVT_tabControl_Report_SelectedIndexChanged(int selIdx)
         {
-            TabControl Control = this._panel_Report.Controls[0] as TabControl;
-            Control.SelectedIndex = selIdx;
+            TabControl tabControl = this._panel_Report.Controls[0] as TabControl;
+            tabControl.SelectedIndex = selIdx;
         }
         // ref 1.3.26
 		private TableLayoutPanel _createFoldTable( assTest test, assEnumerateParam rowRec, assEnumerateParam colRec, string tabStr = null )
@@ -3308,8 +3304,8 @@ namespace UniStdAssist
             int nColParamNum = colRec.Enums.Length;
             // Number of 9-column bands, rounded up. With 20 column enums, 20/9 = 2 with remainder
             // 2, so there are 3 folds.
-            int nFolding = nColParamNum / 9;
-            if (nColParamNum % 9 != 0)
+            int nFolding = nColParamNum / MAX_COLUMN_NUM;
+            if (nColParamNum % MAX_COLUMN_NUM != 0)
             {
                 nFolding++;
             }
@@ -3320,9 +3316,8 @@ namespace UniStdAssist
             int rowNum = nFolding * (nRowParamNum + 1) + 1; // actual
             // The height is padded by one extra row per fold. This keeps the panel from showing a
             // vertical scroll bar.
-            int rowNum2 = (nFolding + rowNum); // default to avoid scroll bar
             tableView.RowCount = rowNum; 
-            tableView.Height = (rowNum2) * TABLE_ROW_HEIGHT;
+            tableView.Height = (nFolding + rowNum) * TABLE_ROW_HEIGHT; // default to avoid scroll bar
             // Font Height + margin height(6+3+3)
             for (int m = 0; m < rowNum; m++)
             {
@@ -3406,7 +3401,7 @@ namespace UniStdAssist
                 colLabel.BackColor = this._ColHeaderColor;
                // Column key m is placed at grid column m%9+1, in the key row of fold m/9. With 4
                // row enums, key 10 lands at column 2, row 6.
-               tableView.Controls.Add(colLabel, m % 9 + 1, m / 9 * (nRowParamNum + 1) + 1);
+               tableView.Controls.Add(colLabel, m % MAX_COLUMN_NUM + 1, m / MAX_COLUMN_NUM * (nRowParamNum + 1) + 1);
             }
 			// left top unit
 			assReport report = test.Report;
@@ -3468,7 +3463,7 @@ namespace UniStdAssist
 						dataLabel.Margin = new Padding(3);
 						// Data cell (x, y) goes to column x%9+1, row fold*(rows+1)+y+2.
 						// _solveLabel and _fillParamIndexArray invert this formula.
-						tableView.Controls.Add(dataLabel, x % 9 + 1, x / 9 * (nRowParamNum+1) + y + 2 );
+						tableView.Controls.Add(dataLabel, x % MAX_COLUMN_NUM + 1, x / MAX_COLUMN_NUM * (nRowParamNum+1) + y + 2 );
 						dataLabel.Cursor = Cursors.Hand;
 						// Single click opens the cell menu, and double click goes straight to the
 						// single-cell edit.
@@ -3794,21 +3789,21 @@ namespace UniStdAssist
         {
             BriteLor.CmdCenter.RunCmd("CMD_tableView_CellMouseClick", new object[] { e.RowIndex, e.ColumnIndex, e.Location });
         }
-        private void CMD_tableView_CellMouseClick(int RowIndex, int ColumnIndex, Point Location)
+        private void CMD_tableView_CellMouseClick(int rowIndex, int columnIndex, Point location)
         {
             DataGridView list = this._panel_Report.Controls[0] as DataGridView;
             // Only clicks on the Result column of a real row open the menu. Anything else clears
             // the stored row.
-            if (RowIndex < 0 || ColumnIndex != list.Columns.Count - 1)
+            if (rowIndex < 0 || columnIndex != list.Columns.Count - 1)
             {
                 this._rowIdx = -1;
                 return;
             }
             list.ClearSelection(); // single selection?
-            this._rowIdx = RowIndex;
-            Point origin = list.GetCellDisplayRectangle(ColumnIndex, this._rowIdx, false).Location;
-            origin.X += Location.X;
-            origin.Y += Location.Y;
+            this._rowIdx = rowIndex;
+            Point origin = list.GetCellDisplayRectangle(columnIndex, this._rowIdx, false).Location;
+            origin.X += location.X;
+            origin.Y += location.Y;
             // The menu opens at the click point, converted from cell to screen coordinates.
             this._ActionWidgetOriginPt = list.PointToScreen(origin);
             assTest test = (assTest)this._tabControl_Test.Tag;
@@ -4023,7 +4018,7 @@ namespace UniStdAssist
                 assEnumerateParam colParam = (assEnumerateParam)tableView.GetControlFromPosition(1, 0).Tag;
                 if (this._ActionRunScope == assTest.TEST_SCOPE_E.TEST_WHOLE_ROW)
                 {
-                    if (colParam.Enums.Length > 9) // folded table
+                    if (colParam.Enums.Length > MAX_COLUMN_NUM) // folded table
                     {
                         // For folded tables, the grid row is turned into a row-enum index: row 8
                         // with 4 enums gives 7%5-1 = 1. That row is then highlighted in every
@@ -4038,12 +4033,12 @@ namespace UniStdAssist
                         }
                         for (int x = 0; x < colParam.Enums.Length; x++)
                         {
-                            int nFoldIdx = x / 9;
+                            int nFoldIdx = x / MAX_COLUMN_NUM;
                             int tableRow = 2 + nFoldIdx * (rowParam.Enums.Length + 1) + rowNo;
                             // Missing or ignored cells throw or return null and are skipped.
                             try
                             {
-                                Label cell = (Label)tableView.GetControlFromPosition(x % 9 + 1, tableRow);
+                                Label cell = (Label)tableView.GetControlFromPosition(x % MAX_COLUMN_NUM + 1, tableRow);
                                 if (cell != null)
                                 {
                                     cell.BackColor = this._ActiveColor;
@@ -4074,7 +4069,7 @@ namespace UniStdAssist
                 }
                 else if (this._ActionRunScope == assTest.TEST_SCOPE_E.TEST_WHOLE_COL)
                 {
-                    if (colParam.Enums.Length > 9) // folded table
+                    if (colParam.Enums.Length > MAX_COLUMN_NUM) // folded table
                     {
                         int nFoldBase = 0;
                         if (rowNo > 2 + rowParam.Enums.Length)
@@ -4151,7 +4146,7 @@ namespace UniStdAssist
                 assEnumerateParam colParam = (assEnumerateParam)tableView.GetControlFromPosition(1, 0).Tag;
                 if (this._ActionRunScope == assTest.TEST_SCOPE_E.TEST_WHOLE_ROW)
                 {
-                    if (colParam.Enums.Length > 9) // folded table
+                    if (colParam.Enums.Length > MAX_COLUMN_NUM) // folded table
                     {
                         if (rowNo > 2 + rowParam.Enums.Length)
                         {
@@ -4163,11 +4158,11 @@ namespace UniStdAssist
                         }
                         for (int x = 0; x < colParam.Enums.Length; x++)
                         {
-                            int nFoldIdx = x / 9;
+                            int nFoldIdx = x / MAX_COLUMN_NUM;
                             int tableRow = 2 + nFoldIdx * (rowParam.Enums.Length + 1) + rowNo;
                             try
                             {
-                                Label cell = (Label)tableView.GetControlFromPosition(x % 9 + 1, tableRow);
+                                Label cell = (Label)tableView.GetControlFromPosition(x % MAX_COLUMN_NUM + 1, tableRow);
                                 if (cell != null)
                                 {
                                     cell.BackColor = this._CellColor;
@@ -4198,7 +4193,7 @@ namespace UniStdAssist
                 }
                 else if (this._ActionRunScope == assTest.TEST_SCOPE_E.TEST_WHOLE_COL)
                 {
-                    if (colParam.Enums.Length > 9) // folded table
+                    if (colParam.Enums.Length > MAX_COLUMN_NUM) // folded table
                     {
                         int nFoldBase = 0;
                         if (rowNo > 2 + rowParam.Enums.Length)
@@ -4309,13 +4304,13 @@ namespace UniStdAssist
             {
                 int nParamNum = 3 + report.ListParams.Count;
                 int rowIdx = 0;
-                int mulTIplier = 1;
+                int multiplier = 1;
                 for (int n = 0; n < nParamNum; n++)
                 {
                     // Same mixed-radix index as SolveRowIndex. It also becomes _rowIdx, so a later
                     // edit or highlight targets this row.
-                    rowIdx += mulTIplier * paramArray[report.SolveTestParamIdx(n)].Key;
-                    mulTIplier *= report.SolveEnumParam(n).Enums.Length;
+                    rowIdx += multiplier * paramArray[report.SolveTestParamIdx(n)].Key;
+                    multiplier *= report.SolveEnumParam(n).Enums.Length;
                 }
                 paramStr = list.Rows[rowIdx].Cells[nParamNum].ToolTipText;
                 this._rowIdx = rowIdx;
@@ -4380,7 +4375,7 @@ namespace UniStdAssist
         public void SetResultValue(float value, bool overflow, float fDelta, assTest test, KeyValuePair<int, object>[] paramArray, Label cellLabel = null, int rowIdx = -1)
         {
             // The value -9.999 means no delta. It is kept unless fDelta is non-zero.
-            float fdeltapercent = -9.999f;
+            float fdeltapercent = assReportValue.UNSOLVED_DELTA;
             if (fDelta != 0)
             {
                 // Deviation of value from fDelta, as a percentage of fDelta. With value 105 and
@@ -4388,13 +4383,13 @@ namespace UniStdAssist
                 fdeltapercent = (Math.Abs(value - fDelta) * 100) / fDelta;
             }
 
-            int[] ValueArray = new int[paramArray.Length];
-            for (int n = 0; n < ValueArray.Length; n++)
+            int[] paramIdxArray = new int[paramArray.Length];
+            for (int n = 0; n < paramIdxArray.Length; n++)
             {
-                ValueArray[n] = paramArray[n].Key;
+                paramIdxArray[n] = paramArray[n].Key;
             }
             // update report package
-            assReportValue reportValue = test.UpdateReportValue(ValueArray, value, overflow, fdeltapercent);
+            assReportValue reportValue = test.UpdateReportValue(paramIdxArray, value, overflow, fdeltapercent);
 
             // update store
             int tableCol, tableRow;
@@ -4408,7 +4403,7 @@ namespace UniStdAssist
                 DataGridView list = this._panel_Report.Controls[0] as DataGridView;
                 int nParamNum = report.ListParams.Count + 3;
                 // The sentinel value clears the result cell.
-                if (value == -9.999f)
+                if (value == assReportValue.UNSOLVED_VALUE)
                 {
                     list.Rows[rowIdx].Cells[nParamNum].Value = null;
                     list.Rows[rowIdx].Cells[nParamNum].Style.ForeColor = Color.Black;
@@ -4424,7 +4419,7 @@ namespace UniStdAssist
                     else
                     {
                         list.Rows[rowIdx].Cells[nParamNum].Value = value.ToString();
-                        if (-9.999f != fdeltapercent)
+                        if (assReportValue.UNSOLVED_DELTA != fdeltapercent)
                         {
                             DataGridViewCell cell = list.Rows[rowIdx].Cells[nParamNum];
                             cell.Value += "(" + fdeltapercent.ToString("0.##") + "%)";
@@ -4445,7 +4440,7 @@ namespace UniStdAssist
                         return;
                     }
                 }
-                if (value == -9.999f)
+                if (value == assReportValue.UNSOLVED_VALUE)
                 {
                     // bugfix 1.3.57
                     if (test.Report.Unit == "BPM")
@@ -4467,7 +4462,7 @@ namespace UniStdAssist
                     else
                     {
                         cellLabel.Text = value.ToString();
-                        if (-9.999f != fdeltapercent)
+                        if (assReportValue.UNSOLVED_DELTA != fdeltapercent)
                         {
                             cellLabel.Text = cellLabel.Text + "(" + fdeltapercent.ToString("0.##") + "%)";
                         }
@@ -4508,8 +4503,7 @@ namespace UniStdAssist
                 // Inverse of the mixed-radix row index. Digit n is (rowIdx / product of earlier
                 // counts) % count n. With counts {2, 3, 4} and row 23, this gives 23%2=1,
                 // (23/2)%3=2, (23/6)%4=3.
-                int q = rowIdx / nMultiplier;
-                idxArray[n] = q % report.SolveEnumParam(n).Enums.Length;
+                idxArray[n] = (rowIdx / nMultiplier) % report.SolveEnumParam(n).Enums.Length;
                 nMultiplier *= report.SolveEnumParam(n).Enums.Length;
             }
             for (int n = 0; n < test.Params.Length; n++)
@@ -4566,7 +4560,7 @@ namespace UniStdAssist
                 {
                     int nFoldIdx = (nRowIdx - 1) / (rowParam.Enums.Length + 1);
                     nRowIdx = (nRowIdx - 1) % (rowParam.Enums.Length + 1) - 1;
-                    nColIdx = 9 * nFoldIdx + nColIdx - 1;
+                    nColIdx = MAX_COLUMN_NUM * nFoldIdx + nColIdx - 1;
                 }
                 else
                 {
@@ -4602,17 +4596,14 @@ namespace UniStdAssist
                     int nValue = localValues[nLocalParamIdx++];
                     if (numUpDownParam.ValueType == API_PARAM_TYPE.PARAM_DOUBLE)
                     {
-                        double fValue = 0;
                         // Double local values come back from the dialog scaled by 10000. For
                         // example, 12500 becomes 1.25.
-                        fValue = (double)nValue / 10000;
-                        resultArray[n] = new KeyValuePair<int, object>((int)API_PARAM_TYPE.PARAM_DOUBLE, (object)fValue);
+                        double fValue = (double)nValue / 10000;
+                        resultArray[n] = new KeyValuePair<int, object>((int)API_PARAM_TYPE.PARAM_DOUBLE, fValue);
                     }
                     else
                     {
-                        int nValueTemp = 0;
-                        nValueTemp = nValue;
-                        resultArray[n] = new KeyValuePair<int, object>((int)API_PARAM_TYPE.PARAM_INT, (object)nValueTemp);
+                        resultArray[n] = new KeyValuePair<int, object>((int)API_PARAM_TYPE.PARAM_INT, nValue);
                     }
                     continue;
                 }
@@ -4678,7 +4669,7 @@ namespace UniStdAssist
                 double localValue = test.SolveDoubleExp(localValueExp, resultArray);
                 // The value -9.999 is the "no result" sentinel used throughout this class, so it
                 // is replaced with 0 here.
-                if (-9.999 == localValue)
+                if (assTest.UNSOLVED_REFERENCE == localValue)
                 {
                     localValue = 0;
                 }
@@ -4826,20 +4817,20 @@ namespace UniStdAssist
         {
 			if (TN.ImageKey == "Record" && TN.Tag != null)
 			{
-                assRecord assR = null;
+                assRecord record = null;
                 // A record node with at most one child is read as holding a test. This matches the
                 // single-test case in _updateStandard.
                 if ( 1 >= TN.Nodes.Count)
 				{
-                    assR = ((assTest)TN.Tag).Record();
+                    record = ((assTest)TN.Tag).Record();
 				}
                 else
                 {
-                    assR = (assRecord)TN.Tag;
+                    record = (assRecord)TN.Tag;
                 }
-                if (assR.Index == name)
+                if (record.Index == name)
                 {
-                    return assR;
+                    return record;
                 }
 			}
 			else if (TN.ImageKey == "Category" || TN.ImageKey == "Standard")
@@ -4886,7 +4877,7 @@ namespace UniStdAssist
             assEnumerateParam tabRec = report.SolveTabParam() as assEnumerateParam;
             int nTabNum = (tabRec == null) ? 1 : tabRec.Enums.Length;
             int nRowNum = (rowRec == null) ? 1 : rowRec.Enums.Length;
-            bool bFold = colRec.Enums.Length > 9;
+            bool bFold = colRec.Enums.Length > MAX_COLUMN_NUM;
             for (int t = 0; t < nTabNum; t++)
             {
                 if (tabRec != null)
@@ -4910,8 +4901,8 @@ namespace UniStdAssist
                         }
                         // The folded layout puts column c in fold c / 9, below the rows of the
                         // folds before it, as _createFoldTableTRF lays out the headers.
-                        int nRow = bFold ? r + 3 + (c / 9) * (nRowNum + 1) : r + 3;
-                        int nCol = bFold ? c % 9 + 2 : c + 2;
+                        int nRow = bFold ? r + 3 + (c / MAX_COLUMN_NUM) * (nRowNum + 1) : r + 3;
+                        int nCol = bFold ? c % MAX_COLUMN_NUM + 2 : c + 2;
                         Microsoft.Office.Interop.Word.Range cellRange = table.Cell(nRow, nCol).Range;
                         cellRange.Text = reportV.Value.ToString();
                         if (reportV.Overflow)
@@ -4926,13 +4917,13 @@ namespace UniStdAssist
             }
         }
 
-        private Microsoft.Office.Interop.Word.Table _createFoldTableTRF(Microsoft.Office.Interop.Word._Document _wrdDoc, Microsoft.Office.Interop.Word.Range range, assTest test, assEnumerateParam rowRec, assEnumerateParam colRec)
+        private Microsoft.Office.Interop.Word.Table _createFoldTableTRF(Microsoft.Office.Interop.Word._Document wrdDoc, Microsoft.Office.Interop.Word.Range range, assTest test, assEnumerateParam rowRec, assEnumerateParam colRec)
         {
             // Calc Row Number
             int nRowParamNum = rowRec.Enums.Length;
             int nColParamNum = colRec.Enums.Length;
-            int nFolding = nColParamNum / 9;
-            if (nColParamNum % 9 != 0)
+            int nFolding = nColParamNum / MAX_COLUMN_NUM;
+            if (nColParamNum % MAX_COLUMN_NUM != 0)
             {
                 nFolding++;
             }
@@ -4940,7 +4931,7 @@ namespace UniStdAssist
             object oMissing = System.Reflection.Missing.Value;
 			const int COL_NUM = 10;
             int rowNum = nFolding * (nRowParamNum + 1) + 1; // actual
-            Microsoft.Office.Interop.Word.Table table = _wrdDoc.Content.Tables.Add(range, rowNum, COL_NUM, ref oMissing, ref oMissing);
+            Microsoft.Office.Interop.Word.Table table = wrdDoc.Content.Tables.Add(range, rowNum, COL_NUM, ref oMissing, ref oMissing);
 
             table.Range.ParagraphFormat.Alignment = Microsoft.Office.Interop.Word.WdParagraphAlignment.wdAlignParagraphCenter;
             table.Borders.InsideLineStyle = Microsoft.Office.Interop.Word.WdLineStyle.wdLineStyleSingle;
@@ -4999,8 +4990,8 @@ namespace UniStdAssist
 			{
 				// Word cells are 1-based. Column key m goes in the key row of fold m/9, with an
 				// offset of 2. Slots past the last key are left blank.
-				int row = m / 9 * (nRowParamNum + 1) + 2;
-				int col = m % 9 + 2;
+				int row = m / MAX_COLUMN_NUM * (nRowParamNum + 1) + 2;
+				int col = m % MAX_COLUMN_NUM + 2;
                 table.Cell(row, col).Range.Text = ( m < colRec.Enums.Length ? colRec.Enums[m].Key : "" );
 			}
 			// row title
@@ -5030,7 +5021,7 @@ namespace UniStdAssist
 			return table;
 		}
         
-		private Microsoft.Office.Interop.Word.Table _createTableTRF(Microsoft.Office.Interop.Word._Document _wrdDoc, Microsoft.Office.Interop.Word.Range range, assTest test, assEnumerateParam rowRec, assEnumerateParam colRec)
+		private Microsoft.Office.Interop.Word.Table _createTableTRF(Microsoft.Office.Interop.Word._Document wrdDoc, Microsoft.Office.Interop.Word.Range range, assTest test, assEnumerateParam rowRec, assEnumerateParam colRec)
         {
             // Calc Row Number
             assReport report = test.Report;
@@ -5038,7 +5029,7 @@ namespace UniStdAssist
             int nRowNum = (rowRec == null ? 1 : rowRec.Enums.Length) + 2;
             // Create Table Template
             object oMissing = System.Reflection.Missing.Value;
-            Microsoft.Office.Interop.Word.Table table = _wrdDoc.Content.Tables.Add(range, nRowNum, nColNum, ref oMissing, ref oMissing);
+            Microsoft.Office.Interop.Word.Table table = wrdDoc.Content.Tables.Add(range, nRowNum, nColNum, ref oMissing, ref oMissing);
             table.Range.ParagraphFormat.Alignment = Microsoft.Office.Interop.Word.WdParagraphAlignment.wdAlignParagraphCenter;
             table.Borders.InsideLineStyle = Microsoft.Office.Interop.Word.WdLineStyle.wdLineStyleSingle;
             table.Borders.OutsideLineStyle = Microsoft.Office.Interop.Word.WdLineStyle.wdLineStyleDouble;
@@ -5114,8 +5105,7 @@ namespace UniStdAssist
             {
                 for (int n = 0; n < rowRec.Enums.Length; n++)
                 {
-                    int nRow1 = n + nRow + 1;
-                    table.Cell(nRow1, nCol).Range.Text = rowRec.Enums[n].Key;
+                    table.Cell(n + nRow + 1, nCol).Range.Text = rowRec.Enums[n].Key;
                 }
             }
 			return table;
