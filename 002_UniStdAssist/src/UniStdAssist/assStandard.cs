@@ -332,7 +332,7 @@ namespace UniStdAssist {
 							// A non-zero operator makes this a keep-or-drop item that counts as at
 							// most one entry. Operator zero (equal) expands the item into one
 							// entry per item of the referenced enum.
-							if ((int)op != 0) {
+							if (op != EnumBoolean_E.ENUM_BOOLEAN_EQUAL) {
 								if (boolArrary == null) {
 									boolArrary = new bool[enm.Enums.Length];
 									for (int myI = 0; myI < boolArrary.Length; ++myI) {
@@ -622,10 +622,10 @@ namespace UniStdAssist {
 								MessageBox.Show("Missing Count attribute in PostRunSet", "Load Standard XML File Failed");
 								throw new Exception();
 							}
-							int count2 = Convert.ToInt32(reader["Count"]);
-							if (count2 > 0) {
-								this.PostRuns = new assNodeBase[count2];
-								for (int i = 0; i < count2; ++i) {
+							int postRunCount = Convert.ToInt32(reader["Count"]);
+							if (postRunCount > 0) {
+								this.PostRuns = new assNodeBase[postRunCount];
+								for (int i = 0; i < postRunCount; ++i) {
 									this.PostRuns[i] = _readOneRun(reader);
 									if (this.PostRuns[i] == null) {
 										throw new Exception();
@@ -784,11 +784,11 @@ namespace UniStdAssist {
 								MessageBox.Show("Missing Count attribute in Report", "Load Standard XML File Failed");
 								throw new Exception();
 							}
-							int nParamCount2 = Convert.ToInt32(reader["Count"]);
-							if (nParamCount2 > 0) {
+							int nReportCount = Convert.ToInt32(reader["Count"]);
+							if (nReportCount > 0) {
 								// Report items are sorted by node type into separate lists.
 								// Unknown types are read and then discarded.
-								for (int m = 0; m < nParamCount2; ++m) {
+								for (int m = 0; m < nReportCount; ++m) {
 									assNodeBase node;
 									if ((node = _readOneReport(reader, test)) == null) {
 										throw new Exception();
@@ -993,7 +993,7 @@ namespace UniStdAssist {
 			}
 			param.EnableRefered = true;
 			if (param.Type == NODE_TYPE.NODE_CHECK_BOX) {
-				return ((param as assGlobalCheckBox).CheckBox as assCheckBoxParam).Checked;
+				return (param as assGlobalCheckBox).CheckBox.Checked;
 			}
 			else if (param.Type == NODE_TYPE.NODE_RADIO_BUTTON) {
 				assGlobalRadioBtn rb = param as assGlobalRadioBtn;
@@ -1005,7 +1005,7 @@ namespace UniStdAssist {
 				// A negative index means "compare the number of checked items against -paramIdx".
 				// With operator zero it only asks whether any item is checked.
 				if (paramIdx < 0) { //bool op
-					if ((int)op == 0) {
+					if (op == EnumBoolean_E.ENUM_BOOLEAN_EQUAL) {
 						solved = false;
 						foreach (bool tb in enmm.CheckedArray) {
 							if (tb) {
@@ -1294,8 +1294,7 @@ namespace UniStdAssist {
 				File.Copy(goldenTRFPath, cloneFile, true);
 			}
 			catch (IOException e) {
-				string msg = "Clone Golden Word File Failed";
-				MessageBox.Show(e.ToString(), msg);
+				MessageBox.Show(e.ToString(), "Clone Golden Word File Failed");
 				return null;
 			}
 			return cloneFile;
@@ -1381,7 +1380,7 @@ namespace UniStdAssist {
 			string token = "";
 			if (opToken == null) {
 				if (param.Type == NODE_TYPE.NODE_CHECK_BOX) {
-					token = ((param as assGlobalCheckBox).CheckBox as assCheckBoxParam).Checked ? "TRUE":"FALSE";
+					token = (param as assGlobalCheckBox).CheckBox.Checked ? "TRUE":"FALSE";
 				}
 				else if (param.Type == NODE_TYPE.NODE_RADIO_BUTTON) {
 					assGlobalRadioBtn radio = param as assGlobalRadioBtn;
@@ -1490,8 +1489,8 @@ namespace UniStdAssist {
 				token[nIdx] == '@') {
 				assGlobalEnum globalEnm = refParam as assGlobalEnum;
 				globalParam = globalEnm;
-				int i2 = int.Parse(token.Substring(nIdx + 1));
-				bRet = globalEnm.CheckedArray[i2];
+				int itemIdx = int.Parse(token.Substring(nIdx + 1));
+				bRet = globalEnm.CheckedArray[itemIdx];
 			}
 			else if (refParam.Type == NODE_TYPE.NODE_TEXT &&
 				nIdx > 0) {
@@ -1606,8 +1605,7 @@ namespace UniStdAssist {
 					MessageBox.Show("Missing Checked attribute in CheckBoxNode", "Load Standard XML File Failed");
 					return null;
 				}
-				string sChecked = reader["Checked"];
-				checkBox.Checked = (sChecked == "TRUE");
+				checkBox.Checked = (reader["Checked"] == "TRUE");
 				return checkBox;
 			}
 			else if (type == NODE_TYPE.NODE_RADIO_BUTTON) {
@@ -1831,17 +1829,17 @@ namespace UniStdAssist {
 								// so it can be re-evaluated.
 								enumeration.BackupList.Add(new KeyValuePair<int, string>(
 									i, value));
-								string tStr1, tStr2;
-								SolveGlobalParamPair(valueOp, out tStr1, out tStr2, enumeration);
+								string itemKey, itemValue;
+								SolveGlobalParamPair(valueOp, out itemKey, out itemValue, enumeration);
 								enumeration.Enums[enmed++] = new KeyValuePair<string, string>(
-									tStr1, tStr2);
+									itemKey, itemValue);
 							}
 						}
 						else {
-							string tStr1, tStr2;
-							bool refFlag = SolveGlobalParamPair(value, out tStr1, out tStr2, enumeration);
+							string itemKey, itemValue;
+							bool refFlag = SolveGlobalParamPair(value, out itemKey, out itemValue, enumeration);
 							enumeration.Enums[enmed++] = new KeyValuePair<string, string>(
-								tStr1, tStr2);
+								itemKey, itemValue);
 							if (refFlag) {
 								if (enumeration.BackupList == null) {
 									enumeration.BackupList = new List<KeyValuePair<int, string>>();
@@ -1998,8 +1996,7 @@ namespace UniStdAssist {
 				if (type == NODE_TYPE.NODE_ROUTINE) {
 					(node as assRoutineRun).API = reader["API"];
 					if (reader["RType"] != null) {
-						int tyType = Convert.ToInt32(reader["RType"]);
-						(node as assRoutineRun).RType = (API_PARAM_TYPE)tyType;
+						(node as assRoutineRun).RType = (API_PARAM_TYPE)Convert.ToInt32(reader["RType"]);
 					}
 
 					if (reader["ReturnValue"] != null) {
@@ -2022,9 +2019,9 @@ namespace UniStdAssist {
 						= new KeyValuePair<API_PARAM_TYPE, string>[count];
 				}
 				for (int i = 0; i < count; ++i) {
-					int type2;
+					int paramType;
 					if (reader.ReadToFollowing("Type")) {
-						type2 = reader.ReadElementContentAsInt();
+						paramType = reader.ReadElementContentAsInt();
 					}
 					else {
 						MessageBox.Show("Missing ParamType attribute in ParamArray", "Load Standard XML File Failed");
@@ -2042,7 +2039,7 @@ namespace UniStdAssist {
 
 					if (type == NODE_TYPE.NODE_ROUTINE) {
 						(node as assRoutineRun).Arguments[i] = new KeyValuePair<API_PARAM_TYPE, string>(
-							(API_PARAM_TYPE)type2, value);
+							(API_PARAM_TYPE)paramType, value);
 					}
 					else if (type == NODE_TYPE.NODE_COUNT_ALARM) {
 						(node as assCountAlarmRun).Second = value;
@@ -2179,13 +2176,11 @@ namespace UniStdAssist {
 				prompt.Text = reader["Text"];
 
 				if (reader["MustContinue"] != null) {
-					string sMC = reader["MustContinue"];
-					prompt.MustContinue = (sMC == "TRUE");
+					prompt.MustContinue = (reader["MustContinue"] == "TRUE");
 				}
 
 				if (reader["TableValue"] != null) {
-					string sTV = reader["TableValue"];
-					prompt.TableValue = (sTV == "TRUE");
+					prompt.TableValue = (reader["TableValue"] == "TRUE");
 				}
 
 				if (!reader.ReadToFollowing("VariableArray")) {
@@ -2201,9 +2196,9 @@ namespace UniStdAssist {
 					prompt.Variables = new KeyValuePair<API_PARAM_TYPE, string>[count];
 				}
 				for (int i = 0; i < count; ++i) {
-					int type2;
+					int varType;
 					if (reader.ReadToFollowing("Type")) {
-						type2 = reader.ReadElementContentAsInt();
+						varType = reader.ReadElementContentAsInt();
 					}
 					else {
 						MessageBox.Show("Missing Variable Type attribute in PassCheckNode", "Load Standard XML File Failed");
@@ -2218,7 +2213,7 @@ namespace UniStdAssist {
 						return null;
 					}
 					prompt.Variables[i] = new KeyValuePair<API_PARAM_TYPE, string>(
-						(API_PARAM_TYPE)type2, strExpress);
+						(API_PARAM_TYPE)varType, strExpress);
 				}
 				node = prompt;
 			}
@@ -2337,9 +2332,9 @@ namespace UniStdAssist {
 					passCheck.Checks = new KeyValuePair<API_PARAM_TYPE, string>[count];
 				}
 				for (int i = 0; i < count; ++i) {
-					int type2;
+					int varType;
 					if (reader.ReadToFollowing("Type")) {
-						type2 = reader.ReadElementContentAsInt();
+						varType = reader.ReadElementContentAsInt();
 					}
 					else {
 						MessageBox.Show("Missing Variable Type attribute in PassCheckNode", "Load Standard XML File Failed");
@@ -2354,7 +2349,7 @@ namespace UniStdAssist {
 						return null;
 					}
 					passCheck.Checks[i] = new KeyValuePair<API_PARAM_TYPE, string>(
-						(API_PARAM_TYPE)type2, strExpress);
+						(API_PARAM_TYPE)varType, strExpress);
 				}
 				return passCheck;
 			}
@@ -2397,8 +2392,7 @@ namespace UniStdAssist {
 					MessageBox.Show("Missing FilePath attribute in HintDiagramNode", "Load Standard XML File Failed");
 					return null;
 				}
-				string file = reader["FilePath"];
-				hintDiagram.File = Path.GetFileName(file);
+				hintDiagram.File = Path.GetFileName(reader["FilePath"]);
 
 				if (reader["ConditionIndex"] == null) {
 					MessageBox.Show("Missing ConditionIndex attribute in PassCheckNode", "Load Standard XML File Failed");
@@ -2487,7 +2481,7 @@ namespace UniStdAssist {
 					}
 					else if (param.Type == NODE_TYPE.NODE_CHECK_BOX) {
 						var global = param as assGlobalCheckBox;
-						var chk = global.CheckBox as assCheckBoxParam;
+						var chk = global.CheckBox;
 						if (chk.Default != chk.Checked) {
 							sw.WriteLine(global.Name);
 						}
@@ -2659,10 +2653,9 @@ namespace UniStdAssist {
 								sr.Close();
 								return;
 							}
-							string varVal = line;
 							if (textParam.Variables != null &&
 								textParam.Variables.Length > j) {
-								textParam.Variables[j] = varVal;
+								textParam.Variables[j] = line;
 							}
 						}
 					}
@@ -2884,8 +2877,7 @@ namespace UniStdAssist {
 			exp = exp.TrimEnd(new char[] { ' ' });
 			int idx = exp.IndexOf('?');
 			if (idx > 0) {
-				string boolExp = null;
-				boolExp = exp.Substring(0, idx);
+				string boolExp = exp.Substring(0, idx);
 				int idx2 = -1;
 				if (assTest.IsQuote(exp[idx + 1])) {
 					// With a quoted true branch, the ':' is searched outside the quotes. When the
@@ -2984,7 +2976,7 @@ namespace UniStdAssist {
 				}
 				else if (cOp == '~') {
 					string strVal = param.SolveStrValue();
-					string val2 = "";
+					string rangeEnd = "";
 					if ('$' == opToken[0]) {
 						int spaceIdx;
 						if ((spaceIdx = opToken.IndexOf(' ')) > 0) {
@@ -2995,18 +2987,18 @@ namespace UniStdAssist {
 						}
 						param = this.FindGlobalParam(refToken);
 						if (param != null) {
-							val2 = param.SolveStrValue();
+							rangeEnd = param.SolveStrValue();
 						}
 						if (spaceIdx > 0) {
-							val2 += opToken.Substring(spaceIdx);
+							rangeEnd += opToken.Substring(spaceIdx);
 						}
 					}
 					else {
-						val2 = opToken;
+						rangeEnd = opToken;
 					}
 					// '~' joins two values as a range. A referenced value may carry a literal
 					// suffix after a space.
-					return strVal + " ~ " + val2;
+					return strVal + " ~ " + rangeEnd;
 				}
 
 				double val = param.SolveNumValue();
@@ -3051,25 +3043,25 @@ namespace UniStdAssist {
 				if (rec.Tests != null &&
 					rec.Tests.Length != 0) {
 
-					assRecord rd1 = null;
+					assRecord refRecord = null;
 					if (this.RefStandard != null &&
 						rec.Tests[0].Report.RowIdx == -1 &&
 						rec.Tests[0].Report.ColIdx == -1 &&
 						rec.Tests[0].Descript == "Descprition") {
 						foreach (var refStd in this.RefStandard) {
-							foreach (var rd2 in refStd.Records) {
-								if (rd2.Index == rec.Index) {
-									rd1 = rd2;
+							foreach (var refRd in refStd.Records) {
+								if (refRd.Index == rec.Index) {
+									refRecord = refRd;
 									break;
 								}
 							}
-							if (rd1 != null) {
+							if (refRecord != null) {
 								break;
 							}
 						}
 					}
-					int nPercent = (rd1 != null) ?
-						rd1.CompletePercent() : rec.CompletePercent();
+					int nPercent = (refRecord != null) ?
+						refRecord.CompletePercent() : rec.CompletePercent();
 					if (nPercent >= 0) {
 						nRecordPercent++;
 						nTotalPercent += nPercent;
