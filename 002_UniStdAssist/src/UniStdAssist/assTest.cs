@@ -314,7 +314,7 @@ namespace UniStdAssist
             {
                 int nCurr = 0;
                 if (_execLoopRunNode[_execRunArrayStack.Count - 1] != null && _execLoopRunNode[_execRunArrayStack.Count - 1].Type == NODE_TYPE.NODE_FOR_LOOP)
-                    nCurr = (int)_execLoopCurr[_execRunArrayStack.Count - 1];
+                    nCurr = _execLoopCurr[_execRunArrayStack.Count - 1];
 
                 return nCurr;
             }
@@ -335,7 +335,7 @@ namespace UniStdAssist
                 {
                     if (API_PARAM_TYPE.PARAM_DOUBLE == Params[nLoop].ValueType)
                         return (int)((double)paramArray[nLoop].Value + 0.5);
-                    else if (API_PARAM_TYPE.PARAM_INT == Params[nLoop].ValueType || (100 <= (int)Params[nLoop].ValueType))
+                    else if (API_PARAM_TYPE.PARAM_INT == Params[nLoop].ValueType || (API_PARAM_TYPE.PARAM_INT_ENUM <= Params[nLoop].ValueType))
                         return (int)paramArray[nLoop].Value;
                     else if (API_PARAM_TYPE.PARAM_FLOAT == Params[nLoop].ValueType)
                         return (int)((float)paramArray[nLoop].Value + 0.5);
@@ -830,13 +830,13 @@ namespace UniStdAssist
             {
                 if (rv != changed)
                 {
-                    KeyValuePair<int, object>[] ValeParamArray;
-                    FillParamArray(rv.RowValue, rv.ColValue, rv.TabValue, out ValeParamArray);
+                    KeyValuePair<int, object>[] valueParamArray;
+                    FillParamArray(rv.RowValue, rv.ColValue, rv.TabValue, out valueParamArray);
 
-                    assPassCheck pck = SolvePassCheck(ValeParamArray);
+                    assPassCheck pck = SolvePassCheck(valueParamArray);
                     if (pck != null)
                     {
-                        pck.SolveOverflow(ValeParamArray, rv.Value, out bOverflow, out fCriterion);
+                        pck.SolveOverflow(valueParamArray, rv.Value, out bOverflow, out fCriterion);
 
                         if (bOverflow != rv.Overflow)
                         {
@@ -950,13 +950,13 @@ namespace UniStdAssist
         /// </summary>
         void writeReportValue()
         {
-            string ustPath;
-            if ((ustPath = GetUsrPath()) == null)
+            string usrPath;
+            if ((usrPath = GetUsrPath()) == null)
                 return;
 
             try
             {
-                using (StreamWriter sw = new StreamWriter(ustPath))
+                using (StreamWriter sw = new StreamWriter(usrPath))
                 {
                     if (ReportValueList != null)
                     {
@@ -1009,11 +1009,11 @@ namespace UniStdAssist
         /// </summary>
         public void ReadReportValue()
         {
-            string ustPath;
-            if ((ustPath = GetUsrPath()) == null)
+            string usrPath;
+            if ((usrPath = GetUsrPath()) == null)
                 return;
 
-            if (!File.Exists(ustPath))
+            if (!File.Exists(usrPath))
                 return;
 
             assEnumerateParam tabEP = Report.SolveTabEnum();
@@ -1023,7 +1023,7 @@ namespace UniStdAssist
             StreamReader sr = null;
             try
             {
-                sr = new StreamReader(ustPath);
+                sr = new StreamReader(usrPath);
                 string s;
 
                 while ((s = sr.ReadLine()) != null)
@@ -1401,15 +1401,15 @@ namespace UniStdAssist
             if(ReportValueList != null)
                 ReportValueList.Clear();
 
-            string ustPath;
-            if ((ustPath = GetUsrPath()) == null)
+            string usrPath;
+            if ((usrPath = GetUsrPath()) == null)
                 return;
 
-            if (File.Exists(ustPath))
+            if (File.Exists(usrPath))
             {
                 try
                 {
-                    File.Delete(ustPath);
+                    File.Delete(usrPath);
                 }
                 catch
                 {
@@ -1820,10 +1820,7 @@ namespace UniStdAssist
                 // 0. _advIterParam then loads entry 0 into _paramArray and resets the body index.
                 _execLoopRunNode[_execRunArrayStack.Count - 1] = itRun;
 
-                int metaData = 0;
-                metaData = paramIdx;
-                
-                _execLoopMetaData[_execRunArrayStack.Count - 1] = metaData;
+                _execLoopMetaData[_execRunArrayStack.Count - 1] = paramIdx;
                 _execLoopCurr[_execRunArrayStack.Count - 1] = 0;
 
                 // Enumerate local parameter                
@@ -1887,14 +1884,14 @@ namespace UniStdAssist
                 // Only prompts without bit 1 let execution go on at once.
                 int promptType = 0;
                 if (promptRun.MustContinue)
-                    promptType |= 1;
+                    promptType |= (int)TEST_PROMPT_FLAG.PROMPT_CONTINUE_BUTTON;
 
                 if (promptRun.TableValue)
-                    promptType |= 2;
+                    promptType |= (int)TEST_PROMPT_FLAG.PROMPT_EDIT_PARAM;
 
                 OnPromptTrigger(dispText, promptType);
 
-                return (promptType & 1) == 0;
+                return (promptType & (int)TEST_PROMPT_FLAG.PROMPT_CONTINUE_BUTTON) == 0;
             }
             else if (oneRun.Type == NODE_TYPE.NODE_RUNTIME_VAR)
             {
@@ -2159,13 +2156,11 @@ namespace UniStdAssist
                 {
                     if (bRV) // True
                     {
-                        string left = right.Substring(0, vs);
-                        return _EvalTRF(left);
+                        return _EvalTRF(right.Substring(0, vs));
                     }
                     else // False
                     {
-                        string left = right.Substring(vs + 1);
-                        return _EvalTRF(left);
+                        return _EvalTRF(right.Substring(vs + 1));
                     }
                 }
                 else
@@ -2253,7 +2248,7 @@ namespace UniStdAssist
                 solveTRFExp(sExp, results);
 
                 bool WithPercent = false;
-                bool ReferPass = false;
+                bool WithAbsolute = false;
                 string AdditiveStr = null;
                 // After "]", "%" shows values multiplied by 100 as percent, "%+" also takes
                 // absolute values, and any other suffix is appended to each value. For example,
@@ -2267,7 +2262,7 @@ namespace UniStdAssist
                         {
                             if (exp[vale + 2] == '+')
                             {
-                                ReferPass = true;
+                                WithAbsolute = true;
                             }
                         }
                     }
@@ -2282,7 +2277,7 @@ namespace UniStdAssist
                 {
                     if (WithPercent)
                     {
-                        if (ReferPass)
+                        if (WithAbsolute)
                         {
                             eRV += Math.Abs(results[nLoop] * 100).ToString("0.##") + "%";
                         }
@@ -2342,15 +2337,15 @@ namespace UniStdAssist
         /// </summary>
         public static bool ContainQuoteP(string content)
         {
-            int nm = 1;
+            int startIdx = 1;
             int found;
-            while (0 < (found = content.IndexOf('P', nm)))
+            while (0 < (found = content.IndexOf('P', startIdx)))
             {
                 if (found >= content.Length - 1)
                     return false;
                 if (IsQuote(content[found - 1]) && IsQuote(content[found + 1]))
                     return true;
-                nm = found + 1;
+                startIdx = found + 1;
             }
 
             return false;
@@ -2389,9 +2384,9 @@ namespace UniStdAssist
                 return sOri;
         }
 
-        const string HEADRE_MAX = "MAX(";
+        const string HEADER_MAX = "MAX(";
         const string HEADER_MAX_TAB_INDEX = "MAX_TAB_INDEX(";
-        const string HEADRE_MIN = "MIN(";
+        const string HEADER_MIN = "MIN(";
 
         const float UNSOLVED_VALUE = -9999f;
 
@@ -2452,9 +2447,7 @@ namespace UniStdAssist
                 if (ReportValueList == null || ReportValueList.Count == 0)
                     return "";
 
-                bool PassVar = IsPass();
-
-                if (PassVar == false)
+                if (IsPass() == false)
                     return "F";
                 else if (CompletePercent() > 99)
                     return "P";
@@ -2579,13 +2572,13 @@ namespace UniStdAssist
             // MAX( $DATA ),      [ 0.1 / 0.05 ]       -> 0.1 (case for DATA show reference one in multi values)
             // MAX( $DATA* $IDX), [ 0.1/0.2 ],[ 0.3/0.4]-> 0.2 (case for DATA show reference one of multi values)
 
-            else if(exp.StartsWith(HEADRE_MAX))
+            else if(exp.StartsWith(HEADER_MAX))
             {
                 int bra = exp.LastIndexOf(')');
                 if (bra < 0)
                     return "";                
                 
-                string sOperand = exp.Substring(HEADRE_MAX.Length, bra - HEADRE_MAX.Length);
+                string sOperand = exp.Substring(HEADER_MAX.Length, bra - HEADER_MAX.Length);
 
                 float fMaxValue;
                 bool bPercent;
@@ -2600,14 +2593,14 @@ namespace UniStdAssist
                 else
                     return "";
             }
-            else if(exp.StartsWith(HEADRE_MIN))
+            else if(exp.StartsWith(HEADER_MIN))
             {
                 int bra = exp.LastIndexOf(')');
                 if (bra < 0)
                     return "";
 
                 // Currently only 1 cell target supported
-                string sToken = exp.Substring(4, bra - HEADRE_MIN.Length);
+                string sToken = exp.Substring(HEADER_MIN.Length, bra - HEADER_MIN.Length);
 
                 int tIdx, rIdx, cIdx;
                 if (!solveCellIdx(sToken, out tIdx, out rIdx, out cIdx))
@@ -2802,7 +2795,7 @@ namespace UniStdAssist
         }
         void solveTRFExp(string exp, List<float> results)
         {
-            if (!exp.Contains(HEADRE_MAX))
+            if (!exp.Contains(HEADER_MAX))
             {
                 int idx;
                 if (0 < (idx = exp.IndexOf('*')))
@@ -2913,12 +2906,12 @@ namespace UniStdAssist
                             assEnumerateParam Ep = (assEnumerateParam)Params[Report.ColIdx];
                             for (int nLoop = 1; nLoop <= Ep.Enums.Length; nLoop++)
                             {
-                                string result = "R" + rIdxB.ToString() +
+                                string exEval = "R" + rIdxB.ToString() +
                                                 "C" + nLoop.ToString() +
                                                 "/" +
                                                 "R" + rIdxC.ToString() +
                                                 "C" + nLoop.ToString();
-                                float fResult = solveTRFExp(result);
+                                float fResult = solveTRFExp(exEval);
                                 if (fResult != UNSOLVED_VALUE)
                                     results.Add(fResult);
                             }
@@ -3044,14 +3037,14 @@ namespace UniStdAssist
                     return UNSOLVED_VALUE;
 
                 return solveTRFExp(token.Substring(1, bra - 1));
-            } else if (token.StartsWith(HEADRE_MAX))
+            } else if (token.StartsWith(HEADER_MAX))
             {
                 int bra = token.LastIndexOf(')');
                 if (bra < 0)
                     return UNSOLVED_VALUE;
 
                 // Currently only 1 cell target supported
-                string sToken = token.Substring(4, bra - HEADRE_MIN.Length);
+                string sToken = token.Substring(HEADER_MAX.Length, bra - HEADER_MAX.Length);
 
                 int tIdxM, rIdxM, cIdxM;
                 if (!solveCellIdx(sToken, out tIdxM, out rIdxM, out cIdxM))
