@@ -30,21 +30,21 @@ public class DATA
     /// </summary>
     public double MaxValue(string key)
     {
-        double d = double.MinValue;
+        double max = double.MinValue;
         List<double> values = null;
 
         if (ch.TryGetValue(key, out values))
         {
-            foreach (double double_value in values)
+            foreach (double value in values)
             {
-                if (double_value > d)
+                if (value > max)
                 {
-                    d = double_value;
+                    max = value;
                 }
             }
         }
 
-        return d;
+        return max;
     }
 
     /// <summary>
@@ -52,20 +52,20 @@ public class DATA
     /// </summary>
     public double MinValue(string key)
     {
-        double d = double.MaxValue;
+        double min = double.MaxValue;
         List<double> values = null;
 
         if (ch.TryGetValue(key, out values))
         {
-            foreach (double double_value in values)
+            foreach (double value in values)
             {
-                if (double_value < d)
+                if (value < min)
                 {
-                    d = double_value;
+                    min = value;
                 }
             }
         }
 
-        return d;
+        return min;
     }
 }

@@ -141,7 +141,7 @@ namespace UniStdAssist
             string[] dirs = Directory.GetDirectories(Path.GetFullPath(path), "*_RDCA_*", SearchOption.TopDirectoryOnly);
             List<RDCADatabaseReport> reports = new List<RDCADatabaseReport>();
             foreach (string dir in dirs)
-                reports.Add(LoadDatabaseTestRepot(dir));
+                reports.Add(LoadDatabaseReport(dir));
             databaseReport = reports.ToArray();
         }
 
@@ -166,7 +166,7 @@ namespace UniStdAssist
                 falseStatement = TrimQuote(parts[1]);
         }
 
-        private RDCADatabaseReport LoadDatabaseTestRepot(string path)
+        private RDCADatabaseReport LoadDatabaseReport(string path)
         {
             return new RDCADatabaseReport(path);
         }
@@ -522,7 +522,7 @@ namespace UniStdAssist
                 return null;
 
             if (first + second != 0)
-                return ((double)first / (double)(first + second) * 100d).ToString("0.00");
+                return ((double)first / (first + second) * 100d).ToString("0.00");
             return "0.00";
         }
     }

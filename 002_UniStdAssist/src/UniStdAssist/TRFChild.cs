@@ -479,7 +479,7 @@ namespace UniStdAssist {
             WordExportHtmlDelegate wordExporter = new WordExportHtmlDelegate(exportGoldenHtml);
             // The HTML preview is exported off the UI thread through BeginInvoke. The callback
             // runs on a pool thread and hands the navigation over to the UI thread.
-            IAsyncResult wordExportResult = wordExporter.BeginInvoke(new AsyncCallback(exportGoldenHtmlComplete), null);
+            wordExporter.BeginInvoke(new AsyncCallback(exportGoldenHtmlComplete), null);
         }
 
         private void exportGoldenHtml() {
@@ -846,8 +846,7 @@ namespace UniStdAssist {
                         // Example: 30 items done out of 40 links gives 75. Items done in the first
                         // pass count too, so the result stays at or below 100 only as long as the
                         // two passes cover each link once.
-                        int p = 100 * (++nGened) / _linkDic.Count;
-                        _updateProgress(p);
+                        _updateProgress(100 * (++nGened) / _linkDic.Count);
                     }
 
                     if (nextLoopCleanUp == null)
@@ -920,7 +919,7 @@ namespace UniStdAssist {
                 // Items that were queued are retried after the first pass, once the values they
                 // depend on are set.
                 List<KeyValuePair<HtmlElement, string>> secondRoundItemValue = null;	//well formatted value, but can't evaluation at 1st Parsing.
-                int i = 0, p;
+                int i = 0;
 
                 foreach (KeyValuePair<string, KeyValuePair<HtmlElement, string>> globalLink in _linkDic) {
                     sKey = globalLink.Key;
@@ -960,8 +959,7 @@ namespace UniStdAssist {
 
                         // Items queued for the second round are not counted here.
                         // iPerformSecondRun carries on from i.
-                        p = 100 * (++i) / _linkDic.Count;
-                        _updateProgress(p);
+                        _updateProgress(100 * (++i) / _linkDic.Count);
                     }
                 }
 
@@ -1238,9 +1236,9 @@ namespace UniStdAssist {
             if (sCommentExp == @"TABLE") {
                 // If the alternative test has made more progress, its table is shown in place of
                 // this one.
-                assTest TestTemp = test.GetAltinative();
-                if (TestTemp != null && TestTemp.CompletePercent() > test.CompletePercent())
-                    test = TestTemp;
+                assTest altTest = test.GetAltinative();
+                if (altTest != null && altTest.CompletePercent() > test.CompletePercent())
+                    test = altTest;
 
                 if (test.IsGlobalEnable())
                     return sCommentExp;
@@ -1293,10 +1291,10 @@ namespace UniStdAssist {
                 sRecName = testName.Substring(0, idx);
             }
 
-            assRecord nRecord = FindRecord(sRecName);
+            assRecord record = FindRecord(sRecName);
             // An index past the end of the record's tests leaves test null and does not throw.
-            if (nRecord != null && nRecord.Tests.Length > nTestIdx) {
-                test = nRecord.Tests[nTestIdx];
+            if (record != null && record.Tests.Length > nTestIdx) {
+                test = record.Tests[nTestIdx];
 
                 assTest altTest = test.GetAltinative();
                 if (altTest != null && altTest.CompletePercent() > test.CompletePercent())
@@ -1352,7 +1350,7 @@ namespace UniStdAssist {
         private void _cleanWordAP(Word.Application wrdApp, Word._Document wrdDoc) {
             try {
                 if (wrdDoc != null) {
-                    ((Word._Document)wrdDoc).Close(false, Type.Missing, Type.Missing);
+                    wrdDoc.Close(false, Type.Missing, Type.Missing);
                     wrdDoc = null;
                 }
 
@@ -1567,7 +1565,7 @@ namespace UniStdAssist {
             List<Word.Comment> removeRowComments = null;
             List<Word.Comment> retryComments = null;
 
-            assTest testTabled = null;
+            assTest localVarTest = null;
             List<KeyValuePair<string, string>> localVars = null;
 
             int i = 0;
@@ -1587,10 +1585,10 @@ namespace UniStdAssist {
                     bool bFailValue = false;
                     // isHTML is left false here, so the clause list and other values come out as
                     // plain text for Word.
-                    string sSolve = iSolveOneCommentExp(comt.Range.Text, out test, rdcaParser, out bNextRequire, ref localVars, ref testTabled, out bFailValue);
+                    string sSolve = iSolveOneCommentExp(comt.Range.Text, out test, rdcaParser, out bNextRequire, ref localVars, ref localVarTest, out bFailValue);
                     if (bNextRequire) {
                         if (retryComments == null)
-                            retryComments = new List<Microsoft.Office.Interop.Word.Comment>();
+                            retryComments = new List<Word.Comment>();
                         retryComments.Add(comt);
                         continue;
                     }
@@ -1647,8 +1645,7 @@ namespace UniStdAssist {
 
                     // j counts the items that have resolved. Retried items add to it later, and
                     // the result is clamped at 100.
-                    int p = 100 * (++j) / wrdComments.Count;
-                    analyzeProgress = p;
+                    analyzeProgress = 100 * (++j) / wrdComments.Count;
                     if (analyzeProgress > 100)
                         analyzeProgress = 100;
                 }
@@ -1656,9 +1653,9 @@ namespace UniStdAssist {
                 // Rows are deleted only after the main pass, so the comment collection is not
                 // shifted while it is being walked.
                 if (removeRowComments != null) {
-                    foreach (Word.Comment rmRowText in removeRowComments) {
-                        object rngStart = rmRowText.Scope.Start;
-                        object rngEnd = rmRowText.Scope.End;
+                    foreach (Word.Comment removeRowComment in removeRowComments) {
+                        object rngStart = removeRowComment.Scope.Start;
+                        object rngEnd = removeRowComment.Scope.End;
                         wrdDoc.Range(ref rngStart, ref rngEnd).Select();
                         wrdApp.Selection.Rows.Delete();
                     }
@@ -1673,7 +1670,7 @@ namespace UniStdAssist {
                             assTest test;
                             bool bNextRequire = false;
                             bool bFailValue = false;
-                            string sSolve = iSolveOneCommentExp(retryComment.Range.Text, out test, rdcaParser, out bNextRequire, ref localVars, ref testTabled, out bFailValue);
+                            string sSolve = iSolveOneCommentExp(retryComment.Range.Text, out test, rdcaParser, out bNextRequire, ref localVars, ref localVarTest, out bFailValue);
                             if (!bNextRequire) {
                                 if (sSolve == null)
                                     sSolve = @" ";
@@ -1681,8 +1678,7 @@ namespace UniStdAssist {
                                 if (bFailValue)
                                     retryComment.Scope.Font.Color = Word.WdColor.wdColorRed;
 
-                                int p = 100 * (++j) / wrdComments.Count;
-                                analyzeProgress = p;
+                                analyzeProgress = 100 * (++j) / wrdComments.Count;
                                 if (analyzeProgress > 100)
                                     analyzeProgress = 100;
 
@@ -1733,7 +1729,7 @@ namespace UniStdAssist {
                 string wordFile = null;
                 if (wrdDoc != null) {
                     wordFile = wrdDoc.FullName;
-                    ((Word._Document)wrdDoc).Close(false);
+                    wrdDoc.Close(false);
                     wrdDoc = null;
                 }
 
