@@ -337,8 +337,8 @@ namespace UniStdAssist
 
             // The delegate is kept in a field so the same instance can be reused for the Invoke
             // marshalling in DeviceConnectChange.
-            fpDeviceConnectDeviceConnect = new DeviceConnectChangedDelegate(DeviceConnectChange);
-            DeviceSDKManager.Get().OnConnectChanged += fpDeviceConnectDeviceConnect;
+            fpDeviceConnectChange = new DeviceConnectChangedDelegate(DeviceConnectChange);
+            DeviceSDKManager.Get().OnConnectChanged += fpDeviceConnectChange;
 
             this.Shown += AssistantMDI_Shown;
         }
@@ -370,7 +370,7 @@ namespace UniStdAssist
             createStandardTree();
         }
 
-        DeviceConnectChangedDelegate fpDeviceConnectDeviceConnect;
+        DeviceConnectChangedDelegate fpDeviceConnectChange;
 
         public void DeviceConnectChange(assDeviceSDK sdk)
         {
@@ -378,7 +378,7 @@ namespace UniStdAssist
             {
                 // Connect-change notifications can come from a device thread. The same delegate is
                 // re-invoked on the UI thread, and the tree is rebuilt only there.
-                this.Invoke(fpDeviceConnectDeviceConnect, new object[] { sdk });
+                this.Invoke(fpDeviceConnectChange, new object[] { sdk });
                 return;
             }
 
@@ -919,23 +919,23 @@ namespace UniStdAssist
         /// </summary>
         string _solveLibIconKey(string sdkName)
         {
-            if ((sdkName.IndexOf("SECG") != -1))
+            if (sdkName.IndexOf("SECG") != -1)
             {
-                if ((sdkName.IndexOf("SECG5") != -1))
+                if (sdkName.IndexOf("SECG5") != -1)
                 {
                     return "SECG5";
                 }
                 return "SECG";
             }
-            if ((sdkName.IndexOf("SEEG") != -1))
+            if (sdkName.IndexOf("SEEG") != -1)
             {
                 return "SEEG";
             }
-            if ((sdkName.IndexOf("CMRR") != -1))
+            if (sdkName.IndexOf("CMRR") != -1)
             {
                 return "CMRR";
             }
-            if ((sdkName.IndexOf("BPA") != -1))
+            if (sdkName.IndexOf("BPA") != -1)
             {
                 return "BPA";
             }
@@ -1119,9 +1119,9 @@ namespace UniStdAssist
             CmdCenter.RunCmd("CMD_MDI_treeView_Library_NodeMouseClick", hierPath);
         }
 
-        void CMD_MDI_treeView_Library_NodeMouseClick(int[] iArray)
+        void CMD_MDI_treeView_Library_NodeMouseClick(int[] hierPath)
         {
-            TreeNode node = CmdCenter.SolveTreeNodeFromHierPath(treeView_Library, iArray);
+            TreeNode node = CmdCenter.SolveTreeNodeFromHierPath(treeView_Library, hierPath);
 
             // Group headers in the device and standard views carry no Tag, so clicking them does
             // nothing.
@@ -1323,21 +1323,20 @@ namespace UniStdAssist
 
         private void tabControl_Lib_DrawItem(object sender, DrawItemEventArgs e)
         {
-            var _tabControl = ((TabControl)sender);
+            var tabControl = (TabControl)sender;
 
             e.Graphics.FillRectangle(e.State == DrawItemState.Selected ? SystemBrushes.Window : SystemBrushes.Control, e.Bounds);
 
-            var paddedBounds = e.Bounds;
-            SizeF sz = paddedBounds.Size;
+            SizeF sz = e.Bounds.Size;
             // The origin is moved to the tab centre and rotated 270 degrees so the caption is
             // drawn vertically. The text is centred by offsetting by half its measured size.
             e.Graphics.TranslateTransform(e.Bounds.Left + sz.Width / 2, e.Bounds.Top + sz.Height / 2);
             e.Graphics.RotateTransform(270);
 
-            SizeF strSz = e.Graphics.MeasureString(_tabControl.TabPages[e.Index].Text, e.Font);
+            SizeF strSz = e.Graphics.MeasureString(tabControl.TabPages[e.Index].Text, e.Font);
             // The first tab's caption is drawn in a darker colour than the others.
             using (SolidBrush brush = new SolidBrush(e.Index==0?Color.MidnightBlue:Color.FromArgb(102,153,196)))
-                e.Graphics.DrawString(_tabControl.TabPages[e.Index].Text, e.Font, brush,  -strSz.Width/2,-strSz.Height/2);
+                e.Graphics.DrawString(tabControl.TabPages[e.Index].Text, e.Font, brush,  -strSz.Width/2,-strSz.Height/2);
 
             // The transform is reset so later drawing on the same Graphics is not rotated.
             e.Graphics.ResetTransform();
@@ -1390,19 +1389,19 @@ namespace UniStdAssist
             CmdCenter.RunCmd("CMD_MDI_treeView_TRF_NodeMouseClick", hierPath);
         }
 
-        void CMD_MDI_treeView_TRF_NodeMouseClick(int[] iArray)
+        void CMD_MDI_treeView_TRF_NodeMouseClick(int[] hierPath)
         {            
-            TreeNode e_Node = CmdCenter.SolveTreeNodeFromHierPath(treeView_TRF, iArray);
+            TreeNode node = CmdCenter.SolveTreeNodeFromHierPath(treeView_TRF, hierPath);
 
 
-            if (e_Node.Tag == null)
+            if (node.Tag == null)
                 return;
             // In the TRF tree, level 0 nodes are TRF generators and child nodes are connected
             // reference devices.
-            if (e_Node.Level > 0)
+            if (node.Level > 0)
             {
                 //sdk children
-                assStandard std = (assStandard)e_Node.Parent.Tag;
+                assStandard std = (assStandard)node.Parent.Tag;
                 if (std == null)
                     return;
 
@@ -1421,7 +1420,7 @@ namespace UniStdAssist
                 // The child node index is used as an index into RefStandardUsedArray.
                 // createTRFTree adds child nodes only for connected devices, so the two line up
                 // only when every reference before this one is also connected.
-                int idx = e_Node.Index;
+                int idx = node.Index;
                 std.RefStandardUsedArray[idx] = !(std.RefStandardUsedArray[idx]);
                 // The toggled flag is persisted before the node style changes. A struck-out node
                 // marks a reference excluded from the TRF.
@@ -1429,16 +1428,16 @@ namespace UniStdAssist
 
                 if(!std.RefStandardUsedArray[idx])
                 { 
-                    e_Node.NodeFont = new Font(treeView_TRF.Font, FontStyle.Strikeout);
+                    node.NodeFont = new Font(treeView_TRF.Font, FontStyle.Strikeout);
                 }
                 else
                 {
-                    e_Node.NodeFont = null;
+                    node.NodeFont = null;
                 }
             }
             else
             {
-                _selectStandard((assStandard)e_Node.Tag);
+                _selectStandard((assStandard)node.Tag);
             }
         }
 
@@ -1700,7 +1699,7 @@ namespace UniStdAssist
                     // A language item is checked when its Tag equals the culture name exactly. For
                     // example "zh-Hans" matches, but a culture such as "en-US" matches no item,
                     // and then every item ends up unchecked.
-                    if((string)(menuItem.Tag) == LangName)
+                    if((string)menuItem.Tag == LangName)
                     {
                         menuItem.Checked = true;
                     }
