@@ -73,11 +73,11 @@ namespace LiveUpdate
                     return;
                 }
 
-                string[] ary = File.ReadAllLines(strTempLatestVer);
+                string[] latestLines = File.ReadAllLines(strTempLatestVer);
                 File.Delete(strTempLatestVer);
-                if (ary.Length < 2) return;
+                if (latestLines.Length < 2) return;
 
-                string strLatestVersion = ary[0].Trim();
+                string strLatestVersion = latestLines[0].Trim();
                 int cmp = _checkVersion(strLatestVersion, ToolVersion);
 
                 if (cmp <= 0) return;         // server is older
@@ -86,7 +86,7 @@ namespace LiveUpdate
                 if (PromptUpdate == null) throw new Exception();
                 bool isInstallVer = File.Exists(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "unins000.exe"));
                 string strInstallOrZip = (isInstallVer) ? ".exe" : ".zip";
-                string fileDownload = ary[1].Trim() + strInstallOrZip;
+                string fileDownload = latestLines[1].Trim() + strInstallOrZip;
                 string strToolLatestUrl = strdomain + strLocalLatestPath + strTool + "/" + fileDownload;
                 string strTempPack;
                 if(isInstallVer)

@@ -23,10 +23,10 @@ namespace UniStdAssist
 		/// Returns false when the file cannot be read, has no Standard element, or that element
 		/// lacks Name; DateTime and ReleaseNote stay null when absent.
 		/// </summary>
-		public static bool TryOneXML(string xmlPath, out string Name, out string DateTime, out string releaseInfo)
+		public static bool TryOneXML(string xmlPath, out string name, out string dateTime, out string releaseInfo)
 		{
-			Name = null;
-			DateTime = null;
+			name = null;
+			dateTime = null;
 			releaseInfo = null;
 			try
 			{
@@ -42,11 +42,11 @@ namespace UniStdAssist
 					}
 					else
 					{
-						Name = reader["Name"];
+						name = reader["Name"];
 					}
 					if (reader["DateTime"] != null)
 					{
-						DateTime = reader["DateTime"];
+						dateTime = reader["DateTime"];
 					}
 					if (reader["ReleaseNote"] != null)
 					{
@@ -72,12 +72,12 @@ namespace UniStdAssist
 		/// </summary>
 		private void _load()
 		{
-			string asss_dir = Path.Combine(RscManager.Get().RscPath, "Assistant");
-			if (!Directory.Exists(asss_dir))
+			string assistantDir = Path.Combine(RscManager.Get().RscPath, "Assistant");
+			if (!Directory.Exists(assistantDir))
 			{
 				return;
 			}
-			foreach (string dir in Directory.GetDirectories(asss_dir))
+			foreach (string dir in Directory.GetDirectories(assistantDir))
 			{
 				// Folders ending in _bak are skipped. Other folders must be named like Base.Kind:
 				// the XML file is Base.xml inside, and Kind TRF marks a traceability standard.
@@ -91,8 +91,8 @@ namespace UniStdAssist
 				{
 					continue;
 				}
-				string xmlPath = dirName.Substring(0, i) + ".xml";
-				string xml_path = Path.Combine(dir, xmlPath);
+				string xmlFileName = dirName.Substring(0, i) + ".xml";
+				string xml_path = Path.Combine(dir, xmlFileName);
 				string strName;
 				string strDateTime;//datetime str read from xml
 				string releaseInfo;//release info str read from xml
@@ -124,18 +124,18 @@ namespace UniStdAssist
 				{
 					// Holds at most 16 matches per TRF; a seventeenth same-named standard would
 					// overflow this array.
-					assStandard[] RefStandard = new assStandard[16];
+					assStandard[] matches = new assStandard[16];
 					int count = 0;
-					foreach (var obj in this)
+					foreach (var standard in this)
 					{
 						// A standard already claimed by an earlier TRF is skipped, so each
 						// standard pairs with at most one TRF.
-						if (obj.WithTRF == false)
+						if (standard.WithTRF == false)
 						{
-							if (obj.Name == trf.Name)
+							if (standard.Name == trf.Name)
 							{
-								obj.WithTRF = true;
-								RefStandard[count++] = obj;
+								standard.WithTRF = true;
+								matches[count++] = standard;
 							}
 						}
 					}
@@ -146,29 +146,29 @@ namespace UniStdAssist
 						trf.RefStandardUsedArray = new bool[count];
 						for (int i = 0; i < count; ++i)
 						{
-							trf.RefStandard[i] = RefStandard[i];
+							trf.RefStandard[i] = matches[i];
 							trf.RefStandardUsedArray[i] = true;
 							//special for the two standards UTEC4080F and UTEC4080E use one SDK in current 
-							if (i > 0 && RefStandard[i].GetSDKName().Substring(0, 4) == RefStandard[i - 1].GetSDKName().Substring(0, 4))
+							if (i > 0 && matches[i].GetSDKName().Substring(0, 4) == matches[i - 1].GetSDKName().Substring(0, 4))
 							{
-								if (RefStandard[i].SDK.IsConnected)
+								if (matches[i].SDK.IsConnected)
 								{
 									trf.RefStandardUsedArray[i - 1] = false;
 									continue;
 								}
-								else if (RefStandard[i - 1].SDK.IsConnected)
+								else if (matches[i - 1].SDK.IsConnected)
 								{
 									trf.RefStandardUsedArray[i] = false;
 									continue;
 								}
 								int frame_count_pre = 0;
 								string raw_path;
-								if ((raw_path = RefStandard[i - 1].GetUsrDir()) != null)
+								if ((raw_path = matches[i - 1].GetUsrDir()) != null)
 								{
 									frame_count_pre = Directory.GetFiles(raw_path).Length;
 								}
 								int frame_count_now = 0;
-								if ((raw_path = RefStandard[i].GetUsrDir()) != null)
+								if ((raw_path = matches[i].GetUsrDir()) != null)
 								{
 									frame_count_now = Directory.GetFiles(raw_path).Length;
 								}
@@ -293,9 +293,9 @@ namespace UniStdAssist
 		public int WithAssistCount()
 		{
 			int count = 0;
-			foreach (var obj in this)
+			foreach (var standard in this)
 			{
-				if (obj.WithTRF)
+				if (standard.WithTRF)
 				{
 					count++;
 				}

@@ -216,9 +216,9 @@ namespace UniStdAssist
         {
             InitializeComponent();
             // Passing "-qaCloudLib" on the process command line switches the server object into
-            // its quick-access mode; the flag is read once here, per dialog.
-            bool isQuickAccess = Environment.CommandLine.Contains("-qaCloudLib");
-            server = new CloudServer(isQuickAccess);
+            // its QA test mode; the flag is read once here, per dialog.
+            bool isQATest = Environment.CommandLine.Contains("-qaCloudLib");
+            server = new CloudServer(isQATest);
             // The local trees are built before the dialog is shown, so they are already populated
             // when the cloud catalog is fetched in the Shown handler and its nodes are coloured
             // against local state.
@@ -318,8 +318,8 @@ namespace UniStdAssist
                 }
             }
 
-            foreach (TreeNode node2 in node.Nodes)
-                node2.Expand();
+            foreach (TreeNode folderNode in node.Nodes)
+                folderNode.Expand();
         }
 
         /// <summary>
@@ -360,8 +360,8 @@ namespace UniStdAssist
                 }
             }
 
-            foreach (TreeNode node2 in node.Nodes)
-                node2.Expand();
+            foreach (TreeNode folderNode in node.Nodes)
+                folderNode.Expand();
         }
 
         private void createTRFTree()
@@ -904,23 +904,23 @@ namespace UniStdAssist
                 // local handler and logs that selection as well.
                 if (e.Node.ForeColor != _colorCloud)
                 {
-                    assStandard ass2;
+                    assStandard localStd;
                     if(ass.IsTRF)
-                        ass2 = AssistantManager.Get().FindTRF(ass.GetDirName());
+                        localStd = AssistantManager.Get().FindTRF(ass.GetDirName());
                     else
-                        ass2 = AssistantManager.Get().FindAssistant(ass.GetDirName());
+                        localStd = AssistantManager.Get().FindAssistant(ass.GetDirName());
 
-                    if (ass2 != null)
+                    if (localStd != null)
                     {
                         if (ass.IsTRF)
                         {
-                            TreeNode node = _recusiveSolveTreeNodeByStd(this.treeView_LocalTRF.Nodes[0], ass2);
+                            TreeNode node = _recusiveSolveTreeNodeByStd(this.treeView_LocalTRF.Nodes[0], localStd);
                             if (node != null)
                                 this.treeView_LocalTRF.SelectedNode = node;
                         }
                         else
                         {
-                            TreeNode node = _recusiveSolveTreeNodeByStd(this.treeView_LocalLibrary.Nodes[0], ass2);
+                            TreeNode node = _recusiveSolveTreeNodeByStd(this.treeView_LocalLibrary.Nodes[0], localStd);
                             if (node != null)
                                 treeView_LocalLibrary.SelectedNode = node;
                         }
@@ -1221,9 +1221,9 @@ namespace UniStdAssist
             {
                 foreach (assStandard ass in localStd.RefStandard)
                 {
-                    string sol = AssistantManager.Get().RemoveStandard(ass);
-                    if (sol != null)
-                        return (sol);
+                    string error = AssistantManager.Get().RemoveStandard(ass);
+                    if (error != null)
+                        return (error);
                 }
             }
 
@@ -1315,7 +1315,7 @@ namespace UniStdAssist
             assStandard std = (assStandard)_activeLocalNode.Tag;
             // The directory name is captured before Reload, because afterwards the node's Tag no
             // longer belongs to AssistantManager and the node itself is rebuilt away.
-            string stdDir_XMLPATH = std.GetDirName();
+            string stdDirName = std.GetDirName();
 
             {
                 string error = removeOneLocal(std);
@@ -1333,7 +1333,7 @@ namespace UniStdAssist
             TreeNode cloudNode;
             // The cloud node is found by directory name in either cloud tree, since the old node
             // references are gone after the rebuild.
-            if ((cloudNode = findCloudTreeNode(stdDir_XMLPATH)) != null)
+            if ((cloudNode = findCloudTreeNode(stdDirName)) != null)
             {
                 cloudNode.ForeColor = _colorCloud;
                 // A selected cloud item gets the buttons AfterSelect gives a not-installed item.

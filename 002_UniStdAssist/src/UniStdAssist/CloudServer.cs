@@ -26,12 +26,12 @@ namespace UniStdAssist
         //sURL is URL
         string iSolveListURL(string sURL, bool isTRF)
         {
-            string sTmpFile = sURL + "list.txt";
+            string sListURL = sURL + "list.txt";
             string sTmpPath = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-            WebClient c = new WebClient();
+            WebClient client = new WebClient();
             try
             {
-                c.DownloadFile(sTmpFile, sTmpPath);               
+                client.DownloadFile(sListURL, sTmpPath);               
             }
             catch(Exception exp)
             {
@@ -42,35 +42,35 @@ namespace UniStdAssist
                 return msg;
             }
             //read onebyone
-            string[] l = File.ReadAllLines(sTmpPath);
+            string[] entries = File.ReadAllLines(sTmpPath);
             File.Delete(sTmpPath);
 
-            foreach (var bb in l)
+            foreach (var entry in entries)
             {
                 if( true == _downloadAbort)
                     return null;
-                string subURL = sURL + bb + "/";
-                int ilast = bb.LastIndexOf('.');
+                string subURL = sURL + entry + "/";
+                int ilast = entry.LastIndexOf('.');
                 if ( ilast > 0 )
                 {
-                    if ( bb == "list.txt" )
+                    if ( entry == "list.txt" )
                         continue;
-                    string xmlfile = subURL + bb.Substring(0, ilast) + ".xml";
+                    string xmlfile = subURL + entry.Substring(0, ilast) + ".xml";
                     try
                     {
-                        c.DownloadFile(xmlfile, sTmpPath);                        
+                        client.DownloadFile(xmlfile, sTmpPath);                        
                     }
                     catch
                     {
                         continue;
                     }
-                    string sStandName, sSDK, sVersion;
-                    AssistantManager.TryOneXML(sTmpPath, out sStandName, out sSDK, out sVersion);
+                    string sStandName, sDateTime, sReleaseNote;
+                    AssistantManager.TryOneXML(sTmpPath, out sStandName, out sDateTime, out sReleaseNote);
                     File.Delete(sTmpPath);
                     if (sStandName != null && sStandName.Length > 0)
                     {
                         //OK
-                        var std = new assStandard(xmlfile, sStandName, isTRF, sSDK, sVersion, true);
+                        var std = new assStandard(xmlfile, sStandName, isTRF, sDateTime, sReleaseNote, true);
                         if (isTRF)
                             cloudTRFMgr.Add(std);
                         else
@@ -80,9 +80,9 @@ namespace UniStdAssist
                 else
                 {
                     //recursive call
-                    string c1 = iSolveListURL(subURL, isTRF);
-                    if (c1 != null)
-                        return c1;
+                    string subError = iSolveListURL(subURL, isTRF);
+                    if (subError != null)
+                        return subError;
                 }
             }
             return null;
@@ -151,12 +151,12 @@ namespace UniStdAssist
         //sURL is URL
         string iDownloadListURL(string sURL, string sLocalPath)
         {
-            string sTmpFile = sURL + "list.txt";
+            string sListURL = sURL + "list.txt";
             string sTmpPath = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-            WebClient c = new WebClient();
+            WebClient client = new WebClient();
             try
             {
-                c.DownloadFile(sTmpFile, sTmpPath);
+                client.DownloadFile(sListURL, sTmpPath);
             }
             catch (Exception exp)
             {
@@ -168,37 +168,37 @@ namespace UniStdAssist
                     return msg;
             }
             //read onebyone
-            string[] l = File.ReadAllLines(sTmpPath);
+            string[] entries = File.ReadAllLines(sTmpPath);
             File.Delete(sTmpPath);
 
             //create local dir
             string[] dirList = sURL.Split(new char[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
             string myDest = Path.Combine(sLocalPath, dirList.Last());
             if (!IsInsideFolder(sLocalPath, myDest))
-                return "Invalid folder name in " + sTmpFile + ": " + dirList.Last();
+                return "Invalid folder name in " + sListURL + ": " + dirList.Last();
             try
             {
-                System.IO.Directory.CreateDirectory(myDest);
+                Directory.CreateDirectory(myDest);
             }
             catch (Exception exp)
             {
                 return exp.ToString();
             }
-            foreach (var bb in l)
+            foreach (var entry in entries)
             {
-                int ilast = bb.LastIndexOf('.');
+                int ilast = entry.LastIndexOf('.');
                 if (ilast > 0)
                 {
-                    if ( bb == "list.txt")
+                    if ( entry == "list.txt")
                         continue;
                     //download file  
-                    string xmlfile = sURL + bb;   
-                    string destFile = Path.Combine(myDest, bb);
+                    string fileURL = sURL + entry;   
+                    string destFile = Path.Combine(myDest, entry);
                     if (!IsInsideFolder(myDest, destFile))
-                        return "Invalid file name in " + sTmpFile + ": " + bb;
+                        return "Invalid file name in " + sListURL + ": " + entry;
                     try
                     {
-                        c.DownloadFile(xmlfile, destFile);
+                        client.DownloadFile(fileURL, destFile);
                     }
                     catch (Exception exp)
                     {
@@ -207,11 +207,11 @@ namespace UniStdAssist
                 }
                 else
                 {
-                    string subURL = sURL + bb + "/";
+                    string subURL = sURL + entry + "/";
                     //recursive call
-                    string c1 = iDownloadListURL(subURL, myDest);
-                    if (c1 != null)
-                        return c1;
+                    string subError = iDownloadListURL(subURL, myDest);
+                    if (subError != null)
+                        return subError;
                 }
             }
             return null;
@@ -276,10 +276,8 @@ namespace UniStdAssist
                     return;
                 foreach (var cloudStd in cloudAssMgr )
                 {
-                    assStandard localStd = null;
-                    var sameStd = AssistantManager.Get().FindAssistant(cloudStd.GetDirName());
-                    localStd = sameStd;
-                    if (sameStd != null && localStd.Version != cloudStd.Version)
+                    assStandard localStd = AssistantManager.Get().FindAssistant(cloudStd.GetDirName());
+                    if (localStd != null && localStd.Version != cloudStd.Version)
                     {
                         updateList.Add(new KeyValuePair<assStandard, assStandard>(localStd, cloudStd));
                     }
@@ -294,10 +292,8 @@ namespace UniStdAssist
                     return;
                 foreach (var cloudTrf in cloudTRFMgr)
                 {
-                    assStandard localStd = null;
-                    var sameStd = AssistantManager.Get().FindTRF(cloudTrf.GetDirName());
-                    localStd = sameStd;
-                    if (sameStd != null && localStd.Version != cloudTrf.Version)
+                    assStandard localStd = AssistantManager.Get().FindTRF(cloudTrf.GetDirName());
+                    if (localStd != null && localStd.Version != cloudTrf.Version)
                     {
                         updateList.Add(new KeyValuePair<assStandard, assStandard>(localStd, cloudTrf));
                     }

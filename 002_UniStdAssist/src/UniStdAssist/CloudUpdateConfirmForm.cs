@@ -78,8 +78,7 @@ namespace UniStdAssist
             {
                 return false;
             }
-            string msg = AssistantManager.Get().RemoveStandard(localStd);
-            if (msg != null)
+            if (AssistantManager.Get().RemoveStandard(localStd) != null)
                 return false;
             server.DownloadCloud(cloudStd);
             var dlg = new DownloadDlg("Downoad " + cloudStd.GetFullName() + " from Server");
