@@ -244,8 +244,7 @@ namespace UniStdAssist
             // The callback is registered before InitSECG, so a connection raised during init is
             // not missed.
             fpConnect = new ConnectCBDelegate(this.ConnectSECGCB);
-            IntPtr fp = Marshal.GetFunctionPointerForDelegate(fpConnect);
-            Invoke_vpv("RegistConnectCB", fp);
+            Invoke_vpv("RegistConnectCB", Marshal.GetFunctionPointerForDelegate(fpConnect));
             Invoke_b("InitSECG");
         }
 
@@ -301,9 +300,8 @@ namespace UniStdAssist
         public override void InitSDK()
         {
             fpConnect = new ConnectCBDelegate(this.ConnectSECGCB);
-            IntPtr fp = Marshal.GetFunctionPointerForDelegate(fpConnect);
             // Connects automatically, with the callback passed straight to the driver.
-            Invoke_bpvuu("AutoConnectSECG", fp, 5000, 0);
+            Invoke_bpvuu("AutoConnectSECG", Marshal.GetFunctionPointerForDelegate(fpConnect), 5000, 0);
         }
 
         public override bool ActiveLicense(string sActiveKey)
@@ -336,8 +334,7 @@ namespace UniStdAssist
             UseThread = true;
             // BPA reports connection directly through ConnectCB, with no info or licence reading.
             fpConnect = new ConnectCBDelegate(this.ConnectCB);
-            IntPtr fp = Marshal.GetFunctionPointerForDelegate(fpConnect);
-            Invoke_bpv("BPAInit", fp);
+            Invoke_bpv("BPAInit", Marshal.GetFunctionPointerForDelegate(fpConnect));
         }
     }
 
@@ -385,8 +382,7 @@ namespace UniStdAssist
 
             try
             {
-                bool bCon = fncConnect(-1, 1500);
-                return bCon;
+                return fncConnect(-1, 1500);
             }
             catch (Exception)
             {

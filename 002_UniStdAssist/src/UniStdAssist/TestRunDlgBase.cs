@@ -40,15 +40,15 @@ namespace UniStdAssist
             }
             // These names must match the strings passed to RunCmd and LogEvt below, or a recorded
             // action will not map back to its handler on replay.
-            BriteLor.CmdCenter.RegCmd("CMD_button_PromptContinue_Click", WRAPs[0], new CmdCenter.PARAM_TYPE[]{});
-            BriteLor.CmdCenter.RegCmd("EVT_numericUpDown_PromptValue_ValueChanged", WRAPs[1], new CmdCenter.PARAM_TYPE[] { CmdCenter.PARAM_TYPE.PARAM_DOUBLE });
-            BriteLor.CmdCenter.RegCmd("CMD_button_Edit_Click", WRAPs[2], new CmdCenter.PARAM_TYPE[] { });
+            CmdCenter.RegCmd("CMD_button_PromptContinue_Click", WRAPs[0], new CmdCenter.PARAM_TYPE[]{});
+            CmdCenter.RegCmd("EVT_numericUpDown_PromptValue_ValueChanged", WRAPs[1], new CmdCenter.PARAM_TYPE[] { CmdCenter.PARAM_TYPE.PARAM_DOUBLE });
+            CmdCenter.RegCmd("CMD_button_Edit_Click", WRAPs[2], new CmdCenter.PARAM_TYPE[] { });
         }
         private void CmdCenter_unregisterCommands()
         {
-            BriteLor.CmdCenter.UnregCmd("CMD_button_PromptContinue_Click");
-            BriteLor.CmdCenter.UnregCmd("EVT_numericUpDown_PromptValue_ValueChanged");
-            BriteLor.CmdCenter.UnregCmd("CMD_button_Edit_Click");
+            CmdCenter.UnregCmd("CMD_button_PromptContinue_Click");
+            CmdCenter.UnregCmd("EVT_numericUpDown_PromptValue_ValueChanged");
+            CmdCenter.UnregCmd("CMD_button_Edit_Click");
         }
         private void CmdCenter_init()
         {
@@ -307,8 +307,7 @@ namespace UniStdAssist
 
         private void OnIterVarUpdater()
         {
-            string sIterParams = _parent.SolveIterParamStr(_test, _paramArray);
-            _textBox_Params.Text = sIterParams;
+            _textBox_Params.Text = _parent.SolveIterParamStr(_test, _paramArray);
         }
 
         private void OnReturnValueTrigger(string sRV)
@@ -428,9 +427,9 @@ namespace UniStdAssist
             // before the first value change.
             if (_variableRec.API != null && _variableRec.API.Length > 0)
             {
-                KeyValuePair<API_PARAM_TYPE, String>[] paramArray = new KeyValuePair<API_PARAM_TYPE, String>[1];
-                paramArray[0] = new KeyValuePair<API_PARAM_TYPE, String>(API_PARAM_TYPE.PARAM_DOUBLE, _numericUpDown_PromptValue.Value.ToString());
-                ((assTest)_variableRec.Parent).ExecuteAPI(_variableRec.API, paramArray, null, API_PARAM_TYPE.PARAM_INT, false);
+                KeyValuePair<API_PARAM_TYPE, String>[] arguments = new KeyValuePair<API_PARAM_TYPE, String>[1];
+                arguments[0] = new KeyValuePair<API_PARAM_TYPE, String>(API_PARAM_TYPE.PARAM_DOUBLE, _numericUpDown_PromptValue.Value.ToString());
+                ((assTest)_variableRec.Parent).ExecuteAPI(_variableRec.API, arguments, null, API_PARAM_TYPE.PARAM_INT, false);
             }
         }
 

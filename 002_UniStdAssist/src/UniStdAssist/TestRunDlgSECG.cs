@@ -12,8 +12,6 @@ using ZedGraph;
 
 using BriteLor;
 
-using nint = System.IntPtr;
-
 namespace UniStdAssist
 {
     /// <summary>
@@ -191,8 +189,7 @@ namespace UniStdAssist
             XAxis x = this.Z.GraphPane.XAxis;
             x.Title.Text = "";
 
-            double xmax = 5;
-            x.Scale.Max = xmax;
+            x.Scale.Max = 5;
             x.Scale.MajorStep = 1.0;
             x.Scale.MinorStep = 0.2;
 
@@ -228,12 +225,10 @@ namespace UniStdAssist
                 fpTimeAmp = new TimeAmplitudeCBDelegate( TimeAmplitudeCB );
                 // The delegates sit in static fields so the garbage collector keeps them alive
                 // while the SDK holds the native function pointers.
-                nint pCallBackObj = Marshal.GetFunctionPointerForDelegate( fpTimeAmp );
-                sdk.Invoke_vpv( "RegisterTimeAmpCB", pCallBackObj );
+                sdk.Invoke_vpv( "RegisterTimeAmpCB", Marshal.GetFunctionPointerForDelegate( fpTimeAmp ) );
 
                 fpPacingTimeAmp = new TimeAmplitudeCBDelegate( PacingTimeAmplitudeCB );
-                nint pPacingTimeAmpCallBackObj = Marshal.GetFunctionPointerForDelegate( fpPacingTimeAmp );
-                sdk.Invoke_vpv( "RegisterPacingTimeAmpCB", pPacingTimeAmpCallBackObj );
+                sdk.Invoke_vpv( "RegisterPacingTimeAmpCB", Marshal.GetFunctionPointerForDelegate( fpPacingTimeAmp ) );
             }
             #endregion
         }
@@ -261,7 +256,7 @@ namespace UniStdAssist
         int                                 ZBufIdxPacing;
 
 
-        private void UpdateGraphScale( Object O, EventArgs e )
+        private void UpdateGraphScale( Object sender, EventArgs e )
         {
             YAxis y = this.Z.GraphPane.YAxis;
 
@@ -414,10 +409,7 @@ namespace UniStdAssist
         {
             if( this.Z != null )
             {
-                Size panelSize =
-                    this.panel_Testing_Graph.Size;
-
-                this.Z.Size = panelSize;
+                this.Z.Size = this.panel_Testing_Graph.Size;
             }
         }
 

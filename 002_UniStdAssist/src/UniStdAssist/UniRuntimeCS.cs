@@ -38,7 +38,7 @@ namespace UniStdAssist
             {
                 for (int i = 0; i < Arguments.Length; i++)
                 {
-                    if ((int)Arguments[i].Key >= 100)
+                    if (Arguments[i].Key >= API_PARAM_TYPE.PARAM_INT_ENUM)
                     {
                         int iVal = ((assTest)Parent).SolveIntExp(Arguments[i].Value, paramArray);
                         if (i > 0)
@@ -174,12 +174,10 @@ namespace UniStdAssist
                 switch (Variables[i].Key)
                 {
                     case API_PARAM_TYPE.PARAM_INT:
-                        int iVal = ((assTest)Parent).SolveIntExp(Variables[i].Value, paramArray);
-                        outputs[i] = iVal.ToString();
+                        outputs[i] = ((assTest)Parent).SolveIntExp(Variables[i].Value, paramArray).ToString();
                         break;
                     case API_PARAM_TYPE.PARAM_DOUBLE:
-                        double dVal = ((assTest)Parent).SolveDoubleExp(Variables[i].Value, paramArray);
-                        outputs[i] = dVal.ToString("0.##");
+                        outputs[i] = ((assTest)Parent).SolveDoubleExp(Variables[i].Value, paramArray).ToString("0.##");
                         break;
                     case API_PARAM_TYPE.PARAM_CHAR_PTR:
                         outputs[i] = ((assTest)Parent).SolveStrExp(Variables[i].Value, paramArray);
@@ -192,7 +190,7 @@ namespace UniStdAssist
             // Values fill the gaps between the non-empty segments, plus the tail when Text ends
             // with "%s". A leading "%s" has no segment of its own and so gets no value.
             string[] varSegs = Text.Split(new string[] { "%s" }, StringSplitOptions.RemoveEmptyEntries);
-            int nVarNum = (int)(varSegs.Length - 1);
+            int nVarNum = varSegs.Length - 1;
             if (Text.EndsWith("%s"))
                 nVarNum++;
             if (Variables.Length >= nVarNum)
@@ -270,7 +268,7 @@ namespace UniStdAssist
             }
             else
             {
-                int nParamVal = (int)paramArray[nCond].Key;
+                int nParamVal = paramArray[nCond].Key;
                 int nCondVal;
                 if (sCond[0] == '<')
                 {
@@ -308,8 +306,7 @@ namespace UniStdAssist
             string[] outputs = new string[16];
             for (int i = 0; i < Checks.Length; i++)
             {
-                API_PARAM_TYPE nType = Checks[i].Key;
-                switch (nType)
+                switch (Checks[i].Key)
                 {
                     case API_PARAM_TYPE.PARAM_INT:
                         int iVal = ((assTest)Parent).SolveIntExp(Checks[i].Value, paramArray);
@@ -355,7 +352,7 @@ namespace UniStdAssist
             pMaxLess = IsMaxLess;
             pMinMore = IsMinMore;
             string[] varSegs = Content.Split(new string[] { "%s" }, StringSplitOptions.RemoveEmptyEntries);
-            int nVarNum = (int)(varSegs.Length - 1);
+            int nVarNum = varSegs.Length - 1;
             if (Content.EndsWith("%s"))
                 nVarNum++;
             // The placeholders are substituted only when there are enough checks for them;

@@ -77,8 +77,7 @@ namespace UniStdAssist
                     return;
                 }
             }
-            string _DllFile = Path.GetFileName(sdkDllPath);
-            DllFile = Path.Combine(DllFolder, _DllFile);
+            DllFile = Path.Combine(DllFolder, Path.GetFileName(sdkDllPath));
             UpdateDll(sdkDllPath); // 프로그램 실행시 초기화시 Update해준다
         }
         /// <summary>
@@ -431,10 +430,10 @@ namespace UniStdAssist
         {
             // The handle is never reset in this class, so a library copied in by UpdateDll after
             // the first load is not picked up by this instance.
-            if (_sDll == System.IntPtr.Zero)
+            if (_sDll == IntPtr.Zero)
             {
                 // Load DLL
-                if (System.IntPtr.Zero == (_sDll = NativeMethods.LoadLibrary(DllFile)))
+                if (IntPtr.Zero == (_sDll = NativeMethods.LoadLibrary(DllFile)))
                 {
                     NativeMethods.GetLastError();
                     return false;
