@@ -113,7 +113,7 @@ namespace UniStdAssist
     private int _enumParamIdx = -1;
     private int _currEnumIdx = -1, _prevEnumIdx = -1, _nextEnumIdx = -1;
     private int _rowIdx = -1, _rowIdxMax;
-    private float _min = -9.999f, _max = -9.999f, _delta, _default = -9.999f;
+    private float _min = assPassCheck.UNSOLVED_LIMIT, _max = assPassCheck.UNSOLVED_LIMIT, _delta, _default = assPassCheck.UNSOLVED_LIMIT;
     private bool _IsMaxLess , _IsMinMore;
 
         public EditCellDlg(
@@ -181,9 +181,6 @@ namespace UniStdAssist
                 // Every slot except the enumerated one is copied from the caller's array; the
                 // enumerated slot is filled in by each look-ahead or look-behind probe.
                 _cloneParamArray = new KeyValuePair<int, object>[_paramArray.Length];
-
-                assEnumerateParam enumeratePrm =
-                    (assEnumerateParam)_test.Params[_enumParamIdx];
 
                 for (int paramIdx = 0; paramIdx < _cloneParamArray.Length; paramIdx++)
                 {
@@ -268,7 +265,7 @@ namespace UniStdAssist
             // When both limits still hold the -9.999 sentinel there is no pass check for this
             // cell, so the text is never judged and is shown black, as neither passing nor out
             // of range.
-            if ((_max == -9.999f) && (_min == -9.999f))
+            if ((_max == assPassCheck.UNSOLVED_LIMIT) && (_min == assPassCheck.UNSOLVED_LIMIT))
             {
                 textBox_Value.ForeColor = Color.Black;
                 return;
@@ -349,7 +346,7 @@ namespace UniStdAssist
             {
                 // Without a pass check the limits go back to the sentinel so colouring is switched
                 // off and a stale delta from the previous cell is not stored.
-                _min = _max = _default = -9.999f;
+                _min = _max = _default = assPassCheck.UNSOLVED_LIMIT;
                 _delta = 0f;
                 textBox_Pass.Text = "";
             }
@@ -364,28 +361,28 @@ namespace UniStdAssist
                 label_Title.Visible = false;
             }
 
-            float curv = -9.999f;
+            float curv = assReportValue.UNSOLVED_VALUE;
             if (_currLabel != null)
             {
                 if (!float.TryParse(_currLabel.Text, out curv))
                 {
-                    curv = -9.999f;
+                    curv = assReportValue.UNSOLVED_VALUE;
                 }
             }
             else if (_rowIdx >= 0)
             {
                 if (!float.TryParse(_parent.SolveListTableValue(_rowIdx), out curv))
                 {
-                    curv = -9.999f;
+                    curv = assReportValue.UNSOLVED_VALUE;
                 }
             }
             // -9.999 is the shared "no value" sentinel; an existing cell value takes priority over
             // the pass check's default, and the box is left empty only when neither exists.
-            if (curv != -9.999f)
+            if (curv != assReportValue.UNSOLVED_VALUE)
             {
                 textBox_Value.Text = curv.ToString();
             }
-            else if (_default != -9.999f)
+            else if (_default != assPassCheck.UNSOLVED_LIMIT)
             {
                 textBox_Value.Text = _default.ToString();
             }
@@ -401,7 +398,7 @@ namespace UniStdAssist
                 comboBox_Value.Items.AddRange(report.UnitCombo);
                 comboBox_Value.Visible = true;
 
-                if (curv != -9.999f)
+                if (curv != assReportValue.UNSOLVED_VALUE)
                 {
                     // A stored numeric value maps back to a combo index by truncation (3.0 selects
                     // item 3); values outside the list leave no selection.
@@ -641,14 +638,14 @@ namespace UniStdAssist
         }
         void CMD_button_OK_Click()
         {
-            float curv = -9.999f;
+            float curv = assReportValue.UNSOLVED_VALUE;
             if (!float.TryParse(textBox_Value.Text, out curv))
             {
-                curv = -9.999f;
+                curv = assReportValue.UNSOLVED_VALUE;
             }
             // For a BPM report, unparsable text is ignored and nothing is stored, except the
             // literal "--", which is stored as the -9.999 sentinel.
-            if ((_test.Report.Unit == "BPM") && (curv == -9.999f) && (textBox_Value.Text != "--") )
+            if ((_test.Report.Unit == "BPM") && (curv == assReportValue.UNSOLVED_VALUE) && (textBox_Value.Text != "--") )
                 return; 
 
             _parent.SetResultValue(

@@ -145,11 +145,11 @@ namespace UniStdAssist
                     // not advanced for it.
                     if (param.Postfix != null && param.Postfix.Length > 0)
                     {
-                        Point loca = location;
-                        loca.X += cb.Width + Margin.All;
-                        Label label1 = new Label() { AutoSize = true, Text = param.Postfix };
-                        panel_Content.Controls.Add(label1);
-                        label1.Location = loca;
+                        Point postfixLocation = location;
+                        postfixLocation.X += cb.Width + Margin.All;
+                        Label postfixLabel = new Label() { AutoSize = true, Text = param.Postfix };
+                        panel_Content.Controls.Add(postfixLabel);
+                        postfixLabel.Location = postfixLocation;
                     }
                     cb.Location = location;
                     // With Margin.All at 7, the title gets a 7-pixel gap below it and the control
@@ -191,11 +191,11 @@ namespace UniStdAssist
                     _controls[i] = nd;
                     if (param.Postfix != null && param.Postfix.Length > 0)
                     {
-                        Point loca = location;
-                        loca.X += nd.Width + Margin.All;
-                        Label label1 = new Label() { AutoSize = true, Text = param.Postfix };
-                        panel_Content.Controls.Add(label1);
-                        label1.Location = loca;
+                        Point postfixLocation = location;
+                        postfixLocation.X += nd.Width + Margin.All;
+                        Label postfixLabel = new Label() { AutoSize = true, Text = param.Postfix };
+                        panel_Content.Controls.Add(postfixLabel);
+                        postfixLabel.Location = postfixLocation;
                     }
                     nd.Location = location;
                     location.Y += nd.Height + 2 * Margin.All;

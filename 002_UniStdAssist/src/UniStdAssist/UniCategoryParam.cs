@@ -189,11 +189,11 @@ namespace UniStdAssist
         public override double SolveNumValue()
         {
             if (Variables == null || Variables.Length < 1)
-                return -9.999;
+                return assStandard.UNSOLVED_REFERENCE;
             double value;
             if (double.TryParse(Variables[0], out value))
                 return value;
-            return -9.999;
+            return assStandard.UNSOLVED_REFERENCE;
         }
         /// <summary>
         /// Fails on any empty variable. A comparison is made against the default only for INT or
@@ -432,7 +432,7 @@ namespace UniStdAssist
                 }
             }
             // -9.999f means the cell has no value.
-            return -9.999f;
+            return assReportValue.UNSOLVED_VALUE;
         }
     }
     /// <summary>

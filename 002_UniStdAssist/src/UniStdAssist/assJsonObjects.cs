@@ -46,7 +46,7 @@ namespace UniStdAssist
                     i = 0;
 					if (Parent != null) {
 						double d = ((assTest)Parent).SolveDoubleExp(Enums[idx].Value, null);
-						if (d != -9.999) {
+						if (d != assTest.UNSOLVED_REFERENCE) {
 							// Rounds half up, e.g. 2.5 gives 3, -2.5 gives -2 and -2.7 gives -3.
 							i = (int)Math.Floor(d+0.5);
 						}
@@ -62,7 +62,7 @@ namespace UniStdAssist
 					// As in the integer branch, an expression needs a parent test; without one
 					// the value is 0.
 					double e = (Parent != null) ? ((assTest)Parent).SolveDoubleExp(Enums[idx].Value, null) : 0;
-					if (e != -9.999) {
+					if (e != assTest.UNSOLVED_REFERENCE) {
 						d = e;
 					} else {
 						d = 0;
@@ -125,11 +125,11 @@ namespace UniStdAssist
             EnableOp = eOp;
 
             if(IsRefering()) {
-                assGlobalBase o;
+                assGlobalBase referredGlobal;
                 // The global referred to must already be loaded; if it is not found, its Refered
                 // flag is not set.
-                if((o = Standard().FindGlobalParam(EnableParam)) != null) {
-                    o.Refered = true;
+                if((referredGlobal = Standard().FindGlobalParam(EnableParam)) != null) {
+                    referredGlobal.Refered = true;
                 }
             }
         }
@@ -151,7 +151,7 @@ namespace UniStdAssist
         public virtual double SolveNumValue()
         {
             // -9.999 is the "no numeric value" sentinel that GetVoidValue also checks for.
-            return -9.999;
+            return assStandard.UNSOLVED_REFERENCE;
         }
 
         public virtual string SolveStrValue()
@@ -394,10 +394,10 @@ namespace UniStdAssist
 			// one of them affects them all.
 			assGlobalBase glob = standard.FindGlobalParam(Name);
 			if(glob != null && glob.Type == NODE_TYPE.NODE_ENUMERATION) {
-				assGlobalEnum Global = (assGlobalEnum)glob;
-                if(Global.siblingList != null) {
-                    foreach(assEnumerateParam et in Global.siblingList) {
-						et.Enums = this.Enums;
+				assGlobalEnum globalEnum = (assGlobalEnum)glob;
+                if(globalEnum.siblingList != null) {
+                    foreach(assEnumerateParam sibling in globalEnum.siblingList) {
+						sibling.Enums = this.Enums;
                     }
                 }
 			}
@@ -409,13 +409,13 @@ namespace UniStdAssist
             // length.
             if (sValue[0] == '$')
             {
-                int idx;
-                if(0 < (idx = sValue.IndexOf('?'))) {
-                    int idx2;
-                    if(0 < (idx2 = sValue.IndexOf(':'))) {
-                        sBoolExp = sValue.Substring(0, idx);
-                        sTrue = sValue.Substring(idx+1, idx2 - (idx+1));
-                        sFalse = sValue.Substring(idx2+1);
+                int questionIdx;
+                if(0 < (questionIdx = sValue.IndexOf('?'))) {
+                    int colonIdx;
+                    if(0 < (colonIdx = sValue.IndexOf(':'))) {
+                        sBoolExp = sValue.Substring(0, questionIdx);
+                        sTrue = sValue.Substring(questionIdx+1, colonIdx - (questionIdx+1));
+                        sFalse = sValue.Substring(colonIdx+1);
                         return true;
                     }
                 }
@@ -515,25 +515,25 @@ namespace UniStdAssist
                 }
             }
             if(OtherList != null) {
-                foreach(string of in OtherList) {
+                foreach(string otherText in OtherList) {
                     // A non-empty Postfix is appended to the key only; the value keeps the raw
                     // text, e.g. "10" with "mm" gives ("10 mm", "10").
                     if(GlobalEnum.Postfix.Length > 0) {
-                        Enum.Enums[enumCnt++] = new KeyValuePair<string, string>(of + " " + GlobalEnum.Postfix, of);
+                        Enum.Enums[enumCnt++] = new KeyValuePair<string, string>(otherText + " " + GlobalEnum.Postfix, otherText);
                         if (EnumSecond != null) {
-                            EnumSecond.Enums[enumCnt - 1] = new KeyValuePair<string, string>(of + " " + GlobalEnum.Postfix, of);
+                            EnumSecond.Enums[enumCnt - 1] = new KeyValuePair<string, string>(otherText + " " + GlobalEnum.Postfix, otherText);
                         }
                     } else {
-                        Enum.Enums[enumCnt++] = new KeyValuePair<string, string>(of, of);
+                        Enum.Enums[enumCnt++] = new KeyValuePair<string, string>(otherText, otherText);
                         if (EnumSecond != null) {
-                            EnumSecond.Enums[enumCnt - 1] = new KeyValuePair<string, string>(of, of);
+                            EnumSecond.Enums[enumCnt - 1] = new KeyValuePair<string, string>(otherText, otherText);
                         }
                     }
                 } 
             }
             if (siblingList != null) {
-                foreach (assEnumerateParam cp in siblingList) {
-                    cp.Enums = this.Enum.Enums;
+                foreach (assEnumerateParam sibling in siblingList) {
+                    sibling.Enums = this.Enum.Enums;
                 }
             }
         }

@@ -216,17 +216,17 @@ public class assRecord:assNodeBase
         if (Tests == null) return -1;
         int count = 0, countCounted = 0;
         int preResult = -1;
-        foreach (assTest _assTest in Tests)
+        foreach (assTest test in Tests)
         {
-            if (_assTest.EnableParam == null || _assTest.EnableParam.Length <= 0 || Standard().CheckGlobalEnable(_assTest.EnableParam, _assTest.EnableParamIdx, _assTest.EnableOp))
+            if (test.EnableParam == null || test.EnableParam.Length <= 0 || Standard().CheckGlobalEnable(test.EnableParam, test.EnableParamIdx, test.EnableOp))
             {
-                int result = _assTest.CompletePercent();
+                int result = test.CompletePercent();
                 if (result >= 0)
                 {
                     // A test whose name ends in ")" right after a counted test is not counted
                     // again. count is not raised, and the total only grows when its result is
                     // larger.
-                    if (_assTest.Name.EndsWith(")") && preResult >= 0) {
+                    if (test.Name.EndsWith(")") && preResult >= 0) {
                         if (result > preResult) {
                             countCounted -= preResult;
                             countCounted += result;
@@ -257,17 +257,17 @@ public class assRecord:assNodeBase
         if (Tests == null) return false;
         bool isPass = true;
         bool ispercent = true;
-        for(var count = 0; count < Tests.Length; count ++)
+        for(var testIdx = 0; testIdx < Tests.Length; testIdx ++)
         {
-            var _assTest = Tests[count];
-            if (_assTest.EnableParam == null || _assTest.EnableParam.Length <= 0 || Standard().CheckGlobalEnable(_assTest.EnableParam, _assTest.EnableParamIdx, _assTest.EnableOp))
+            var test = Tests[testIdx];
+            if (test.EnableParam == null || test.EnableParam.Length <= 0 || Standard().CheckGlobalEnable(test.EnableParam, test.EnableParamIdx, test.EnableOp))
             {
-                int result = _assTest.CompletePercent();
+                int result = test.CompletePercent();
                 if (result > 0)
                 {
                     if (result < 100)
                     {
-                        if (_assTest.Name.EndsWith(")"))
+                        if (test.Name.EndsWith(")"))
                         {
                             // This is the linked follow-up of a partly done test, so it is
                             // skipped. If the previous test was not partial, it is judged
@@ -276,14 +276,14 @@ public class assRecord:assNodeBase
                         }
                         // A partly done test is excused when the next test is a linked ")" one;
                         // the flag tells that test to skip.
-                        if (count != Tests.Length - 1 && Tests[count + 1].Name.EndsWith(")")) {
+                        if (testIdx != Tests.Length - 1 && Tests[testIdx + 1].Name.EndsWith(")")) {
                             ispercent = false;
                             continue;
                         }
                         isPass = false; break;
                     } else
                     {   // result == 100
-                        if (!_assTest.IsPass())
+                        if (!test.IsPass())
                         {
                             isPass = false; break;
                         }

@@ -50,12 +50,7 @@ namespace UniStdAssist
             }
             else if(unit.Contains('/'))
             {
-                string[] units = unit.Split(new string[] { "/" }, StringSplitOptions.RemoveEmptyEntries);
-                UnitCombo = new string[units.Length];
-                for (int i = 0; i < units.Length; i++)
-                {
-                    UnitCombo[i] = units[i];
-                }
+                UnitCombo = unit.Split(new string[] { "/" }, StringSplitOptions.RemoveEmptyEntries);
             }
             else
             {
@@ -291,8 +286,8 @@ namespace UniStdAssist
             {
                 // This block needs both row and column to be enumerations whenever IgnoreTables is
                 // set, because their Enums are read without a null check.
-                assEnumerateParam rowEnumParam = (assEnumerateParam)SolveRowEnum();
-                assEnumerateParam colEnumParam = (assEnumerateParam)SolveColEnum();
+                assEnumerateParam rowEnumParam = SolveRowEnum();
+                assEnumerateParam colEnumParam = SolveColEnum();
 
                 for (int i = 0; i < rowEnumParam.Enums.Length; i++)
                 {
