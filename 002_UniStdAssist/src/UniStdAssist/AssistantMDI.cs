@@ -12,7 +12,7 @@ using BriteLor;
 
 namespace UniStdAssist
 {
-    public partial class AssistantMDI : System.Windows.Forms.Form
+    public partial class AssistantMDI : Form
     {
         private System.Resources.ResourceManager _rm = new System.Resources.ResourceManager("UniStdAssist.Properties.Resources", typeof(AssistantMDI).Assembly);
 

@@ -1,8 +1,0 @@
-using System.Windows.Forms;
-
-namespace UniStdAssist
-{
-    public partial class AssistantMDI : Form
-    {
-    }
-}
