@@ -79,6 +79,8 @@ namespace UniStdAssist.Tests
             }
             finally
             {
+                // Loaded without references, the TRF would stay so for the tests after this one.
+                trf.Unload();
                 trf.RefStandard = refs;
                 trf.RefStandardUsedArray = used;
             }
