@@ -28,6 +28,7 @@ static volatile double amplitude = 1.0;   /* mV */
 static volatile double frequency = 1.0;   /* Hz */
 static volatile time_amp_cb on_sample, on_pacing;
 static pthread_t streamer;
+static pthread_mutex_t stream_lock = PTHREAD_MUTEX_INITIALIZER;
 static int streaming;
 
 static char *dup_str(const char *s)
@@ -93,29 +94,37 @@ double ReadPeriod(int lead)
     return 1000.0 / frequency;
 }
 
-/* Sends a sample every 10 ms, and a pacing sample of zero every 100 ms. */
+/* Sends a sample every 10 ms, and a pacing sample of zero every 100 ms, until both
+ * callbacks are cleared. */
 static void *stream(void *arg)
 {
     long n;
     (void)arg;
     for (n = 0;; n++) {
         double t = n * 0.01;
-        time_amp_cb cb = on_sample, pacing = on_pacing;
+        time_amp_cb cb, pacing;
+        pthread_mutex_lock(&stream_lock);
+        cb = on_sample, pacing = on_pacing;
+        streaming = cb || pacing;
+        pthread_mutex_unlock(&stream_lock);
+        if (!cb && !pacing)
+            return NULL;
         if (cb)
             cb(t, amplitude * sin(2 * M_PI * frequency * t));
         if (pacing && n % 10 == 0)
             pacing(t, 0.0);
         usleep(10000);
     }
-    return NULL;
 }
 
 static void start_stream(void)
 {
+    pthread_mutex_lock(&stream_lock);
     if (!streaming && pthread_create(&streamer, NULL, stream, NULL) == 0) {
         pthread_detach(streamer);
         streaming = 1;
     }
+    pthread_mutex_unlock(&stream_lock);
 }
 
 void RegisterTimeAmpCB(time_amp_cb cb) { on_sample = cb; start_stream(); }
